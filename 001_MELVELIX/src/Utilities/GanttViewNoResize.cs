@@ -1,0 +1,27 @@
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.GanttView;
+using Telerik.Windows.Controls.Scheduling;
+using Telerik.Windows.Controls.ScheduleView;
+using Telerik.Windows.Controls.TimeBar;
+using MELVELIX.View.UserControls;
+using System.Windows;
+
+namespace MELVELIX.Utilities
+{
+	public class GanttViewNoResize : SchedulingResizeBehavior
+	{
+		/// <summary>
+		/// Both overrides are needed: one blocks starting a resize, the other any resize.
+		/// </summary>
+		protected override bool CanResize(SchedulingResizeState state)
+		{
+			return false;
+		}
+
+		protected override bool CanStartResize(SchedulingResizeState state)
+		{
+			return false;
+		}
+
+	}
+}
