@@ -222,7 +222,7 @@ namespace IxtaVik
       // own.
       _queue.Enqueue(item);
 
-      Task queryTask = new Task(QueryHandler, method, tokenSource.Token);
+      Task queryTask = new Task(QueryHandler, method);
       lock(_syncLastTask)
       {
         if(waitPreviousTask)
@@ -276,7 +276,7 @@ namespace IxtaVik
 
         method(item).Wait();
       }
-      catch(TaskCanceledException)
+      catch(OperationCanceledException)
       {
         if(item != null && item.SendQuery != null)
         {
