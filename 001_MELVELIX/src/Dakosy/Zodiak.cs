@@ -1,5 +1,4 @@
 using BDEModel;
-using MELVELIX.Logging;
 using MELVELIX.Service;
 using MELVELIX.Prirero;
 using MELVELIX.Utilities;
@@ -15,7 +14,7 @@ using Renci.SshNet.Sftp;
 using System.Net;
 using System.Text;
 using System.Linq;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.Controls;
 using System.Security.Authentication;
 using GalaSoft.MvvmLight.Ioc;

@@ -1,7 +1,7 @@
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.ViewModel;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using System.Windows;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
 
 namespace MELVELIX.Reporting

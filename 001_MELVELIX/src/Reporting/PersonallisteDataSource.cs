@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Telerik.Windows.Data;
-using Telerik.Windows.Documents.Spreadsheet.Model.Printing;
 
 namespace MELVELIX.Reporting {
     public static class PersonallisteDataSource {

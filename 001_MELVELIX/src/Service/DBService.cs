@@ -92,6 +92,7 @@ namespace MELVELIX.Service
             try
             {
                 BDE.SaveChanges();
+                _deletedObjects.Clear();
                 return true;
             }
             catch (Exception)
@@ -101,8 +102,6 @@ namespace MELVELIX.Service
                     BDE.Detach(o);
                 }
             }
-            // Reached only on failure, because success returns before it, so after a successful
-            // save the queued objects stay in the list.
             _deletedObjects.Clear();
             return false;
         }

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using BDEModel;
-using MELVELIX.Annotations;
 using MELVELIX.Utilities;
 using MELVELIX.View;
 using MELVELIX.ViewModel;

@@ -8,7 +8,6 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.DragDrop;
-using Telerik.Windows.DragDrop.Behaviors;
 using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
 using DragEventArgs = Telerik.Windows.DragDrop.DragEventArgs;

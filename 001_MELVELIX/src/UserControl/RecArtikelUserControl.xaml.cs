@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.DragDrop;
-using Telerik.Windows.DragDrop.Behaviors;
 using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
 using DragEventArgs = Telerik.Windows.DragDrop.DragEventArgs;

@@ -132,7 +132,7 @@ namespace MELVELIX.UserControl
             if (sender is RadContextMenu menu && DataContext is ViewModel.RecKundeArtikel recycling && e.OriginalSource is RadMenuItem item)
             {
                 // Each menu item's Header carries the ContextMenuItem it was built from.
-                var contextMenuItem = item.Header as ViewModel.ContextMenuItem;
+                var contextMenuItem = item.Header as Utilities.ContextMenuItem;
                 var gridRow = menu.GetClickedElement<GridViewRow>();
 
                 if (contextMenuItem is not null)

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using BDEModel;
 using MELVELIX.Service;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.ScheduleView;
 
 namespace MELVELIX.Utilities
 {

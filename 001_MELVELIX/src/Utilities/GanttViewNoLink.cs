@@ -1,9 +1,6 @@
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GanttView;
 using Telerik.Windows.Controls.Scheduling;
-using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Controls.TimeBar;
-using MELVELIX.View.UserControls;
 using System.Windows;
 using Telerik.Windows.Core;
 

@@ -1,5 +1,3 @@
-using BDEModel.database;
-using BDEModel.Utilities;
 using Telerik.Windows.Controls;
 
 namespace MELVELIX.Utilities

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using TOPAL.Types.Buchhaltung;
 
 namespace MELVELIX.Utilities
 {

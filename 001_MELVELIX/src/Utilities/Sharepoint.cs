@@ -1,8 +1,6 @@
 using BDEModel;
 using MELVELIX.Service;
-using MELVELIX.View.Main;
 using MELVELIX.ViewModel;
-using MELVELIX.ViewModel.InboundOffer;
 using Microsoft.SharePoint.Client;
 using System;
 using System.Collections.Generic;

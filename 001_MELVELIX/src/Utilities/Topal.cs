@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Reporting;
 using MELVELIX.Service;
 using MELVELIX.ViewModel;

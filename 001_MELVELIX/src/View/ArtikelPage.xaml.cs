@@ -13,7 +13,6 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.Documents.Proofing;
 using Telerik.Windows.DragDrop;
-using Telerik.Windows.DragDrop.Behaviors;
 using DragEventArgs = Telerik.Windows.DragDrop.DragEventArgs;
 using GiveFeedbackEventArgs = Telerik.Windows.DragDrop.GiveFeedbackEventArgs;
 using QueryContinueDragEventArgs = Telerik.Windows.DragDrop.QueryContinueDragEventArgs;

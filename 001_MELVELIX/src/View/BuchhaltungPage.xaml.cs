@@ -2,10 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using BDEModel;
-using MELVELIX.Types;
 using MELVELIX.Utilities;
-using MELVELIX.View.DialogWindows;
 using MELVELIX.ViewModel;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 

@@ -1,5 +1,6 @@
 using Telerik.Windows;
 using Telerik.Windows.Controls;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using MELVELIX.Utilities;

@@ -15,6 +15,7 @@ using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.Data;

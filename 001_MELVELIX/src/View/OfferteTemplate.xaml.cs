@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MELVELIX.Utilities;
-using MELVELIX.View.Converter;
 using MELVELIX.ViewModel;
 
 namespace MELVELIX.View

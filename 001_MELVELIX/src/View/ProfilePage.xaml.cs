@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.TreeView;

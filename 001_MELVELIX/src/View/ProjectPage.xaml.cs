@@ -13,6 +13,7 @@ using System.Windows.Controls;
 using Telerik.Windows.DragDrop;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.Controls;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 using Telerik.Windows.Documents.Proofing;
 using System.Collections.Specialized;
 using System.Globalization;

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BDEEProvider;
 using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
 using Telerik.Windows;

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 

@@ -7,7 +7,6 @@ using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using Telerik.Windows.Input;
 
 namespace MELVELIX.View
 {

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using MELVELIX.Utilities;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 
@@ -46,7 +47,7 @@ namespace MELVELIX.View
             RadMenuItem rmi = e.OriginalSource as RadMenuItem;
             if (rmi != null && menu != null)
             {
-                ViewModel.ContextMenuItem cmi = rmi.Header as ViewModel.ContextMenuItem;
+                Utilities.ContextMenuItem cmi = rmi.Header as Utilities.ContextMenuItem;
                 GridViewRow row = menu.GetClickedElement<GridViewRow>();
                 if (cmi != null)
                     context?.RecMargeContext.MenuAction(cmi, row?.Item as BDEModel.recmarge);

@@ -6,16 +6,9 @@ using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Data;
-using Telerik.Windows.Controls.Data.PropertyGrid;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.TransferControls;
-using Telerik.Windows.Controls.TransferControls.TransferGrid;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.Data;
-using Telerik.Windows.Media.Imaging;
-using Telerik.Windows.Persistence.Core;
-using Telerik.Windows.Persistence.Services;
 
 namespace MELVELIX.View
 {

@@ -6,6 +6,7 @@ using MELVELIX.Utilities;
 using MELVELIX.ViewModel;
 using BDEModel;
 using MELVELIX.Service;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;

@@ -6,11 +6,9 @@ using System.Linq;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Extensions;
 using Telerik.Windows.Controls;
 using BD = MELVELIX.Utilities.BDEMessage;
 using CM = MELVELIX.Utilities.Constants;
-using S = MELVELIX.Service.Sync;
 using GalaSoft.MvvmLight.Command;
 
 namespace MELVELIX.ViewModel

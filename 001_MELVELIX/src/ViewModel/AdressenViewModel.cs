@@ -11,7 +11,7 @@ using System.Windows.Media;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Win32;

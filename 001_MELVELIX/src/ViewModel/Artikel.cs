@@ -3,8 +3,6 @@ namespace MELVELIX.ViewModel
     using BDEModel;
     using MELVELIX.Service;
     using MELVELIX.Utilities;
-    using MELVELIX.View.Dialog;
-    using MELVELIX.ViewModel.Rechnungen;
     using System;
     using System.Collections;
     using System.Collections.Generic;

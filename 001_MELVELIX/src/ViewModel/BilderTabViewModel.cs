@@ -1,8 +1,6 @@
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Containers;
-using MELVELIX.Utilities.Extensions;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections;
@@ -14,7 +12,6 @@ using System.Linq;
 using Telerik.Windows.Controls;
 using BD = MELVELIX.Utilities.BDEMessage;
 using CM = MELVELIX.Utilities.Constants;
-using S = MELVELIX.Service.Sync;
 using U = MELVELIX.Utilities.Utils;
 
 namespace MELVELIX.ViewModel

@@ -1,8 +1,7 @@
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
 using System;
 using System.Collections;

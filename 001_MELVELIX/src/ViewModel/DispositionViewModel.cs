@@ -2,7 +2,7 @@ using BDEModel;
 using MELVELIX.BDEService;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -13,8 +13,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using System.Windows.Controls;
-using Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx;
-using Telerik.Windows.Documents.Spreadsheet.Model;
 using BDEModel;
 using System.Collections.Specialized;
 using System.Windows.Threading;
@@ -22,8 +20,6 @@ using Microsoft.Win32;
 using System.IO;
 using System.ServiceModel;
 using Word = Microsoft.Office.Interop.Word;
-using Spire.Pdf.Graphics;
-using Spire.Pdf;
 using MELVELIX.ViewModel;
 using BDEService = MELVELIX.Service;
 

@@ -7,7 +7,6 @@ using Telerik.Windows.Data;
 using MELVELIX.Service;
 using BDEModel;
 using System.Windows;
-using Telerik.Windows.Scheduling;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

@@ -1,6 +1,5 @@
 using BDEModel;
 using MELVELIX.Dakosy;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Prirero;
 using MELVELIX.Utilities;

@@ -5,20 +5,9 @@ using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;
-using MELVELIX.VModel;
-using MELVELIX.VModel.Dialogs;
 using GalaSoft.MvvmLight.Messaging;
 using Telerik.Windows.Controls;
-using MELVELIX.ViewModel.TicketManagement;
 using MELVELIX.Properties;
-using MELVELIX.VModel.StateMachine;
-using MELVELIX.ViewModel.StateMachine;
-using MELVELIX.VModel.PlantControl;
-using BDEModel.model;
-using Telerik.Windows.Controls.Reporting;
-using MELVELIX.View.GUI;
-using MELVELIX.View.View_Recycling;
-using MELVELIX.VModel.Sys;
 
 namespace MELVELIX.ViewModel
 {

@@ -5,11 +5,10 @@ using System.Windows.Media;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
 using System.ComponentModel;
-using BDEPDFPreview;
 
 namespace MELVELIX.ViewModel
 {

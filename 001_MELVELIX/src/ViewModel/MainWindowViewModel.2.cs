@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.Linq;
-using AlertDTO;
 using BDEModel;
-using BDEModel.Ibau;
-using MELVELIX.Core;
 using MELVELIX.Model;
 using MELVELIX.Service;
-using CryptSchildModel;
 using GalaSoft.MvvmLight.Command;
 using System.Data;
 using System.Collections.ObjectModel;
@@ -17,23 +12,15 @@ using System.Windows;
 using MELVELIX.Utilities;
 using MELVELIX.View;
 using Telerik.Windows;
-using GlobalModel = BDEModel.global;
 using System.Windows.Documents;
-using TOPAL.Dialogs;
-using TOPAL.Model;
-using TOPAL.Services;
-using Utilities.Excel;
 using System.Windows.Media;
 using System.Threading;
-using Telerik.Windows.Documents.Spreadsheet.Model;
-using TOPAL.Communication;
 using Color = System.Windows.Media.Color;
 using String = System.String;
 using Screen = System.Windows.Forms.Screen;
 using System.Windows.Media.Animation;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.GanttView;
-using Telerik.Windows.Controls.ScheduleView;
 using System.Windows.Threading;
 
 namespace MELVELIX.ViewModel

@@ -1,15 +1,6 @@
 using BDEModel;
-using MELVELIX.Report;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.View.AdressENPage;
-using MELVELIX.View.BerechtigungPage;
-using MELVELIX.View.BuchhaltungPage;
-using MELVELIX.View.RecyclingPage;
-using MELVELIX.View.SekretariatPage;
-using MELVELIX.View.System;
-using MELVELIX.View.TimeCard;
-using MELVELIX.View.UserControls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using MELVELIX.Commands;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using GalaSoft.MvvmLight.Messaging;
-using MELVELIX.Helper_Classes;
 using BDEModel;
 
 namespace MELVELIX.ViewModel

@@ -4,21 +4,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using BDEModel;
-using MELVELIX.Database;
-using MELVELIX.DataGridME;
-using MELVELIX.Pages.Main;
-using MELVELIX.Pages.Popup;
 using MELVELIX.Properties;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.ViewModel.Command;
-using MELVELIX.Views;
-using MELVELIX.Views.Main;
-using MELVELIX.Views.Popup;
 using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.ScheduleView;
-using Telerik.Windows.Controls.TreeListView;
 
 namespace MELVELIX.ViewModel
 {

@@ -1,5 +1,4 @@
 using BDEModel;
-using BDEModel.Utilities;
 using MELVELIX.Utilities;
 using MELVELIX.Model;
 using System;
@@ -7,16 +6,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using Telerik.Windows.Controls;
-using MELVELIX.Service.Logging;
 using MELVELIX.Service;
 using System.Linq;
-using Telerik.Windows.Controls.OutlookBar;
-using BDEModel.Model;
-using MELVELIX.View.Buchhaltung;
 using Telerik.Windows;
 using MELVELIX.View;
 using System.Data.Services.Client;
-using MELVELIX.Service.DevArt;
 
 namespace MELVELIX.ViewModel
 {

@@ -4,17 +4,11 @@ using System.IO;
 using System.Linq;
 using BDEModel;
 using MELVELIX.Dakosy;
-using MELVELIX.DataProvider;
-using MELVELIX.Interfaces;
 using MELVELIX.Service;
 using MELVELIX.Prirero;
 using MELVELIX.Utilities;
-using GemBox.Spreadsheet.Drawing;
-using Microsoft.Data.Edm;
 using Renci.SshNet.Messages;
-using Spire.Pdf;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.RibbonView;
 using Application = System.Windows.Application;
 
 namespace MELVELIX.ViewModel;

@@ -1,6 +1,5 @@
 using BDEModel;
 using MELVELIX.Service;
-using MELVELIX.Service.Event;
 using MELVELIX.Utilities;
 using MELVELIX.View;
 using GalaSoft.MvvmLight.Command;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BDEModel;
-using MELVELIX.Annotations;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using GalaSoft.MvvmLight.CommandWpf;

@@ -1,9 +1,5 @@
-using BDE;
-using BDE.Settings;
-using BDEModel.MahnungC;
-using BDEWCF.Service;
 using MELVELIX.Service;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using System;
 using System.Linq;
 using System.Windows.Media;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using BDEModel;
-using MELVELIX.Annotations;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Controls;
 using System.Windows;
 
-using Telerik.Windows.Documents.Spreadsheet.Model;
-using Telerik.Windows.Controls.Charting;
 using Telerik.Windows.Controls;
 using System.IO;
 

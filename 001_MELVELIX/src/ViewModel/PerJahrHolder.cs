@@ -1,4 +1,4 @@
-using MELVELIX.BDEModel;
+using BDEModel;
 using System;
 
 namespace MELVELIX.ViewModel

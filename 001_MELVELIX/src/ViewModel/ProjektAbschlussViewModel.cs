@@ -6,7 +6,6 @@ using Telerik.Windows.Controls.GridView;
 using BDEModel;
 using System.Data.Services.Client;
 using System.Windows;
-using MELVELIX.View.Transaction;
 using System.Reflection;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;

@@ -9,7 +9,7 @@ using Telerik.Windows.Controls;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using System.Windows;
 using System.Windows.Threading;
 using System.Printing;

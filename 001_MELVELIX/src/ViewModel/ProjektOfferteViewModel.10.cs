@@ -7,7 +7,7 @@ using System.Windows.Threading;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 

@@ -12,7 +12,6 @@ using MELVELIX.View;
 using Microsoft.Office.Interop.Word;
 using GemBox.Spreadsheet;
 using Telerik.Windows.Controls;
-using SpreadsheetComment = GemBox.Spreadsheet.Comment;
 namespace MELVELIX.ViewModel
 {
     public partial class ProjektOfferteViewModel : BaseViewModel

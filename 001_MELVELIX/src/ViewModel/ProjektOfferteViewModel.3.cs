@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using GalaSoft.MvvmLight.CommandWpf;

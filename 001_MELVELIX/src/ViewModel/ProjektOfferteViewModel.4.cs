@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using CYRANIAModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 

@@ -6,7 +6,6 @@ using MELVELIX.Reporting;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;
-using MELVELIX.ViewModel.ItemsModel;
 using Telerik.Reporting;
 using Telerik.Reporting.Drawing;
 

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using Telerik.Windows;

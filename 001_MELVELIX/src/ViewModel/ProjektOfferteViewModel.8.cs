@@ -1,5 +1,4 @@
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Reporting;
 using MELVELIX.Service;
 using MELVELIX.Utilities;

@@ -1,5 +1,4 @@
 using BDEModel;
-using MELVELIX.Report;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;

@@ -5,7 +5,6 @@ using System.Data.Services.Client;
 using System.Linq;
 using System.Windows;
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;

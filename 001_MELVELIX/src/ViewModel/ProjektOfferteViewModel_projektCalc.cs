@@ -8,20 +8,11 @@ using System.Collections.Generic;
 using Telerik.Windows.Controls;
 using System.Windows;
 using Telerik.Windows.Documents.Model;
-using MELVELIX.Utilities.Libs.SPire;
-using BDEModel.SP;
-using Telerik.Windows.Controls.RichTextBoxUI;
 using System.Windows.Forms;
-using MELVELIX.Utilities.Libs.SharePoint;
-using MELVELIX.View.Style;
-using Telerik.Windows.Documents.Spreadsheet.Model;
-using MELVELIX.View.Win_Artikelstamm;
 using Telerik.Reporting;
-using MELVELIX.View.Win_Projekt_Details;
 using Telerik.Windows.Data;
 using Timer = System.Timers.Timer;
 using System.Windows.Controls;
-using MELVELIX.View.Win_Mitarbeiter;
 using System.Diagnostics.Eventing.Reader;
 
 namespace MELVELIX.ViewModel

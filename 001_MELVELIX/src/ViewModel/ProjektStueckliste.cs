@@ -10,12 +10,9 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.Legend;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using BDEModel;
-using Telerik.Windows.Documents.Spreadsheet.Utilities;
-using Telerik.Windows.Controls.Data.DataFilter;
 
 namespace MELVELIX.ViewModel
 {

@@ -7,18 +7,14 @@ using Telerik.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
 using MELVELIX.Service;
 using BDEModel;
-using MELVELIX.CustomControls;
 using System.Windows;
 using System.ServiceModel;
 using System.Data.Services.Client;
 using System.Windows.Controls;
-using Telerik.Windows.Documents.Spreadsheet.Model;
 using MELVELIX.Utilities;
 using MELVELIX.View;
 using MELVELIX.Reporting;
-using MELVELIX.Dokumente;
 using System.Windows.Threading;
-using Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx;
 using System.Windows.Media.Media3D;
 using Color = System.Windows.Media.Color;
 

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using BDEModel;
 using MELVELIX.Service;
-using MELVELIX.Utilities.Constants;
-using MELVELIX.Utilities.MenuItemAttributes;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.Utilities;
 
 namespace MELVELIX.ViewModel

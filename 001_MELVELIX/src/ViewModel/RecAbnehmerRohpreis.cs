@@ -6,8 +6,7 @@ using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.View;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
-using MELVELIX.Utilities.MenuItemAttributes;
+using static MELVELIX.Utilities.Constants;
 using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;
 

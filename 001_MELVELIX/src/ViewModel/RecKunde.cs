@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System;
 using System.Linq.Expressions;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using GridViewRowValidatingEventArgs = Telerik.Windows.Controls.GridViewRowValidatingEventArgs;
 
 namespace MELVELIX.ViewModel

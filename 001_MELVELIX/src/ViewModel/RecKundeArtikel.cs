@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Media;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using GridViewDeletingEventArgs = Telerik.Windows.Controls.GridViewDeletingEventArgs;
 
 namespace MELVELIX.ViewModel

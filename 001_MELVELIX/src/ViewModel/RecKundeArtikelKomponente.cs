@@ -5,7 +5,7 @@ using MELVELIX.View;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Linq.Expressions;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 
 namespace MELVELIX.ViewModel
 {

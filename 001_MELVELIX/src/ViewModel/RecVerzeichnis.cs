@@ -1,8 +1,7 @@
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
-using MELVELIX.Utilities.Interfaces;
+using static MELVELIX.Utilities.Constants;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections;
@@ -11,7 +10,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Documents.Spreadsheet.Expressions;
 
 namespace MELVELIX.ViewModel
 {

@@ -1,5 +1,4 @@
 using BDEModel;
-using MELVELIX.Framework;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using System;
@@ -15,7 +14,7 @@ using System.Windows.Media;
 using GalaSoft.MvvmLight.Command;
 using MELVELIX.View;
 using Telerik.Windows.Controls;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using System.Windows.Forms;
 using System.Reflection.Emit;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
 using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;

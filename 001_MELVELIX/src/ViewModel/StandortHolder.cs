@@ -3,7 +3,6 @@ using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using GalaSoft.MvvmLight;
-using MELVELIX.Annotations;
 
 namespace MELVELIX.ViewModel
 {

@@ -4,10 +4,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;
-using MELVELIX.Models;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using BDEModel;
 
 namespace MELVELIX.ViewModel

@@ -1,5 +1,4 @@
 using BDEModel;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using System;

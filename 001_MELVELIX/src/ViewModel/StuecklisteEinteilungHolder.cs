@@ -1,6 +1,5 @@
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
-using MELVELIX.Models;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using BDEModel;

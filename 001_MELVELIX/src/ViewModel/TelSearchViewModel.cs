@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using MELVELIX.Properties;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
 using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;

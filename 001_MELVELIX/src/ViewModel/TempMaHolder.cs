@@ -1,6 +1,5 @@
 using System;
 using BDEModel;
-using MELVELIX.Annotations;
 using MELVELIX.Service;
 
 namespace MELVELIX.ViewModel

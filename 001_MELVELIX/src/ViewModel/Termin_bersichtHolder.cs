@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using BDEModel;
-using MELVELIX.Annotations;
-using MELVELIX.Model;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 

@@ -11,7 +11,7 @@ using Telerik.Windows.Controls.GridView;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 
 namespace MELVELIX.ViewModel
 {

@@ -6,7 +6,7 @@ namespace MELVELIX.ViewModel
     using Telerik.Windows.Controls;
     using MELVELIX.Service;
     using MELVELIX.Utilities;
-    using MELVELIX.Utilities.Constants;
+    using static MELVELIX.Utilities.Constants;
     using System.Collections.ObjectModel;
     using MELVELIX.Controls;
     using System.Windows.Controls;

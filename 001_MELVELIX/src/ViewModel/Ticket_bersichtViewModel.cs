@@ -2,7 +2,7 @@ using BDEModel;
 using MELVELIX.Reporting;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using MELVELIX.Utilities.Constants;
+using static MELVELIX.Utilities.Constants;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections;

@@ -2,6 +2,7 @@ using BDEModel;
 using MELVELIX.Properties;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
+using ComboBoxItem = MELVELIX.Utilities.ComboBoxItem;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections.Generic;
