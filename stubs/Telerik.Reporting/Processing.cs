@@ -12,8 +12,15 @@ namespace Telerik.Reporting.Processing
         public object DataSource { get; set; }
     }
 
+    public interface IDataObject
+    {
+        object this[string name] { get; }
+    }
+
     public class SubReport : ProcessingElement
     {
+        /// <summary>The data row of the section that holds the sub report.</summary>
+        public IDataObject DataObject { get; set; }
         public Report InnerReport { get; } = new Report();
         public bool Visible { get; set; } = true;
     }

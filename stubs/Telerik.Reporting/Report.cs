@@ -45,6 +45,7 @@ namespace Telerik.Reporting
     {
         public MarginsU Margins { get; set; }
         public PaperKind PaperKind { get; set; }
+        public bool Landscape { get; set; }
         public List<Watermark> Watermarks { get; } = new List<Watermark>();
     }
 
@@ -53,6 +54,13 @@ namespace Telerik.Reporting
         public string Name { get; set; }
         public GroupHeaderSection GroupHeader { get; set; }
         public GroupFooterSection GroupFooter { get; set; }
+        public List<Grouping> Groupings { get; } = new List<Grouping>();
+    }
+
+    public class Grouping
+    {
+        public Grouping(string expression) { Expression = expression; }
+        public string Expression { get; }
     }
 
     public class ReportSectionBase : ReportItemBase

@@ -30,6 +30,11 @@ namespace Telerik.Windows.Controls
         }
     }
 
+    public static class CollectionExtensions
+    {
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items) { foreach (var item in items) collection.Add(item); }
+    }
+
     public static class KeyboardModifiers
     {
         public static bool IsControlDown => (Keyboard.Modifiers & ModifierKeys.Control) != 0;

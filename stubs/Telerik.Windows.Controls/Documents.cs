@@ -2,6 +2,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
@@ -34,7 +35,10 @@ namespace Telerik.Windows.Documents.Model
 
 namespace Telerik.Windows.Documents.Proofing
 {
-    public class RadDictionary { }
+    public class RadDictionary
+    {
+        public void Load(Stream stream) { }
+    }
 
     public class DocumentSpellChecker
     {

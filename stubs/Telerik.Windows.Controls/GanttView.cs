@@ -6,7 +6,9 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using Telerik.Windows.Controls.Scheduling;
 using Telerik.Windows.Core;
 using Telerik.Windows.Rendering.Virtualization;
@@ -15,6 +17,16 @@ namespace Telerik.Windows.Controls
 {
     public class RadGanttView : Control
     {
+        public static readonly DependencyProperty TasksSourceProperty = DependencyProperty.Register(nameof(TasksSource), typeof(IEnumerable), typeof(RadGanttView));
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadGanttView));
+        public static readonly DependencyProperty VisibleRangeProperty = DependencyProperty.Register(nameof(VisibleRange), typeof(IDateRange), typeof(RadGanttView));
+        public static readonly DependencyProperty PixelLengthProperty = DependencyProperty.Register(nameof(PixelLength), typeof(TimeSpan), typeof(RadGanttView));
+
+        public IEnumerable TasksSource { get => (IEnumerable)GetValue(TasksSourceProperty); set => SetValue(TasksSourceProperty, value); }
+        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
+        public IDateRange VisibleRange { get => (IDateRange)GetValue(VisibleRangeProperty); set => SetValue(VisibleRangeProperty, value); }
+        public TimeSpan PixelLength { get => (TimeSpan)GetValue(PixelLengthProperty); set => SetValue(PixelLengthProperty, value); }
+        public Collection<GanttView.ColumnDefinition> Columns { get; } = new Collection<GanttView.ColumnDefinition>();
         public IList SelectedItems { get; } = new ObservableCollection<object>();
     }
 }
@@ -42,6 +54,15 @@ namespace Telerik.Windows.Controls.GanttView
         private void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         protected void OnPropertyChanged<T>(Expression<Func<T>> property) => OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
     }
+
+    public class ColumnDefinition
+    {
+        public object Header { get; set; }
+        public Binding MemberBinding { get; set; }
+        public DataTemplate CellEditTemplate { get; set; }
+    }
+
+    public class TreeColumnDefinition : ColumnDefinition { }
 
     public interface ITimeLineVisualizationBehavior { }
 

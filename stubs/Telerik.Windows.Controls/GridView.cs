@@ -23,6 +23,12 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register(nameof(IsReadOnly), typeof(bool), typeof(RadGridView));
         private DataItemCollection items;
 
+        /// <summary>The columns stand outside the element tree; they take the grid's DataContext for their bindings.</summary>
+        public RadGridView() => Columns.CollectionChanged += (s, e) =>
+        {
+            foreach (GridViewColumn column in e.NewItems ?? new GridViewColumn[0]) column.SetBinding(DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
+        };
+
         public bool IsReadOnly { get => (bool)GetValue(IsReadOnlyProperty); set => SetValue(IsReadOnlyProperty, value); }
         public new DataItemCollection Items => items ?? (items = new DataItemCollection(base.Items));
         public new ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
@@ -51,6 +57,7 @@ namespace Telerik.Windows.Controls
         public event EventHandler<RowLoadedEventArgs> RowLoaded;
         public event EventHandler<RowEventArgs> RowIsExpandedChanged;
         public event EventHandler<GridViewDeletingEventArgs> Deleting;
+        public event EventHandler<GridViewRowValidatingEventArgs> RowValidating;
         public event EventHandler<GridViewDataLoadingEventArgs> DataLoading;
         public event EventHandler<GridViewClipboardEventArgs> Copying;
 
@@ -77,10 +84,11 @@ namespace Telerik.Windows.Controls
     public class GridViewColumn : FrameworkContentElement
     {
         public static readonly DependencyProperty IsVisibleProperty = DependencyProperty.Register(nameof(IsVisible), typeof(bool), typeof(GridViewColumn), new PropertyMetadata(true));
+        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(nameof(Header), typeof(object), typeof(GridViewColumn));
 
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
+        public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
         public string UniqueName { get; set; }
-        public object Header { get; set; }
         public GridViewLength Width { get; set; }
         public bool IsReadOnly { get; set; }
         public BindingBase IsReadOnlyBinding { get; set; }
@@ -103,7 +111,9 @@ namespace Telerik.Windows.Controls
 
     public class GridViewComboBoxColumn : GridViewBoundColumnBase
     {
-        public IEnumerable ItemsSource { get; set; }
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(nameof(ItemsSource), typeof(IEnumerable), typeof(GridViewComboBoxColumn));
+        public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public Binding ItemsSourceBinding { get; set; }
         public string DisplayMemberPath { get; set; }
         public string SelectedValueMemberPath { get; set; }
     }
@@ -151,7 +161,10 @@ namespace Telerik.Windows.Controls.GridView
 
     public class GridViewRow : RadRowItem
     {
-        public bool IsSelected { get; set; }
+        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register(nameof(IsSelected), typeof(bool), typeof(GridViewRow));
+        public static readonly DependencyProperty IsInEditModeProperty = DependencyProperty.Register(nameof(IsInEditMode), typeof(bool), typeof(GridViewRow));
+        public bool IsSelected { get => (bool)GetValue(IsSelectedProperty); set => SetValue(IsSelectedProperty, value); }
+        public bool IsInEditMode { get => (bool)GetValue(IsInEditModeProperty); set => SetValue(IsInEditModeProperty, value); }
         public bool IsExpandable { get; set; }
         public bool IsExpanded { get; set; }
         public IList<GridViewCellBase> Cells { get; } = new List<GridViewCellBase>();

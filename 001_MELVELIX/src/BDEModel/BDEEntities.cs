@@ -135,6 +135,16 @@ namespace BDEModel
         public DataServiceQuery<wptempma> wptempma => this.CreateQuery<wptempma>("wptempma");
         public DataServiceQuery<zolldeklaration> zolldeklaration => this.CreateQuery<zolldeklaration>("zolldeklaration");
 
+        public DataServiceQuery<anlass> anlass => this.CreateQuery<anlass>("anlass");
+        public DataServiceQuery<anlassper> anlassper => this.CreateQuery<anlassper>("anlassper");
+        public DataServiceQuery<perdokimage> perdokimage => this.CreateQuery<perdokimage>("perdokimage");
+        public DataServiceQuery<profileaction> profileaction => this.CreateQuery<profileaction>("profileaction");
+        public DataServiceQuery<profiledetail> profiledetail => this.CreateQuery<profiledetail>("profiledetail");
+        public DataServiceQuery<recmarge> recmarge => this.CreateQuery<recmarge>("recmarge");
+        public DataServiceQuery<v_doktemplate> v_doktemplate => this.CreateQuery<v_doktemplate>("v_doktemplate");
+        public DataServiceQuery<v_offeneRechnungen> v_offeneRechnungen => this.CreateQuery<v_offeneRechnungen>("v_offeneRechnungen");
+        public DataServiceQuery<v_profileaction> v_profileaction => this.CreateQuery<v_profileaction>("v_profileaction");
+
         public void AddToabzug(abzug abzug) => this.AddObject("abzug", abzug);
         public void AddToaddressdok(addressdok addressdok) => this.AddObject("addressdok", addressdok);
         public void AddToaddressdokimage(addressdokimage addressdokimage) => this.AddObject("addressdokimage", addressdokimage);
@@ -199,10 +209,22 @@ namespace BDEModel
         public void AddTowpma(wpma wpma) => this.AddObject("wpma", wpma);
         public void AddTowptempma(wptempma wptempma) => this.AddObject("wptempma", wptempma);
         public void AddTozolldeklaration(zolldeklaration zolldeklaration) => this.AddObject("zolldeklaration", zolldeklaration);
+        public void AddToanlass(anlass anlass) => this.AddObject("anlass", anlass);
+        public void AddToanlassper(anlassper anlassper) => this.AddObject("anlassper", anlassper);
+        public void AddToprofile(profile profile) => this.AddObject("profile", profile);
+        public void AddToprofiledetail(profiledetail profiledetail) => this.AddObject("profiledetail", profiledetail);
     }
 
-    public class getStundenRes
+    public class getStundenRes : INotifyPropertyChanged
     {
+        private Nullable<int> _per_nr;
+        private string _per_name;
+        private Nullable<double> _anz;
+        public Nullable<int> per_nr { get { return this._per_nr; } set { this._per_nr = value; this.OnPropertyChanged("per_nr"); } }
+        public string per_name { get { return this._per_name; } set { this._per_name = value; this.OnPropertyChanged("per_name"); } }
+        public Nullable<double> anz { get { return this._anz; } set { this._anz = value; this.OnPropertyChanged("anz"); } }
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(String property) { this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property)); }
     }
 
     public class getProjektstundenRes : INotifyPropertyChanged
@@ -219,11 +241,29 @@ namespace BDEModel
         protected virtual void OnPropertyChanged(String property) { this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property)); }
     }
 
-    public class getProdProjektRes
+    public class getProdProjektRes : INotifyPropertyChanged
     {
+        private int _proj_id;
+        private Nullable<double> _anz;
+        private Nullable<double> _anz_produktiv;
+        public int proj_id { get { return this._proj_id; } set { this._proj_id = value; this.OnPropertyChanged("proj_id"); } }
+        public Nullable<double> anz { get { return this._anz; } set { this._anz = value; this.OnPropertyChanged("anz"); } }
+        public Nullable<double> anz_produktiv { get { return this._anz_produktiv; } set { this._anz_produktiv = value; this.OnPropertyChanged("anz_produktiv"); } }
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(String property) { this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property)); }
     }
 
-    public class getBereichStundenRes
+    public class getBereichStundenRes : INotifyPropertyChanged
     {
+        private string _proj_nr;
+        private string _proj_name;
+        private string _bereich;
+        private Nullable<double> _anz;
+        public string proj_nr { get { return this._proj_nr; } set { this._proj_nr = value; this.OnPropertyChanged("proj_nr"); } }
+        public string proj_name { get { return this._proj_name; } set { this._proj_name = value; this.OnPropertyChanged("proj_name"); } }
+        public string bereich { get { return this._bereich; } set { this._bereich = value; this.OnPropertyChanged("bereich"); } }
+        public Nullable<double> anz { get { return this._anz; } set { this._anz = value; this.OnPropertyChanged("anz"); } }
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(String property) { this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property)); }
     }
 }

@@ -217,9 +217,13 @@ namespace BDEModel
     public class anlassper : INotifyPropertyChanged
     {
         private int _anlassper_id;
+        private int _anlass_id;
+        private int _per_id;
         private bool? _anlassper_angemeldet;
         private string _anlassper_bemerkung;
         public int anlassper_id { get { return this._anlassper_id; } set { this._anlassper_id = value; this.OnPropertyChanged("anlassper_id"); } }
+        public int anlass_id { get { return this._anlass_id; } set { this._anlass_id = value; this.OnPropertyChanged("anlass_id"); } }
+        public int per_id { get { return this._per_id; } set { this._per_id = value; this.OnPropertyChanged("per_id"); } }
         public bool? anlassper_angemeldet { get { return this._anlassper_angemeldet; } set { this._anlassper_angemeldet = value; this.OnPropertyChanged("anlassper_angemeldet"); } }
         public string anlassper_bemerkung { get { return this._anlassper_bemerkung; } set { this._anlassper_bemerkung = value; this.OnPropertyChanged("anlassper_bemerkung"); } }
         public event PropertyChangedEventHandler PropertyChanged;

@@ -262,6 +262,48 @@ namespace BDEModel
         }
     }
 
+    [EntitySetAttribute("profileaction")]
+    [DataServiceKeyAttribute("profileaction_id")]
+    public class profileaction : INotifyPropertyChanged
+    {
+        private int _profileaction_id;
+        private string _profileaction_model;
+        private string _profileaction_itemname;
+        public int profileaction_id { get { return this._profileaction_id; } set { this._profileaction_id = value; this.OnPropertyChanged("profileaction_id"); } }
+        public string profileaction_model { get { return this._profileaction_model; } set { this._profileaction_model = value; this.OnPropertyChanged("profileaction_model"); } }
+        public string profileaction_itemname { get { return this._profileaction_itemname; } set { this._profileaction_itemname = value; this.OnPropertyChanged("profileaction_itemname"); } }
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(String property)
+        {
+            if ((this.PropertyChanged != null))
+            {
+                this.PropertyChanged(this, new PropertyChangedEventArgs(property));
+            }
+        }
+    }
+
+    [EntitySetAttribute("profiledetail")]
+    [DataServiceKeyAttribute("profiledetail_id")]
+    public class profiledetail : INotifyPropertyChanged
+    {
+        private int _profiledetail_id;
+        private int _profile_id;
+        private int _profileaction_id;
+        private string _profiledetail_right;
+        public int profiledetail_id { get { return this._profiledetail_id; } set { this._profiledetail_id = value; this.OnPropertyChanged("profiledetail_id"); } }
+        public int profile_id { get { return this._profile_id; } set { this._profile_id = value; this.OnPropertyChanged("profile_id"); } }
+        public int profileaction_id { get { return this._profileaction_id; } set { this._profileaction_id = value; this.OnPropertyChanged("profileaction_id"); } }
+        public string profiledetail_right { get { return this._profiledetail_right; } set { this._profiledetail_right = value; this.OnPropertyChanged("profiledetail_right"); } }
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(String property)
+        {
+            if ((this.PropertyChanged != null))
+            {
+                this.PropertyChanged(this, new PropertyChangedEventArgs(property));
+            }
+        }
+    }
+
     [EntitySetAttribute("proj")]
     [DataServiceKeyAttribute("proj_id")]
     public class proj : INotifyPropertyChanged

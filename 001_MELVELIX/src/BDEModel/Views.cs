@@ -499,12 +499,14 @@ namespace BDEModel
     }
 
     [EntitySetAttribute("v_profileaction")]
-    [DataServiceKeyAttribute("profileaction_itemname", "profiledetail_right")]
+    [DataServiceKeyAttribute("profile_id", "profileaction_itemname")]
     public class v_profileaction : INotifyPropertyChanged
     {
+        private int _profile_id;
         private string _profileaction_itemname;
         private string _profileaction_model;
         private string _profiledetail_right;
+        public int profile_id { get { return this._profile_id; } set { this._profile_id = value; this.OnPropertyChanged("profile_id"); } }
         public string profileaction_itemname { get { return this._profileaction_itemname; } set { this._profileaction_itemname = value; this.OnPropertyChanged("profileaction_itemname"); } }
         public string profileaction_model { get { return this._profileaction_model; } set { this._profileaction_model = value; this.OnPropertyChanged("profileaction_model"); } }
         public string profiledetail_right { get { return this._profiledetail_right; } set { this._profiledetail_right = value; this.OnPropertyChanged("profiledetail_right"); } }

@@ -14,7 +14,7 @@ using System.Windows.Controls;
 
 namespace MELVELIX.Controls
 {
-    public partial class SendButton : UserControl
+    public partial class SendButton : System.Windows.Controls.UserControl
     {
         public SendButton()
         {

@@ -618,7 +618,7 @@ namespace MELVELIX.Dakosy
                         // year.
                         int year = vProjektOffer.projstrukt_verrechnungsjahr ?? DateTime.Today.Year;
                         if (projektOBI == null) projektOBI = _mainModel.InsertNewProjektAoutlookItem(v);
-                        var neueOffer = _mainModel.NeueOfferte(projektOBI, pName, OutlookBarActions.Kopie, TableTxt.GetAuftragStatusAktivId(), null, year);
+                        var neueOffer = _mainModel.NeueOfferte(projektOBI, pName, OutlookBarActions.Proj_Auftrag, TableTxt.GetAuftragStatusAktivId(), null, year);
                         _mainModel.CopyTeilprojekt(vProjektOffer.projstrukt_id, neueOffer.Id ?? 0, vProjektOffer.projstrukt_name, pName, true, false);
                         tp = neueOffer.VProj;
                         PrireroUtils.InsertArtikel(tp, sammelAdr != null, zd.zolldeklaration_posName, zd, projAbschnittVm, LAND);
@@ -734,7 +734,7 @@ namespace MELVELIX.Dakosy
         string GetArtikelBeschreibung(DateTime? leistungsdatum)
         {
             bool addRegNr = false;
-            string beschreibung = TableTxt.GetTxt("config", nameof(Config.PrireroArtikelformatierung)).txt_name;
+            string beschreibung = TableTxt.GetTxt("config", "PrireroArtikelformatierung").txt_name;
 
             if (leistungsdatum != null) beschreibung += $"<p class=\"Normal p_961CBE86\"><span class=\"s_3E579BA1\">{leistungsdatum:dd.MM.yyyy}</span></p>";
             if (!string.IsNullOrEmpty(_abgabenbescheid.EinzelAbgabenbescheid.KopfDaten.Registriernummer))

@@ -25,6 +25,10 @@ namespace MELVELIX.Properties
         public string TopalURL => ((string)(this["TopalURL"]));
 
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost/sites/MELVELIX/")]
+        public string SharepointURL => ((string)(this["SharepointURL"]));
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("localhost")]
         public string SharepointDomain => ((string)(this["SharepointDomain"]));
 

@@ -325,6 +325,8 @@ namespace MELVELIX.Utilities
             Verweis,
             VerweisArtikel,
             VerweisPosition,
+            Unterposition,
+            VerweisUnterposition,
         }
         /// <summary>
         /// Row kinds of the cockpit tree, covering head, title and detail rows for each area.
@@ -685,6 +687,31 @@ namespace MELVELIX.Utilities
             Proj_NeuerSammelauftragGesplittet,
             Ferienplanung_genehmigen,
             Ferienplanung_ablehnen
+        }
+
+        /// <summary>
+        /// Order states the navigation bar groups sub-orders by: txt rows of art "auftragstatus",
+        /// found by their sys code; a missing row gives 0, which matches no sub-order.
+        /// </summary>
+        public static class DokRechnungsart
+        {
+            public static int AuftragStatusAktivId => Service.TableTxt.GetAuftragStatusAktivId();
+            public static int AuftragStatusErfassungAbgeschlossenId => Service.TableTxt.GetAuftragStatusKalkulationId();
+            public static int AuftragStatusAbgerechnetId => Service.TableTxt.GetAuftragStatusAbrechnungId();
+            public static int AuftragStatusZahlungseingangId => Service.TableTxt.GetAuftragStatusZahlungseingangId();
+            public static int AuftragStatusGeschlossenId => Service.TableTxt.GetAuftragStatusGeschlossenId();
+            public static int AuftragStatusgedrucktId => Service.TableTxt.GetIdFromTxt(Service.TableTxt.AuftragStatusArt, "gedruckt").GetValueOrDefault();
+            public static int AuftragStatusAbgeschlossenId => Service.TableTxt.GetIdFromTxt(Service.TableTxt.AuftragStatusArt, "abgeschlossen").GetValueOrDefault();
+            public static int AuftragStatusStorniertId => Service.TableTxt.GetIdFromTxt(Service.TableTxt.AuftragStatusArt, "storniert").GetValueOrDefault();
+        }
+
+        /// <summary>
+        /// Roles a sub-order plays in its project (projstrukt_typ): txt rows of art "projstrukttyp".
+        /// </summary>
+        public static class Rollen
+        {
+            public static int SammelauftragId => Service.TableTxt.GetIdFromTxt("projstrukttyp", "sammelauftrag").GetValueOrDefault();
+            public static int ErstellungFormularId => Service.TableTxt.GetIdFromTxt("projstrukttyp", "erstellungformular").GetValueOrDefault();
         }
     }
 }

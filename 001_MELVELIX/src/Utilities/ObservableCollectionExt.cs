@@ -57,4 +57,17 @@ namespace MELVELIX.Utilities
 		{ }
 
 	}
+
+	/// <summary>
+	/// AddRange for a plain ObservableCollection: each item is added on its own, so every bound
+	/// view gets one Add event per item.
+	/// </summary>
+	public static class ObservableCollectionExtensions
+	{
+		public static void AddRange<T>(this ObservableCollection<T> target, IEnumerable<T> collection)
+		{
+			foreach (T item in collection)
+				target.Add(item);
+		}
+	}
 }

@@ -193,7 +193,7 @@ namespace MELVELIX.ViewModel
             }
         }
 
-        public MELVELIX.View.Preis Preis { get; set; }
+        public Preis Preis { get; set; }
 
         /// <summary>
         /// Writes the row to the data service at once. Menu holder nodes are never saved.

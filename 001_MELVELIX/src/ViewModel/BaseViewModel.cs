@@ -37,6 +37,16 @@ namespace MELVELIX.ViewModel
 
         public ModelSecurity Sec { get; set; } = new ModelSecurity();
 
+        /// <summary>
+        /// Set by the tabs of the project view, whose visibility follows the rights.
+        /// </summary>
+        public bool IsProjektTabView { get; set; }
+
+        /// <summary>
+        /// False for a project tab on which the profile grants nothing but "none".
+        /// </summary>
+        public bool IsTabVisible { get; private set; } = true;
+
         public void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -52,7 +62,8 @@ namespace MELVELIX.ViewModel
 
         /// <summary>
         /// Reads the rights of ViewModelSecName: writable with a "write" entry, own entries only
-        /// with a "user" entry; without any entry the model stays read-only.
+        /// with a "user" entry; without any entry the model stays read-only. A project tab is
+        /// hidden when all its entries are "none".
         /// </summary>
         public void LoadSecurity()
         {
@@ -60,6 +71,7 @@ namespace MELVELIX.ViewModel
                 .Where(o => o.profileaction_model == ViewModelSecName).Select(o => o.profiledetail_right).ToList();
             Sec.IsModelReadOnly = !rights.Contains(Constants.ProfileRight.write.ToString());
             Sec.IsUserRight = rights.Contains(Constants.ProfileRight.user.ToString());
+            IsTabVisible = !IsProjektTabView || !rights.Any() || rights.Any(o => o != Constants.ProfileRight.none.ToString());
         }
 
         public virtual void DisableRibbonCommands() { }

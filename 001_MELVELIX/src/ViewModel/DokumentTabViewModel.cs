@@ -21,10 +21,11 @@ using System.IO;
 using System.ServiceModel;
 using Word = Microsoft.Office.Interop.Word;
 using MELVELIX.ViewModel;
-using BDEService = MELVELIX.Service;
 
 namespace MELVELIX.ViewModel
 {
+    using BDEService = MELVELIX.Service;
+
     public class DokumentTabViewModel : BaseViewModel, IDokType
     {
         private int _projId;

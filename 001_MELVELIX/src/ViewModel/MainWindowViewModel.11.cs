@@ -179,7 +179,7 @@ namespace MELVELIX.ViewModel
                     {
                         projartikel = DBService.BDE.projartikel.Where(p =>
                                 p.projstrukt_id_nachtrag == projStrukt.projstrukt_id &&
-                                p.projartikel_itemtype == (int)ItemType.Nachtrag)
+                                p.projartikel_itemtype == (int)Constants.ProjektArtikelListItemType.Verweis)
                             .FirstOrDefault();
 
                         // Deletion is refused while a project window still shows this node,

@@ -13,7 +13,6 @@ namespace MELVELIX.ViewModel
 
         #region PageViewModels
 
-        public ProjektOfferteViewModel ProjektOfferteContext { get; set; }
 
         #endregion
 
@@ -161,7 +160,7 @@ namespace MELVELIX.ViewModel
 
                     case Constants.OutlookBarActions.Proj_Ticketübersicht:
                     {
-                        ActualFrame = "TicketübersichtPage.xaml";
+                        ActualFrame = "Ticket_bersichtPage.xaml";
                         TicketübersichtContext.Update();
                         _currentContext = TicketübersichtContext;
                         break;
@@ -232,7 +231,7 @@ namespace MELVELIX.ViewModel
 
                     case Constants.OutlookBarActions.Admin_Personaldaten:
                     {
-                            ActualFrame = Utils.isKiKartei ? "PersonalPageKiTime.xaml" : "PersonalPage.xaml";
+                            ActualFrame = "PersonenPage.xaml";
                         _currentContext = PersonalContext;
                         break;
                     }

@@ -537,7 +537,7 @@ namespace MELVELIX.ViewModel
                                     DBService.BDE.DeleteObject(curBuchhaltung);
                                     DBService.BDE.SaveChanges();
                                     BuchhaltungOutlookItems.Remove(item1);
-                                    ActualFrame = "LeereSeite.xaml";
+                                    ActualFrame = "LeerPage.xaml";
                                 }
                             }
                         }

@@ -33,8 +33,8 @@ namespace MELVELIX.ViewModel
         public void OpenDisposition(int standortId)
         {
             // Each call opens a separate dispatch window; earlier ones are not reused.
-            var model = new DispositionViewModel(standortId: standortId);
-            DispositionWindowManager.addWindow(context: model);
+            var model = new DispositionViewModel(null, standortId);
+            DispositionWindowManager.addWindow(null, model);
         }
         public void OpenWochenplanung(int standortId)
         {

@@ -130,11 +130,6 @@ namespace MELVELIX.ViewModel
         public bool AnlassMainOutlookItem { get; set; }
 
         /// <summary>
-        /// Raised to have the view select an outlook bar item; the argument is untyped, so the
-        /// handler decides what it accepts.
-        /// </summary>
-        public delegate void SelectOutlookItemDelegate(object obj);
-        /// <summary>
         /// Stays null until something subscribes, so raising it needs a null check.
         /// </summary>
         public event SelectOutlookItemDelegate SelectOutlookItem;

@@ -60,7 +60,7 @@ namespace MELVELIX.ViewModel
                         // This also renames the subproject article whose projstrukt_id_nachtrag
                         // points at this item, so both names stay the same.
                         var qProjArtikel = Service.DBService.BDE.projartikel
-                            .Where(o => o.projstrukt_id_nachtrag == this.Id && o.projartikel_itemtype == (int)ItemType.Teilprojekt);
+                            .Where(o => o.projstrukt_id_nachtrag == this.Id && o.projartikel_itemtype == (int)ProjektArtikelListItemType.Verweis);
                         BDEModel.projartikel vProjArtikel = qProjArtikel.FirstOrDefault();
                         if (vProjArtikel != null)
                         {

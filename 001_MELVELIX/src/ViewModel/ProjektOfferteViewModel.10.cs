@@ -23,7 +23,7 @@ namespace MELVELIX.ViewModel
         /// use over, and no row in the subtree may have bookings. Returns false whenever a guard
         /// stops the delete or an exception occurs.
         /// </summary>
-        private bool DeleteArtikel(ProjektArtikelListItem artikel, RadGridView grid)
+        private bool DeleteArtikel(ProjektArtikelListItem artikel, RadGridView grid = null)
         {
             try
             {
@@ -570,7 +570,7 @@ namespace MELVELIX.ViewModel
         /// normal rows. A Bemerkung row has a null total instead of 0. A measurement row is only
         /// linked into parent.Ausmasse and is never added to a grid list.
         /// </summary>
-        private ProjektArtikelListItem InsertFreeArtikel(int rowIndex, int childPos, string pos, string artikelName, ProjektArtikelListItemType type, ProjektArtikelListItem parent, bool insertAutoPos, bool scollbarCheck, double? marge)
+        private ProjektArtikelListItem InsertFreeArtikel(int rowIndex, int childPos, string pos, string artikelName, ProjektArtikelListItemType type, ProjektArtikelListItem parent, bool insertAutoPos = false, bool scollbarCheck = true, double? marge = null)
         {
             var scrollViewer = ArtikelGrid?.ChildrenOfType<GridViewScrollViewer>().FirstOrDefault();
 

@@ -130,7 +130,7 @@ namespace MELVELIX.ViewModel
                         // A child under position "3" is numbered "3.1".
                         var posname = gridArtikel.ProjartikelPos + ".1";
                         gridArtikel = InsertFreeArtikel(pos, 0, posname, projArtikelPos,
-                            Constants.ProjektArtikelListItemType.Position, gridArtikel);
+                            Constants.ProjektArtikelListItemType.Position, gridArtikel, true);
                     }
                     else
                     {

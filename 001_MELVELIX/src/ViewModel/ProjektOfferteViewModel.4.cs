@@ -569,7 +569,7 @@ namespace MELVELIX.ViewModel
             {
                 // Errors are shown to the user here and not rethrown; null is returned instead of
                 // a partial list.
-                CYRANIAMessage.ShowError("System Error", ex);
+                BDEMessage.ShowError("System Error", ex);
                 return null;
             }
         }

@@ -390,7 +390,7 @@ namespace MELVELIX.ViewModel
                 _relaodRegieArtikel = true;
         }
 
-        private List<projartikel> SaveProjektartikel(bool insertNew, int projstruktId, IEnumerable<ProjektArtikelListItem> alleProjektArtikel, Dictionary<int, List<std>> artBuchungen)
+        private List<projartikel> SaveProjektartikel(bool insertNew, int projstruktId, IEnumerable<ProjektArtikelListItem> alleProjektArtikel, Dictionary<int, List<std>> artBuchungen = null)
         {
             var collection = new List<object> { };
             ConsumeBemerkungChangeEvents = false;

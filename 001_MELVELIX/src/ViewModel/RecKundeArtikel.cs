@@ -162,7 +162,7 @@ namespace MELVELIX.ViewModel
                         double? preisBereinigt = Preis?.ActualPreis?.preis_bereinigt;
                         double? preisMarge = Preis?.ActualPreis?.preis_marge;
                         if (Preis == null)
-                            Preis = new MELVELIX.View.Preis();
+                            Preis = new Preis();
                         Preis.ActualPreis = new preis()
                         {
                             art_id = Art.art_id,
@@ -329,7 +329,7 @@ namespace MELVELIX.ViewModel
                                 {
                                     // art_id -1 marks this row as a display copy that is not tied
                                     // to a stored article.
-                                    kundeArtikelKomponente.Preis = new View.Preis()
+                                    kundeArtikelKomponente.Preis = new Preis()
                                     {
                                         ActualPreis = new preis()
                                         {
@@ -368,7 +368,7 @@ namespace MELVELIX.ViewModel
                 // Sum plus margin, for example 100 with a 10 percent margin gives 110.
                 double v_preisBereinigt = (actPreis + GetMargeBetrag(new double?(actPreis))).GetValueOrDefault();
                 if (Preis == null)
-                    Preis = new View.Preis();
+                    Preis = new Preis();
                 double actualKurs = TableKurs.GetActualKurs(TableTxt.GetWährungFranken());
                 string str = $"D={DateTime.Now:yyyy.MM.dd HH:mm},P={v_preisBereinigt},K={actualKurs},U={Utils.UserId}";
                 // A newer component valid-from date starts a new price row; otherwise the current

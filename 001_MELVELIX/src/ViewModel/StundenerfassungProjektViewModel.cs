@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using MELVELIX.Service;
-using static MELVELIX.Utilities.PropertyHelper;
 using MELVELIX.View;
 using System.ComponentModel;
 using Telerik.Windows.Controls.GridView;
@@ -64,7 +63,7 @@ namespace MELVELIX.ViewModel
 				var std = new StdHolder
 				{
 					Init = true,
-					Std = new Std
+					Std = new std
 					{
 						std_id = v.std_id,
 						std_von = v.std_von,
@@ -192,7 +191,7 @@ namespace MELVELIX.ViewModel
                         var newStd = new StdHolder
                         {
                             ProjId = _projektId,
-                            Std = new Std
+                            Std = new std
                             {
                                 per_id = Utils.PerId,
                                 projstrukt_id = _projStruktId,
