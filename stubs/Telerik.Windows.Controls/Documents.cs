@@ -52,7 +52,8 @@ namespace Telerik.Windows.Documents.FormatProviders.Html
     public class HtmlDataProvider : FrameworkElement
     {
         public static readonly DependencyProperty RichTextBoxProperty = DependencyProperty.Register(nameof(RichTextBox), typeof(RadRichTextBox), typeof(HtmlDataProvider));
+        public static readonly DependencyProperty HtmlProperty = DependencyProperty.Register(nameof(Html), typeof(string), typeof(HtmlDataProvider), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public RadRichTextBox RichTextBox { get => (RadRichTextBox)GetValue(RichTextBoxProperty); set => SetValue(RichTextBoxProperty, value); }
-        public string Html { get; set; }
+        public string Html { get => (string)GetValue(HtmlProperty); set => SetValue(HtmlProperty, value); }
     }
 }

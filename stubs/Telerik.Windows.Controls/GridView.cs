@@ -17,8 +17,10 @@ using Telerik.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
+    public class DataControl : MultiSelector { }
+
     [ContentProperty(nameof(Columns))]
-    public class RadGridView : MultiSelector
+    public class RadGridView : DataControl
     {
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register(nameof(IsReadOnly), typeof(bool), typeof(RadGridView));
         private DataItemCollection items;

@@ -170,8 +170,14 @@ namespace BDEModel
     {
         private int _favoriten_id;
         private int _user_id;
+        private int _proj_id;
+        private string _proj_nr;
+        private string _proj_name;
         public int favoriten_id { get { return this._favoriten_id; } set { this._favoriten_id = value; this.OnPropertyChanged("favoriten_id"); } }
         public int user_id { get { return this._user_id; } set { this._user_id = value; this.OnPropertyChanged("user_id"); } }
+        public int proj_id { get { return this._proj_id; } set { this._proj_id = value; this.OnPropertyChanged("proj_id"); } }
+        public string proj_nr { get { return this._proj_nr; } set { this._proj_nr = value; this.OnPropertyChanged("proj_nr"); } }
+        public string proj_name { get { return this._proj_name; } set { this._proj_name = value; this.OnPropertyChanged("proj_name"); } }
         public event PropertyChangedEventHandler PropertyChanged;
         protected virtual void OnPropertyChanged(String property) { this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property)); }
     }

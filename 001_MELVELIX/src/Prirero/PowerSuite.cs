@@ -531,7 +531,7 @@ namespace MELVELIX.Prirero
                 if (si == null)
                     si = _mainModel.InsertNewProjektAoutlookItem(projekt);
 
-                OutlookBarItem si_new = _mainModel.NeueOfferte(si, projstruktName, Constants.OutlookBarActions.Proj_Auftrag_Offerte, TableTxt.GetAuftragStatusAktivId(), null, verrechnungsjahr);
+                OutlookBarItem si_new = _mainModel.NeueOfferte(si, projstruktName, Constants.OutlookBarActions.Proj_Auftrag, TableTxt.GetAuftragStatusAktivId(), null, verrechnungsjahr);
 
                 _mainModel.CopyTeilprojekt(templateVProj.projstrukt_id, si_new.Id.GetValueOrDefault(), templateVProj.projstrukt_name, projstruktName, true, false, false);
 

@@ -303,7 +303,7 @@ namespace MELVELIX.Prirero
                     var tp = TableProj.AllePanelbarProjekte.Where(o => o.proj_id == vProj.proj_id).FirstOrDefault();
                     var verrJahr = vTeilprojVorlage.projstrukt_verrechnungsjahr ?? DateTime.Today.Year;
                     var outlookBarItem = model.InsertNewProjektAoutlookItem(tp);
-                    var res = model.NeueOfferte(outlookBarItem, teilprojektname, OutlookBarActions.NeueOfferte,
+                    var res = model.NeueOfferte(outlookBarItem, teilprojektname, OutlookBarActions.Proj_Auftrag,
                                                 TableTxt.GetAuftragStatusAktivId(), null, verrJahr);
 
                     model.CopyTeilprojekt(vTeilprojVorlage.projstrukt_id, res.Id.GetValueOrDefault(), vTeilprojVorlage.projstrukt_name, teilprojektname, true);
@@ -328,7 +328,7 @@ namespace MELVELIX.Prirero
                 var tp = TableProj.AllePanelbarProjekte.Where(o => o.proj_id == vProj.proj_id).FirstOrDefault();
                 var verrJahr = vTeilprojVorlage.projstrukt_verrechnungsjahr ?? DateTime.Today.Year;
                 var outlookBarItem = model.InsertNewProjektAoutlookItem(tp);
-                var res = model.NeueOfferte(outlookBarItem, korrProjName, OutlookBarActions.NeueOfferte,
+                var res = model.NeueOfferte(outlookBarItem, korrProjName, OutlookBarActions.Proj_Auftrag,
                                             TableTxt.GetAuftragStatusAktivId(), null, verrJahr);
 
                 model.CopyTeilprojekt(vTeilprojVorlage.projstrukt_id, res.Id.GetValueOrDefault(), vTeilprojVorlage.projstrukt_name, korrProjName, true);

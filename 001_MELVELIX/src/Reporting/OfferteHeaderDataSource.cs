@@ -187,7 +187,7 @@ namespace MELVELIX.Reporting
 				string kunde_nachname;
 				string kunde_titel;
 				string kunde_ansprache;
-				int adrAnz;
+				string adrAnz;
 
 				string adrArt;
 				string adrStrasse;

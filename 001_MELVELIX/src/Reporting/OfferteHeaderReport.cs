@@ -463,7 +463,6 @@ namespace MELVELIX.Reporting
             instanceReportSource4.ReportDocument = this.versandadresseReport1;
             this.subReport4.ReportSource = instanceReportSource4;
             this.subReport4.Size = new Telerik.Reporting.Drawing.SizeU(Telerik.Reporting.Drawing.Unit.Cm(18.484272003173828D), Telerik.Reporting.Drawing.Unit.Cm(0.10000000149011612D));
-            this.subReport4.NeedDataSource += new System.EventHandler(this.subReport3_NeedDataSource);
             this.subReport4.ItemDataBound += new System.EventHandler(this.subReport3_ItemDataBound);
             // 
             // subReport5
@@ -474,7 +473,6 @@ namespace MELVELIX.Reporting
             instanceReportSource5.ReportDocument = this.bauleitungsadresseReport1;
             this.subReport5.ReportSource = instanceReportSource5;
             this.subReport5.Size = new Telerik.Reporting.Drawing.SizeU(Telerik.Reporting.Drawing.Unit.Cm(18.484272003173828D), Telerik.Reporting.Drawing.Unit.Cm(0.10000000149011612D));
-            this.subReport5.NeedDataSource += new System.EventHandler(this.subReport3_NeedDataSource);
             this.subReport5.ItemDataBound += new System.EventHandler(this.subReport3_ItemDataBound);
             // 
             // pageFooterSection1

@@ -131,7 +131,7 @@ namespace MELVELIX.Service
         }
 
 
-        public static proj NewProjekt(int adrId, int? subEinteilungId, string projName, int? zahlungsfrist)
+        public static proj NewProjekt(int adrId = 0, int? subEinteilungId = null, string projName = null, int? zahlungsfrist = null)
         {
             try
             {

@@ -161,7 +161,7 @@ namespace MELVELIX.UserControl
             // Items other than Artikel skip both branches, so their drag is neither set up nor
             // cancelled.
             if (selectedItem is ViewModel.Artikel ar)
-                if (DataContext is MainWindowViewModel context && !context.RecyclingContext.Sec.IsModelReadOnly)
+                if (DataContext is ViewModel.RecAbnehmerTransport context && !context.RecyclingContext.Sec.IsModelReadOnly)
                 {
                     var image = new Image
                     {

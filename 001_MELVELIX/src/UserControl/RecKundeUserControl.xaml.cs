@@ -146,7 +146,7 @@ namespace MELVELIX.UserControl
         private void OnDragInit(object sender, DragInitializeEventArgs e)
         {
             var selected = (sender as RadTreeView)?.SelectedItem;
-            if (selected is ViewModel.Artikel artikel && DataContext is ViewModel.MainWindowViewModel recKundeArtikel)
+            if (selected is ViewModel.Artikel artikel && DataContext is ViewModel.RecKunde recKundeArtikel)
             {
                 // In a read-only model the drag is cancelled before any visual is created.
                 if (recKundeArtikel?.RecyclingContext.Sec.IsModelReadOnly == true)

@@ -117,7 +117,7 @@ namespace MELVELIX.UserControl
         private void OnDragInit(object sender, DragInitializeEventArgs e)
         {
             var artikel = (sender as RadTreeView)?.SelectedItem as Artikel;
-            var mainViewModel = DataContext as MainWindowViewModel;
+            var mainViewModel = DataContext as RecVerzeichnis;
             if (artikel == null)
                 return;
 

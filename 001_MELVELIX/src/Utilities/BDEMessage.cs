@@ -22,12 +22,7 @@ namespace MELVELIX.Utilities
         public static void ShowInfo(string text, int seconds, string caption)
         {
             BusyIndicator.SetBusy(false);
-            var window = new Window
-            {
-                Title = caption, Width = 420, SizeToContent = SizeToContent.Height, Topmost = true, ShowInTaskbar = false,
-                WindowStartupLocation = WindowStartupLocation.CenterScreen,
-                Content = new TextBlock { Text = text, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(12) }
-            };
+            var window = new View.InformationWindow { Title = caption, InfoMsg = text, Topmost = true, ShowInTaskbar = false, WindowStartupLocation = WindowStartupLocation.CenterScreen };
             var timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(seconds) };
             timer.Tick += (s, e) => { timer.Stop(); window.Close(); };
             window.Closed += (s, e) => timer.Stop();

@@ -171,6 +171,12 @@ namespace MELVELIX.Utilities
             Abrechnug,
             Regie
         }
+        /// <summary>
+        /// txt_sys codes of a time row's section, productivity and work type.
+        /// </summary>
+        public enum AbschnittSys { defaultabschnitt }
+        public enum ProduktivSys { produktiv }
+        public enum ArbeitsartSys { PL }
         public enum Artikelliste
         {
             AlleArtikel,
@@ -247,6 +253,7 @@ namespace MELVELIX.Utilities
             Recycling_Gebinde,
             System_Mandanten,
             AnlassMainOutlookItem,
+            Admin_Disposition,
         }
         /// <summary>
         /// Master-data entries of the navigation bar.

@@ -12,7 +12,7 @@ namespace MELVELIX.Utilities
         /// Returns the nearest ancestor of type T, the element itself included; null when there is
         /// none or the start is null.
         /// </summary>
-        public static T FindParent<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParent<T>(this DependencyObject child) where T : DependencyObject
         {
             while (child != null && !(child is T))
                 child = child is Visual || child is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(child) : LogicalTreeHelper.GetParent(child);

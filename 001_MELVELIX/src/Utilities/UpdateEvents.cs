@@ -67,7 +67,7 @@ namespace MELVELIX.Utilities
         public delegate void ChangeProjektStruktDelegate(BDEModel.projstrukt item, bool insert);
 
         public static event ChangeProjektStruktDelegate ChangeProjektStruktEvent;
-        public static void ChangeProjektStrukt(BDEModel.projstrukt item, bool insert)
+        public static void ChangeProjektStrukt(BDEModel.projstrukt item, bool insert = true)
         {
             ChangeProjektStruktEvent?.Invoke(item, insert);
         }

@@ -160,7 +160,7 @@ namespace MELVELIX.Utilities
 
         /// <summary>
         /// Thread start of the background load: reads the articles and their prices into the
-        /// caches of TableArt, then marks the articles as loaded.
+        /// caches of TableArt, builds the article tree, then marks the articles as loaded.
         /// </summary>
         public static void loadArtikelBackground()
         {
@@ -169,6 +169,7 @@ namespace MELVELIX.Utilities
                 artikelLoading = true;
                 _ = TableArt.AllArtikel;
                 _ = TableArt.Preise;
+                mainWindowViewModel?.LoadArtikelTree();
             }
             catch (Exception ex)
             {
@@ -400,8 +401,8 @@ namespace MELVELIX.Utilities
         public static string GetText(string text) => text ?? "";
 
         /// <summary>
-        /// The non-empty parts joined with a space, e.g. "8000" and "Zürich" give "8000 Zürich"; a
-        /// label without its text gives "".
+        /// The non-empty parts joined with a space, e.g. "8000" and "Zürich" give "8000 Zürich", or
+        /// just "Zürich" without a postal code.
         /// </summary>
         public static string GetTextWithSpace(string text1, string text2) => Join(" ", text1, text2);
 

@@ -188,14 +188,14 @@ namespace MELVELIX.View
         //Artikel löschen (Grid, Context Menu)
         private void ArtikelGridDeleting(object sender, GridViewDeletingEventArgs e)
         {
-            // Cancelled by default, so rows stay unless the view model reports a successful
-            // delete.
+            // The grid's own delete is always cancelled; the view model removes the components
+            // after asking.
             e.Cancel = true;
 
-            var vm = DataContext as ProjektOfferteViewModel;
+            var vm = DataContext as ArtikelViewModel;
             if (vm != null && e.Items != null)
             {
-                e.Cancel = !vm.DeleteArtikelList(e.Items);
+                vm.DeleteArtikelFromList(e.Items);
             }
         }
 

@@ -14,14 +14,16 @@ namespace MELVELIX.View
         {
             InitializeComponent();
             
-            // This works only if the XAML sets DataContext during InitializeComponent. A
-            // DataContext assigned later never gets GanttView or MainGrid.
-            TerminplanViewModel context = DataContext as TerminplanViewModel;
-            if (context != null)
+            // The opener sets the DataContext after construction; the view model gets GanttView
+            // and MainGrid when it arrives.
+            DataContextChanged += (s, e) =>
             {
-                context.GanttView = GanttView;
-                context.MainGrid = MainGrid;
-            }
+                if (e.NewValue is TerminplanViewModel context)
+                {
+                    context.GanttView = GanttView;
+                    context.MainGrid = MainGrid;
+                }
+            };
         }
 
         private void MenuOpening(object sender, RadRoutedEventArgs e)

@@ -491,7 +491,7 @@ namespace MELVELIX.ViewModel
                     list.Add(CreateNewDok(file, SelectedType,null).Dok);
                 }
                 if (TableTxt.IsSharePoint())
-                    Sharepoint.InsertProjDoks(list, deleteFiles);
+                    Sharepoint.InsertProjDoks(list, deleteFiles, true);
                 else
                     DbDokument.InsertProjDokIntoDB(list, deleteFiles);
             }

@@ -144,7 +144,7 @@ namespace MELVELIX.ViewModel
                 if (o.ProjstruktId != null && o.AbschnittId != null)
                 {
                     KreditorHeadHolder holder = _kreditorenTabViewModel.GetNewHeadHolder(null, o.ProjstruktId.Value, o.Datum, o.TopalRechnungsId, o.LieferantId, o.RechnungNr, false);
-                    _kreditorenTabViewModel.NewKreditorDetail(holder, o.AbschnittId.Value, o.Betrag);
+                    _kreditorenTabViewModel.NewKreditorDetail(holder, o.AbschnittId.Value, (double)o.Betrag);
                     // Only heads for the project open in the tab are added to its visible list.
                     if (o.ProjId == _kreditorenTabViewModel.ProjektId)
                         _kreditorenTabViewModel.Kreditoren.Add(holder);

@@ -414,7 +414,7 @@ namespace MELVELIX.ViewModel
                         }
 
                         var newMatArt = new RecRohmaterial(RecyclingContext) { Exists = true };
-                        RecyclingContext.InsertArtikel(artikelNeu.Name, newMatArt, newMatKategorie, TableTxt.RecRohmaterialItemId, schüttGewicht: artikelNeu.SchüttGewicht, lager: false, artNr: artikelNeu.Nr, auto: true);     // neuer Eintrag in die DB
+                        RecyclingContext.InsertArtikel(artikelNeu.Name, newMatArt, newMatKategorie, TableTxt.RecRohmaterialItemId, schuett: artikelNeu.SchüttGewicht, ArtNr: artikelNeu.Nr, auto: true);     // neuer Eintrag in die DB
                         // The new row is added to the lookup, so a later sheet row with the same
                         // number updates it instead of inserting a second one.
                         arrDic.Add(artikelNeu.Nr, newMatArt);
@@ -435,7 +435,7 @@ namespace MELVELIX.ViewModel
                             arrArtDic.Add(artikelNeu.Kategorie, newArrKategorie);
                         }
 
-                        RecyclingContext.InsertArtikel(artikelNeu.Name, newArrArt, newArrKategorie, TableTxt.RecArtikelItemId, parantArtId: newMatArt.Art.art_id, idfrom: newMatArt.Art.art_id, lager: false, auto: true);
+                        RecyclingContext.InsertArtikel(artikelNeu.Name, newArrArt, newArrKategorie, TableTxt.RecArtikelItemId, rohmaterialId: newMatArt.Art.art_id, idFrom: newMatArt.Art.art_id, auto: true);
                     }
                 }
 

@@ -586,6 +586,8 @@ namespace MELVELIX.ViewModel
         {
             // LehrlingeContext for every call a new instance, no more only once instance.
             LehrlingeContext = new LehrlingeViewModel();
+            // A page already shown is not loaded again, so the new instance takes its grid here.
+            LehrlingeContext.Grid = (MainFrame?.Content as LehrlingePage)?.Grid;
             ActualFrame = "LehrlingePage.xaml";
             _currentContext = LehrlingeContext;
         }
@@ -605,31 +607,13 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private void WochenplanungExecute()
         {
-            // Only one planning window is kept; a second call restores and activates it instead of
-            // opening another one.
-            if (Utils.wochenplanungWindow == null)
-            {
-                //Datenload von WochenplanungVM holen
-                WochenplanungContext = new WochenplanungViewModel(1);
-                WochenplanungContext.Update();
-
-                var vplanung = new wochenplanungWindow();
-                vplanung.Show();
-
-                Utils.wochenplanungWindow = vplanung;
-            }
-            else
-            {
-                if (Utils.wochenplanungWindow.WindowState == WindowState.Minimized)
-                    Utils.wochenplanungWindow.WindowState = WindowState.Normal;
-                Utils.wochenplanungWindow.Show();
-                Utils.wochenplanungWindow.Activate();
-            }
+            // Location 1; the location menu beside the button picks another one.
+            OpenWochenplanung(1);
         }
 
         private void ShowVersionsinfo()
         {
-            Utils.ShowInfo();
+            new VersionInfoWindow { Owner = Application.Current.MainWindow }.ShowDialog();
         }
         #endregion
     }

@@ -262,7 +262,7 @@ namespace MELVELIX.ViewModel
             return null;
         }
 
-        private int NewProjekt(int adrId, int? subEinteilungId, bool open, string projName, int? zahlungsfrist)
+        private int NewProjekt(int adrId = 0, int? subEinteilungId = null, bool open = true, string projName = null, int? zahlungsfrist = null)
         {
             // Switches the bar to the projects section before the new project is added to it.
             if (SelectOutlookItem != null)
@@ -585,6 +585,29 @@ namespace MELVELIX.ViewModel
             return item;
         }
 
+        /// <summary>
+        /// Builds the recycling tree from TableArt.AllArtikel, each row under its art_idto parent
+        /// in art_sort order, registers every node in TableArt.ArtikelDictionary and then links
+        /// the references. Rows of another kind are left out with their children.
+        /// </summary>
+        internal void LoadArtikelTree()
+        {
+            var rows = TableArt.AllArtikel.ToLookup(o => o.art_idto);
+            void AddChilds(Artikel parent, ObservableCollection<Artikel> list, int? parentId)
+            {
+                foreach (var row in rows[parentId].OrderBy(o => o.art_sort))
+                {
+                    var item = BuildRecyclingItem(parent, row);
+                    if (item == null) continue;
+                    list.Add(item);
+                    TableArt.ArtikelDictionary[row.art_id] = item;
+                    AddChilds(item, item.Childs, row.art_id);
+                }
+            }
+            AddChilds(null, TableArt.ArtikelTreeList, null);
+            SetReferenceFromList();
+        }
+
         private void SetReferenceFromList()
         {
             // Every article that points to another through art_idfrom is added to that target's
@@ -620,7 +643,7 @@ namespace MELVELIX.ViewModel
                 o.projstrukt_vorlage = marked;
         }
 
-        private void NeuesTeilprojekt(OutlookBarItem barItem, string newName, Constants.OutlookBarActions action, int statusId, int? idFrom)
+        private void NeuesTeilprojekt(OutlookBarItem barItem, string newName, Constants.OutlookBarActions action, int statusId, int? idFrom = null)
         {
             var newItem = NeueOfferte(barItem, newName, action, statusId, idFrom);
 

@@ -244,7 +244,7 @@ namespace MELVELIX.ViewModel
                 Id = row.projstrukt_id,
                 ProjId = row.proj_id,
                 Name = row.projstrukt_name,
-                Action = row.teilprojekt_type == "offertstatus" ? OutlookBarActions.Proj_Offert : OutlookBarActions.Proj_Auftrag,
+                Action = row.teilprojekt_type == "offertstatus" ? OutlookBarActions.Proj_Offerte : OutlookBarActions.Proj_Auftrag,
                 Parent = parent,
                 Marked = row.projstrukt_vorlage == null ? false : row.projstrukt_vorlage.Value,
                 Icon = Utils.GetProjektIcon(row.txt_teilprojstatus_id == null ? 0 : row.txt_teilprojstatus_id.Value,

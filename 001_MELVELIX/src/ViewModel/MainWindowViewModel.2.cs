@@ -33,6 +33,7 @@ namespace MELVELIX.ViewModel
             BusyIndicator.SetBusy();
             SetOutlookVisibiliy();
             RecyclingContext = new RecyclingViewModel();
+            ArtikelContext = new ArtikelViewModel();
 
             GenerateOutlookItems(); 
             

@@ -71,7 +71,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
         }
@@ -86,7 +86,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
             // Collective orders come after the internal ones and before all ordinary orders.
@@ -97,7 +97,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
             // Ordinary orders (non-collective, non-internal) are added in status groups: finished
@@ -110,7 +110,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
             foreach (var row in TableProj.AllePanelbarProjekte
@@ -120,7 +120,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
             foreach (var row in TableProj.AllePanelbarProjekte
@@ -130,7 +130,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
             foreach (var row in TableProj.AllePanelbarProjekte
@@ -140,7 +140,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
 
             // Only this group also excludes ErstellungFormularId orders.
@@ -151,7 +151,7 @@ namespace MELVELIX.ViewModel
                     null)
                 {
                     var projId = item.ProjId;
-                    GenerateProjektItemsHelp(row, ref item, ref projId, includeReports: false, subItems: false);
+                    GenerateProjektItemsHelp(row, ref item, ref projId, false, false);
                 }
         }
         private void OpenSammelprojektWindow(OutlookBarItem obi,
@@ -230,7 +230,7 @@ namespace MELVELIX.ViewModel
             {
                 adr adr = null;
                 if (model.SelectedItem != null) TableAdr.AlleAdressenDic.TryGetValue(model.SelectedItem.Id, out adr);
-                var proj = TableProj.NewProjekt(model.PNr, model.PName, templateProj: templateProj, adr_DefaultZahlungsfrift: adr?.adr_DefaultZahlungsfrist);
+                var proj = TableProj.NewProjekt(model.PNr, model.PName, null, templateProj, adr?.adr_DefaultZahlungsfrist);
 
                 var newTPROBI = InsertNewProjektAoutlookItem(proj);
                 // SelectedItem is read here without a null check, unlike the address lookup above.
@@ -249,13 +249,13 @@ namespace MELVELIX.ViewModel
                 var jahr = templateRow.projstrukt_verrechnungsjahr ?? DateTime.Today.Year;
                 var newTPRO = NeueOfferte(newTPROBI,
                     model.TpName,
-                    OutlookBarActions.NeueAuftragsPosition,
-                    TableTxt.GetAuftragStatusAktivId(), verrechnungsjahr: jahr);
+                    OutlookBarActions.Proj_Auftrag,
+                    TableTxt.GetAuftragStatusAktivId(), null, jahr);
                 
 
                 // The template order is copied into the newly created order under its new name.
                 CopyTeilprojekt(templateRow.projstrukt_id, newTPRO.Id ?? 0, templateRow.projstrukt_name,
-                    model.TpName, altTpDonotNew: true);
+                    model.TpName, ovewriteTitle: true);
 
                 var row = newTPRO.VProj;
                 var projektOffertevm = Utils.GetProjektOfferteViewModel(row.proj_id, row.projstrukt_id);
@@ -275,7 +275,7 @@ namespace MELVELIX.ViewModel
                 // exists, a null description is passed.
                 var bemerkung = altProjektOffertevm.ProjektArtikel.FirstOrDefault(o =>
                     o.ProjStruktId == tpObi.VProj.projstrukt_id && o.ItemType == Bemerkung);
-                projektOffertevm.InsertPrireroBemerkung(row, neuerAbschnitt, artBeschreibung: bemerkung?.ArtBeschreibung);
+                projektOffertevm.InsertPrireroBemerkung(row, neuerAbschnitt, null, bemerkung?.ArtBeschreibung);
                 projektOffertevm.Save();
             }
         }
@@ -299,9 +299,9 @@ namespace MELVELIX.ViewModel
                 return;
             }
             var bezeichnung = "Gutschrift " + tpObi.VProj.projstrukt_name;
-            var newTp = NeueOfferte(tpObi.Parent, bezeichnung, OutlookBarActions.NeueAuftragsPosition,
+            var newTp = NeueOfferte(tpObi.Parent, bezeichnung, OutlookBarActions.Proj_Auftrag,
                 TableTxt.GetAuftragStatusZahlungseingangId(), null, tpObi.VProj.projstrukt_verrechnungsjahr ?? 0);
-            CopyTeilprojekt(tpObi.Id??0, newTp.VProj.projstrukt_id, tpObi.VProj.projstrukt_name, neuerName: bezeichnung,altTpDonotNew: true, altStatusClose: true);
+            CopyTeilprojekt(tpObi.Id??0, newTp.VProj.projstrukt_id, tpObi.VProj.projstrukt_name, newName: bezeichnung, ovewriteTitle: true, gutschrift: true);
 
             var projektOfferteVM = Utils.GetProjektOfferteViewModel(newTp.ProjId, newTp.VProj.projstrukt_id);
             // The credit note is rendered with the same document template as the sent invoice it
@@ -330,11 +330,11 @@ namespace MELVELIX.ViewModel
                 }
             }
             // The replacement order starts out active. Unlike the credit note, the source order is
-            // copied without altTpDonotNew and without altStatusClose.
+            // copied without ovewriteTitle and without gutschrift.
             bezeichnung = "Neu " + tpObi.VProj.projstrukt_name;
-            newTp = NeueOfferte(tpObi.Parent, bezeichnung, OutlookBarActions.NeueAuftragsPosition,
+            newTp = NeueOfferte(tpObi.Parent, bezeichnung, OutlookBarActions.Proj_Auftrag,
                 TableTxt.GetAuftragStatusAktivId(), null, tpObi.VProj.projstrukt_verrechnungsjahr ?? 0);
-            CopyTeilprojekt(tpObi.Id??0, newTp.VProj.projstrukt_id, tpObi.VProj.projstrukt_name, neuerName: bezeichnung, altTpDonotNew: false, altStatusClose: false);
+            CopyTeilprojekt(tpObi.Id??0, newTp.VProj.projstrukt_id, tpObi.VProj.projstrukt_name, newName: bezeichnung, ovewriteTitle: false, gutschrift: false);
             // The source order is closed only when the debtor update reports success. If it fails,
             // the source keeps its status while the credit note and the replacement order already
             // exist.

@@ -476,7 +476,7 @@ namespace MELVELIX.ViewModel
         #endregion
 
         #region -------------- Offerte Logik --------------
-        public OutlookBarItem NeueOfferte(OutlookBarItem item, string newName, OutlookBarActions action, int? statusId, int? idFrom)
+        public OutlookBarItem NeueOfferte(OutlookBarItem item, string newName, OutlookBarActions action, int? statusId, int? idFrom = null)
         {
             // Without a given year, the billing year is the current calendar year.
             return NeueOfferte(item, newName, action, statusId, idFrom, DateTime.Today.Year);

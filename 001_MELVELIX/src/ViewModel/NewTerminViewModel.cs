@@ -119,8 +119,9 @@ namespace MELVELIX.ViewModel
                 int i = 0;
                 while (i < TerminModel.Termine.Count && Datum > TerminModel.Termine[i].Datum)
                     i++;
-                // UserName comes from the current user, not from the selected UserId.
-                TerminModel.Termine.Insert(i, new TerminübersichtHolder { Termin = termin, ProjektName = ProjektName, UserName = Utils.UserName });
+                // The row shares the overview list (checked when its project is changed) and shows
+                // the selected user.
+                TerminModel.Termine.Insert(i, new TerminübersichtHolder { Termine = TerminModel.Termine, Termin = termin, ProjektName = ProjektName, UserName = TableUser.Users.FirstOrDefault(o => o.UserId == UserId)?.UserName });
             }
             UpdateEvents.TerminNew(ProjektId);
         }

@@ -267,7 +267,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_stundensatzRegie = value;
                     OnPropertyChanged(() => StundensatzRegie);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -397,7 +397,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_onlyPl = value;
                     OnPropertyChanged(() => OnlyPl);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -428,7 +428,7 @@ namespace MELVELIX.ViewModel
                     Proj.txt_objart_id = value;
                     OnPropertyChanged(() => ObjArtId);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -453,7 +453,7 @@ namespace MELVELIX.ViewModel
                         item.mandant_id = Proj.mandant_id;
                     }
 
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -488,7 +488,7 @@ namespace MELVELIX.ViewModel
                     OnPropertyChanged(() => Währung);
                     SaveProj(Proj);
 
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -504,7 +504,7 @@ namespace MELVELIX.ViewModel
                     OnPropertyChanged(() => Erstelldatum);
                     SaveProj(Proj);
 
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -544,7 +544,7 @@ namespace MELVELIX.ViewModel
                     Proj.txt_projstatus_id = value;
                     OnPropertyChanged(() => StatusId);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -559,7 +559,7 @@ namespace MELVELIX.ViewModel
                     Proj.mwsthead_id = value;
                     OnPropertyChanged(() => MwstHeadId);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -574,7 +574,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_rabatt = value;
                     OnPropertyChanged(() => Rabatt);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -599,7 +599,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_fristrg = value;
                     OnPropertyChanged(() => FristRg);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -614,7 +614,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_bestelldatum = value;
                     OnPropertyChanged(() => BestellDatum);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -629,7 +629,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_inbetriebnahme = value;
                     OnPropertyChanged(() => Inbetriebnahme);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -644,7 +644,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_bestellwahrscheinlichkeit = value;
                     OnPropertyChanged(() => Bestellwahrscheinlichkeit);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -659,7 +659,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_updatedatum = value;
                     OnPropertyChanged(() => UpdateDatum);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -674,7 +674,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_skonto = value;
                     OnPropertyChanged(() => Skonto);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -697,7 +697,7 @@ namespace MELVELIX.ViewModel
                     Proj.proj_fristskonto = value;
                     OnPropertyChanged(() => FristSkonto);
                     SaveProj(Proj);
-                    UpdateEvents.UpdateProjektView(proj: Proj);
+                    UpdateEvents.UpdateProjektView(Proj);
                 }
             }
         }
@@ -1000,7 +1000,7 @@ namespace MELVELIX.ViewModel
                 p.kundenName = name;
                 v = p;
             }
-            if (v != null) UpdateEvents.ChangeKundenName(item: v);
+            if (v != null) UpdateEvents.ChangeKundenName(v);
 
         }
 

@@ -593,7 +593,7 @@ namespace MELVELIX.ViewModel
                     e.PropertyName == nameof(item.ProjartikelEkp) ||
                     e.PropertyName == nameof(item.ProjartikelGkz) ||
                     e.PropertyName == nameof(item.GuiGewinnmarge) ||
-                e.PropertyName == nameof(item.UpdateKosten))
+                e.PropertyName == "UpdateKosten")
                 //Aufgrund dieser Veränderung werden die Kosten neu berechnet
                 {
                     // Handlers on the top-level rows are detached during recalculation so that the

@@ -189,8 +189,8 @@ namespace MELVELIX.ViewModel {
                             ProjektArtikelListItem child in
                                 allArtikel.Where(
                                     o =>
-                                        o.Id == verweis.ProjektOrt.projartikel_id &&
-                                        o.Id != verweis.ProjektOrt.projartikel_idto).ToList()) {
+                                        o.Id == verweis.ProjArtikel.projartikel_id &&
+                                        o.Id != verweis.ProjArtikel.projartikel_idto).ToList()) {
                             // Children are inserted one after another directly below the reference
                             // row; index grows with each insert so their order from allArtikel is
                             // kept.
@@ -214,7 +214,7 @@ namespace MELVELIX.ViewModel {
                             allArtikel.Where(
                                 o => o.ItemType == Constants.ProjektArtikelListItemType.Abschnitt && o.Id != verweis.Id)
                                 .OrderBy(o => o.ProjartikelOrder)
-                                .First(o => o.Id == verweis.ProjektOrt.projartikel_id);
+                                .First(o => o.Id == verweis.ProjArtikel.projartikel_id);
                         ProjektArtikel[index + 1].Prev = ProjektArtikel[index - 1];
                     }
                 }
