@@ -57,3 +57,15 @@ namespace Telerik.Windows.Documents.FormatProviders.Html
         public string Html { get => (string)GetValue(HtmlProperty); set => SetValue(HtmlProperty, value); }
     }
 }
+
+namespace Telerik.Windows.Documents.FormatProviders.Rtf
+{
+    /// <summary>Puts RTF into the bound rich text box; the RTF import is not rebuilt.</summary>
+    public class RtfDataProvider : FrameworkElement
+    {
+        public static readonly DependencyProperty RichTextBoxProperty = DependencyProperty.Register(nameof(RichTextBox), typeof(RadRichTextBox), typeof(RtfDataProvider));
+        public static readonly DependencyProperty RtfProperty = DependencyProperty.Register(nameof(Rtf), typeof(string), typeof(RtfDataProvider), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public RadRichTextBox RichTextBox { get => (RadRichTextBox)GetValue(RichTextBoxProperty); set => SetValue(RichTextBoxProperty, value); }
+        public string Rtf { get => (string)GetValue(RtfProperty); set => SetValue(RtfProperty, value); }
+    }
+}

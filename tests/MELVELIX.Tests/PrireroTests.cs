@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using MELVELIX.Prirero;
 using Xunit;
 
@@ -70,7 +72,7 @@ public class PrireroTests
   });
 
   [Fact]
-  public void HeadRecordsReadTheirLastField() => InSwissCulture(() =>
+  public void OtherRecordsReadTheirFieldsByPosition() => InSwissCulture(() =>
   {
     var cols = Cols(8);
     cols[7] = "-80.05";
@@ -81,4 +83,26 @@ public class PrireroTests
     Assert.Equal("c5", new KvSatz("KV", cols).GetSringValue(KvSatz.KvFelder.Vermerke));
     Assert.Equal("c4", new DnSatz("DN", cols).GetSringValue(D3Satz.KvFelder.Versionsnummer));
   });
+
+  [Fact]
+  public void PowerSuiteHangsRecordsUnderTheirKdAndDd()
+  {
+    var suite = new PowerSuite();
+    var lines = new[] { "KS;vor KD", "DN;vor DD", "KD;1", "KS;1", "KC;1", "KV;1", "K0;1", "K1;1", "DD;1", "DN;1", "D4;1", "XX;1", "KD;2", "DD;2", "DD;3" };
+    typeof(PowerSuite).GetMethod("LoadZolldeklaration", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(suite, new object[] { lines });
+    var kd = (List<KdSatz>)typeof(PowerSuite).GetField("_kd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(suite);
+    Assert.Equal(2, kd.Count);
+    Assert.Equal("1", kd[0].GetSringValue(KdSatz.KdFelder.Mandantennummer));
+    Assert.Equal("1", Assert.Single(kd[0].KS).GetSringValue(KsSatz.KsFelder.Mandantennummer));
+    Assert.Single(kd[0].KC);
+    Assert.Single(kd[0].KV);
+    Assert.Single(kd[0].K1);
+    Assert.NotNull(kd[0].K0);
+    var dd = Assert.Single(kd[0].DD);
+    Assert.Equal("1", Assert.Single(dd.DN).GetSringValue(D3Satz.KvFelder.Mandantennummer));
+    Assert.Single(dd.D4);
+    Assert.Null(kd[1].K0);
+    Assert.Empty(kd[1].KS);
+    Assert.Equal(new[] { "2", "3" }, kd[1].DD.Select(d => d.GetSringValue(DdSatz.DdFelder.Mandantennummer)));
+  }
 }

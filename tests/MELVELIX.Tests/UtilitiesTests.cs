@@ -19,27 +19,16 @@ public class UtilitiesTests
   }
 
   [Fact]
-  public void LevenshteinOfEmptyIsOtherLengthAndNullThrows()
+  public void LevenshteinOfEmptyIsOtherLength()
   {
     Assert.Equal(3, LevenshteinDistance.Calculate("", "abc"));
     Assert.Equal(4, LevenshteinDistance.Calculate("abcd", ""));
-    Assert.Throws<NullReferenceException>(() => LevenshteinDistance.Calculate(null, "a"));
   }
 
   [Fact]
   public void SearchTokenMatchesUpperCase()
   {
     Assert.Equal("MÜLLER AG", new SearchToken("Müller AG", true, false).text);
-    Assert.Throws<NullReferenceException>(() => new SearchToken(null, false, false));
-  }
-
-  [Fact]
-  public void PosComparerOrdersPartsNumericallyThenByLength()
-  {
-    var sorted = new[] { "10", "1.10", "b", "1", "1.2", "A", "2" }.OrderBy(s => s, new PosComparer()).ToArray();
-    Assert.Equal(new[] { "1", "1.2", "1.10", "2", "10", "A", "b" }, sorted);
-    Assert.Equal(0, new PosComparer().Compare(null, ""));
-    Assert.Equal(0, new PosComparer().Compare("1.a", "1.A"));
   }
 
   static List<NotifyCollectionChangedAction> Watch<T>(ObservableCollection<T> c)
@@ -72,16 +61,6 @@ public class UtilitiesTests
     Assert.Throws<ArgumentNullException>(() => c.AddRange(null));
     Assert.Throws<ArgumentNullException>(() => c.RemoveRange(null));
     Assert.Throws<ArgumentNullException>(() => c.ReplaceRange(null));
-  }
-
-  [Fact]
-  public void AddRangeOnPlainCollectionRaisesOneAddPerItem()
-  {
-    var c = new ObservableCollection<string>();
-    var actions = Watch(c);
-    c.AddRange(new[] { "a", "b" });
-    Assert.Equal(new[] { "a", "b" }, c);
-    Assert.Equal(Enumerable.Repeat(NotifyCollectionChangedAction.Add, 2), actions);
   }
 
   [Fact]

@@ -192,7 +192,7 @@ namespace MELVELIX.View
 			MainWindowViewModel vm = this.DataContext as MainWindowViewModel;
 			if (vm != null)
 			{
-				if(_dataGridMoving)
+				if(_dataGridMoving && Utils.DragDropSource == Utils.DragDropSourceWindow.ProjektWindow)
 				{
 					// Moving a row needs a target row; a drop on empty grid space is ignored. A
 					// new article from the tree may be dropped without a row, and then a null

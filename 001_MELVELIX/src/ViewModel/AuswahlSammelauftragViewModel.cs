@@ -2,7 +2,7 @@ using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Collections.Generic;
 using System.Linq;
 
