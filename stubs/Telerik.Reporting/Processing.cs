@@ -43,8 +43,3 @@ namespace Telerik.Reporting.Processing
         public byte[] DocumentBytes { get; set; }
     }
 }
-
-namespace Telerik.Reporting.XmlSerialization
-{
-    public class ReportXmlSerializer { }
-}

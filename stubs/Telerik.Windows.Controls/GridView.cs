@@ -48,7 +48,6 @@ namespace Telerik.Windows.Controls
         public SelectionMode SelectionMode { get; set; }
         public GroupRenderMode GroupRenderMode { get; set; }
         public DataTemplate HierarchyChildTemplate { get; set; }
-        public DataTemplate RowDetailsTemplate { get; set; }
         public Style RowStyle { get; set; }
         public StyleSelector RowStyleSelector { get; set; }
         public object CurrentItem { get; set; }

@@ -14,7 +14,6 @@ using Telerik.Windows.Documents.Model;
 using System.Windows;
 using Telerik.Reporting.Processing;
 using Telerik.Reporting;
-using Telerik.Reporting.XmlSerialization;
 
 namespace MELVELIX.ViewModel
 {
