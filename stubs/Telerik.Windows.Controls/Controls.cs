@@ -109,6 +109,7 @@ namespace Telerik.Windows.Controls
     {
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadTreeView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
+        public bool IsDragDropEnabled { get; set; }
         public event RadRoutedEventHandler ItemClick;
         public event RadRoutedEventHandler ItemDoubleClick;
         public event RadRoutedEventHandler Expanded;

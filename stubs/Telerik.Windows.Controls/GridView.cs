@@ -48,6 +48,7 @@ namespace Telerik.Windows.Controls
         public SelectionMode SelectionMode { get; set; }
         public GroupRenderMode GroupRenderMode { get; set; }
         public DataTemplate HierarchyChildTemplate { get; set; }
+        public DataTemplateSelector HierarchyChildTemplateSelector { get; set; }
         public Style RowStyle { get; set; }
         public StyleSelector RowStyleSelector { get; set; }
         public object CurrentItem { get; set; }
@@ -67,6 +68,8 @@ namespace Telerik.Windows.Controls
         public void Rebind() => base.Items.Refresh();
         public void ScrollIntoView(object dataItem) => (ItemContainerGenerator.ContainerFromItem(dataItem) as FrameworkElement)?.BringIntoView();
         public void ExportToXlsx(Stream stream, GridViewDocumentExportOptions options) { }
+        public void ExpandAllHierarchyItems() { }
+        public void CollapseAllHierarchyItems() { }
     }
 
     public class GridViewColumnCollection : ObservableCollection<GridViewColumn>
