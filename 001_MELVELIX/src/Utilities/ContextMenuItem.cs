@@ -1,19 +1,24 @@
+using System.ComponentModel;
 using System.Windows.Media;
 
 namespace MELVELIX.Utilities
 {
     /// <summary>
     /// One entry of a context menu. The menu item's Header carries the entry, so the click
-    /// handler gets Action, Id and Data back from it; SubItems form the submenu.
+    /// handler gets Action, Id and Data back from it; SubItems form the submenu. A renamed or
+    /// switched entry notifies the menu that shows it.
     /// </summary>
-    public class ContextMenuItem
+    public class ContextMenuItem : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public ContextMenuItem()
         {
             SubItems = new ObservableCollectionExt<ContextMenuItem>();
         }
 
-        public string Text { get; set; }
+        string _text;
+        public string Text { get { return _text; } set { _text = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Text))); } }
         public string IconPath { get; set; }
         public Constants.ContextMenuActions Action { get; set; }
         public int? Id { get; set; }
@@ -24,7 +29,8 @@ namespace MELVELIX.Utilities
         /// <summary>
         /// Entries are enabled unless a caller switches them off.
         /// </summary>
-        public bool IsEnabled { get; set; } = true;
+        bool _isEnabled = true;
+        public bool IsEnabled { get { return _isEnabled; } set { _isEnabled = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsEnabled))); } }
 
         public Brush TextColor { get; set; }
 

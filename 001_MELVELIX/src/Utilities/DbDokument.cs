@@ -109,6 +109,7 @@ namespace MELVELIX.Utilities
                     BDE.SaveChanges();
                 }
                 File.Delete(file);
+                OpenPerDokument(perdokId, path);
                 return 0;
             }
             catch (Exception ex)

@@ -49,6 +49,12 @@ namespace MELVELIX.View
             if (e.Key == Key.Back) e.Handled = true;
         }
 
+        private void GridDeleting(object sender, GridViewDeletingEventArgs e)
+        {
+            // A person is deleted from Adressen; the Delete key takes no one off this list.
+            e.Cancel = true;
+        }
+
         private void ContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // The grid is handed to the view model and the filter reapplied on every DataContext
