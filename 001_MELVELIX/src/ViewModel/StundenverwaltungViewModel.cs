@@ -66,7 +66,20 @@ namespace MELVELIX.ViewModel
         public RadGridView StundenverwaltungGrid { get; set; }
 
         public RadGridView CurrentGrid { get; set; }
-        public RadDataPager CurrentPager { get; set; }
+        private RadDataPager _currentPager;
+        /// <summary>
+        /// The page hands its pager over only after Update… has loaded the rows, so the pager gets
+        /// the page size of the loaded view here: paged views (a load type) 100 rows, the others all.
+        /// </summary>
+        public RadDataPager CurrentPager
+        {
+            get { return _currentPager; }
+            set
+            {
+                _currentPager = value;
+                InitPager(string.IsNullOrEmpty(_loadType));
+            }
+        }
 
         public RelayCommand<GridViewRowValidatingEventArgs> RowValidating { get; set; }
         public RelayCommand<GridViewDeletingEventArgs> RowDeleting { get; set; }
@@ -720,9 +733,9 @@ namespace MELVELIX.ViewModel
         private void ExecutePrint()
         {
             BusyIndicator.SetBusy();
-            if (StundenverwaltungGrid != null)
+            if (CurrentGrid != null)
             {
-                StundenverwaltungGrid.Print(new PrintSettings { GroupHeaderBackground = Colors.White, HeaderBackground = Colors.Gainsboro, RowBackground = Colors.White, Orientation = Telerik.Windows.Documents.Model.PageOrientation.Landscape });
+                CurrentGrid.Print(new PrintSettings { GroupHeaderBackground = Colors.White, HeaderBackground = Colors.Gainsboro, RowBackground = Colors.White, Orientation = Telerik.Windows.Documents.Model.PageOrientation.Landscape });
             }
         }
 
@@ -734,9 +747,9 @@ namespace MELVELIX.ViewModel
         private void ExecutePreview()
         {
             BusyIndicator.SetBusy();
-            if (StundenverwaltungGrid != null)
+            if (CurrentGrid != null)
             {
-                StundenverwaltungGrid.PrintPreview(new PrintSettings { GroupHeaderBackground = Colors.Gainsboro, HeaderBackground = Colors.Gainsboro, RowBackground = Colors.White, Orientation = Telerik.Windows.Documents.Model.PageOrientation.Landscape });
+                CurrentGrid.PrintPreview(new PrintSettings { GroupHeaderBackground = Colors.Gainsboro, HeaderBackground = Colors.Gainsboro, RowBackground = Colors.White, Orientation = Telerik.Windows.Documents.Model.PageOrientation.Landscape });
             }
         }
 
