@@ -44,6 +44,9 @@ namespace MELVELIX.Reporting
             this.hSelbstkosten = new TextBox { Name = "hSelbstkosten", Location = new PointU(Unit.Cm(15D), Unit.Cm(0.7D)), Size = new SizeU(Unit.Cm(1.7D), Unit.Cm(0.5D)), Value = "Preis", Style = { BackgroundColor = System.Drawing.Color.Gainsboro, Font = { Bold = true }, TextAlign = HorizontalAlign.Right } };
             this.hTotalArtikel = new TextBox { Name = "hTotalArtikel", Location = new PointU(Unit.Cm(16.7D), Unit.Cm(0.7D)), Size = new SizeU(Unit.Cm(1.8D), Unit.Cm(0.5D)), Value = "Total", Style = { BackgroundColor = System.Drawing.Color.Gainsboro, Font = { Bold = true }, TextAlign = HorizontalAlign.Right } };
             this.ArtikelNr = new TextBox { Name = "ArtikelNr", Location = new PointU(Unit.Cm(0D), Unit.Cm(0D)), Size = new SizeU(Unit.Cm(2.2D), Unit.Cm(0.5D)), Value = "= Fields.ArtikelNr", CanGrow = true };
+            // The article-number column shows only on the lists asked for with article numbers.
+            this.hArtikelNr.Bindings.Add(new Binding("Visible", "=Fields.ArtikelNrVisible"));
+            this.ArtikelNr.Bindings.Add(new Binding("Visible", "=Fields.ArtikelNrVisible"));
             this.Artikel = new TextBox { Name = "Artikel", Location = new PointU(Unit.Cm(2.2D), Unit.Cm(0D)), Size = new SizeU(Unit.Cm(6.3D), Unit.Cm(0.5D)), Value = "= Fields.Artikel", CanGrow = true };
             this.Verpackungseinheit = new TextBox { Name = "Verpackungseinheit", Location = new PointU(Unit.Cm(8.5D), Unit.Cm(0D)), Size = new SizeU(Unit.Cm(2D), Unit.Cm(0.5D)), Value = "= Fields.Verpackungseinheit", CanGrow = true };
             this.EinheitName = new TextBox { Name = "EinheitName", Location = new PointU(Unit.Cm(10.5D), Unit.Cm(0D)), Size = new SizeU(Unit.Cm(1.5D), Unit.Cm(0.5D)), Value = "= Fields.EinheitName", CanGrow = true };

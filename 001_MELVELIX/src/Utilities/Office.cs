@@ -67,11 +67,20 @@ namespace MELVELIX.Utilities
 
         public static void ExportProjekteToExcel(ObservableCollection<OutlookBarItem> items)
         {
-            var rows = items.Where(i => i.VProj != null).Select(i => i.VProj).Select(p => (IList<object>)new List<object>
+            var rows = Teilprojekte(items).Select(p => (IList<object>)new List<object>
             {
                 p.proj_nr, p.proj_name, p.projstrukt_name, p.kundenName, (p.plVorname + " " + p.plNachname).Trim(), p.teilprojekt_type, p.teilprojekt_status, p.proj_erstelldatum, p.sum_stunden, p.sum_kosten, p.zahlungsbetrag
             });
             Export("Projekte", $"Projekte {DateTime.Today:dd.MM.yyyy}", new List<string> { "Nr", "Projekt", "Teilprojekt", "Kunde", "Projektleiter", "Typ", "Status", "Erstellt", "Stunden", "Kosten", "Zahlungen" }, rows);
+        }
+
+        /// <summary>
+        /// Every sub-project of the given projects; a project without sub-projects stands for
+        /// itself.
+        /// </summary>
+        private static IEnumerable<v_projekteInPanelbar> Teilprojekte(IEnumerable<OutlookBarItem> items)
+        {
+            return items.SelectMany(i => i.MenuItems.Count > 0 ? i.MenuItems : new List<OutlookBarItem> { i }).Where(i => i.VProj != null).Select(i => i.VProj);
         }
 
         /// <summary>
@@ -98,7 +107,7 @@ namespace MELVELIX.Utilities
         public static void ExportArtikelCalcToExcel(ObservableCollection<OutlookBarItem> items)
         {
             var rows = new List<IList<object>>();
-            foreach (var p in items.Where(i => i.VProj != null).Select(i => i.VProj))
+            foreach (var p in Teilprojekte(items))
                 foreach (var a in DBService.BDE.projartikel.Where(o => o.projstrukt_id == p.projstrukt_id).OrderBy(o => o.projartikel_order).ToList())
                     rows.Add(new List<object> { p.proj_nr, p.proj_name, p.projstrukt_name, a.projartikel_pos, a.projartikel_name, a.projartikel_menge, a.projartikel_ekp, a.projartikel_gkz, a.projartikel_marge, a.projartikel_preis, a.projartikel_total, a.proartikel_selbstkosten });
             Export("Kalkulation", $"Kalkulation {DateTime.Today:dd.MM.yyyy}", new List<string> { "Nr", "Projekt", "Teilprojekt", "Pos", "Artikel", "Menge", "EKP", "GKZ", "Marge", "Preis", "Total", "Selbstkosten" }, rows);

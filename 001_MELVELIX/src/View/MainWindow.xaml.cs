@@ -83,7 +83,10 @@ namespace MELVELIX.View
 
         private void OutlookMenuClick(object sender, RadRoutedEventArgs e)
         {
-            if (!((e.OriginalSource as RadMenuItem)?.Header is ContextMenuItem item) || item.SubItems.Count > 0)
+            // An entry with sub-entries only opens them, except an offer or order status filter:
+            // clicked as a whole it shows that status for every object type.
+            if (!((e.OriginalSource as RadMenuItem)?.Header is ContextMenuItem item) || item.SubItems.Count > 0
+                && item.Action != Constants.ContextMenuActions.Proj_OfferteFilterItem && item.Action != Constants.ContextMenuActions.Proj_AuftragFilterItem)
                 return;
             switch (item.Action)
             {

@@ -865,6 +865,9 @@ namespace MELVELIX.View
 
         private void KostenEinnahmenCockpitRowLoaded(object sender, RowLoadedEventArgs e)
         {
+            // Each level's grid shows its Childs through this same template, so every level can be opened.
+            var levelGrid = (RadGridView)sender;
+            levelGrid.HierarchyChildTemplate = (DataTemplate)levelGrid.FindResource("CockpitDetailTemplate");
             var row = e.Row as GridViewRow;
             var item = e.DataElement as CockbitItem;
             var context = DataContext as MainWindowViewModel;

@@ -43,6 +43,17 @@ namespace MELVELIX.View
 				Utils.DesignMode = DesignerProperties.GetIsInDesignMode(this) || Utils.DesignMode;
 
 				DataContextChanged += ContextChanged;
+				Telerik.Windows.DragDrop.DragDropManager.AddGiveFeedbackHandler(ArtikelTree, OnGiveFeedback);
+				Telerik.Windows.DragDrop.DragDropManager.AddGiveFeedbackHandler(MobilienTree, OnGiveFeedback);
+				foreach (var grid in new[] { DokumentGrid, KreditorenGrid, EmailGrid, BilderGrid })
+				{
+					Telerik.Windows.DragDrop.DragDropManager.AddDragEnterHandler(grid, DragEnterHandler, true);
+					Telerik.Windows.DragDrop.DragDropManager.AddDragLeaveHandler(grid, DragLeaveHandler, true);
+				}
+				Telerik.Windows.DragDrop.DragDropManager.AddDropHandler(DokumentGrid, DragDropHandlerDoks);
+				Telerik.Windows.DragDrop.DragDropManager.AddDropHandler(KreditorenGrid, DragDropHandlerKreditor);
+				Telerik.Windows.DragDrop.DragDropManager.AddDropHandler(EmailGrid, DragDropHandlerEmails);
+				Telerik.Windows.DragDrop.DragDropManager.AddDropHandler(BilderGrid, DragDropHandlerBilder);
 
 				// "Freigabe" must match the UniqueName of the StundenGrid column in the XAML; the
 				// indexer returns nothing for an unknown name, so the next line would throw and
@@ -84,7 +95,7 @@ namespace MELVELIX.View
 
 		/// <summary>
 		/// Runs whenever the page gets a new view model. It restores the stored tab index and hands
-		/// the hours grid to the approval context. The bounds check skips restoring when the index
+		/// the grids to their contexts. The bounds check skips restoring when the index
 		/// is -1 or beyond the tabs present; for example, index 2 with two tabs leaves the current
 		/// tab as it is.
 		/// </summary>
@@ -101,6 +112,11 @@ namespace MELVELIX.View
 				// approval context always sees the current selection.
 				context.StundenfreigabeContext.SelectedStunden = StundenGrid.SelectedItems;
 				context.StundenfreigabeContext.Grid = StundenGrid;
+				context.LagermaterialContext.Grid = StuecklisteGrid;
+				context.KreditorenContext.Grid = KreditorenGrid;
+				context.TicketContext.Grid = TicketGrid;
+				context.DokumentContext.Grid = DokumentGrid;
+				context.MobilienContext.Grid = MobilienGrid;
 			}
 		}
 
@@ -313,6 +329,28 @@ namespace MELVELIX.View
 					}
 
 				}
+			}
+		}
+
+		private void KreditorHeadContextMenuOpening(object sender, RadRoutedEventArgs e)
+		{
+			BusyIndicator.SetBusy();
+			KreditorenGrid.CommitEdit();
+			RadContextMenu contextMenu = sender as RadContextMenu;
+			MainWindowViewModel contextView = DataContext as MainWindowViewModel;
+
+			if (contextView?.KreditorenContext != null && contextMenu != null)
+			{
+				KreditorHeadHolder head = null;
+
+				GridViewRow clickedRow = contextMenu.GetClickedElement<GridViewRow>();
+				if (clickedRow?.Item != null)
+				{
+					head = clickedRow.Item as KreditorHeadHolder;
+					clickedRow.CommitEdit();
+				}
+
+				contextMenu.ItemsSource = contextView.KreditorenContext.GetContextHeadMenuItems(head);
 			}
 		}
 
@@ -597,6 +635,9 @@ namespace MELVELIX.View
 
 		private void KostenEinnahmenCockpitRowLoaded(object sender, RowLoadedEventArgs e)
 		{
+			// Each level's grid shows its Childs through this same template, so every level can be opened.
+			var levelGrid = (RadGridView)sender;
+			levelGrid.HierarchyChildTemplate = (DataTemplate)levelGrid.FindResource("KostenEinnahmenCockpitTemplate");
 			GridViewRow row = e.Row as GridViewRow;
 			CockbitItem cockbitItem = e.DataElement as CockbitItem;
 			MainWindowViewModel contextView = DataContext as MainWindowViewModel;

@@ -71,7 +71,7 @@ namespace MELVELIX.View {
         var v = TableProj.AllePanelbarProjekte.Where(o => o.projstrukt_id == zh?.Zolldeklaration.projstrukt_id).FirstOrDefault();
 
         vm.GoToProject(v?.proj_id ?? 0);
-        vm.GoToProjectStrukt(zh?.Zolldeklaration.projstrukt_id ?? 0, v?.proj_id ?? 0);
+        vm.GoToProjectStrukt(v?.proj_id ?? 0, zh?.Zolldeklaration.projstrukt_id ?? 0);
       }
     }
   }

@@ -951,10 +951,10 @@ namespace MELVELIX.ViewModel
             BDEService.DBService.BDE.SaveChanges();
             if(Grid!=null)
             {
-                // Puts the new row into edit mode on the third column, so the user can name the
-                // document at once.
+                // Puts the new row into edit mode on the first column, the document name, so the
+                // user can name the document at once.
                 Grid.CurrentItem = newDok;
-                Grid.CurrentColumn = Grid.Columns[2];
+                Grid.CurrentColumn = Grid.Columns[0];
                 Grid.BeginEdit();
             }
 

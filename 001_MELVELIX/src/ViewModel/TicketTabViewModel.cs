@@ -190,8 +190,8 @@ namespace MELVELIX.ViewModel
             // sorting rather than the full Tickets list.
             foreach (TicketHolder item in Grid.Items)
             {
-                user erfasser = Users.FirstOrDefault(o => o.per_id == item.Ticket.user_id_erfasser);
-                user zustaendig = Users.FirstOrDefault(o => o.per_id == item.Ticket.user_id_zustaendig);
+                user erfasser = Users.FirstOrDefault(o => o.user_id == item.Ticket.user_id_erfasser);
+                user zustaendig = Users.FirstOrDefault(o => o.user_id == item.Ticket.user_id_zustaendig);
                 // The zero project and customer widths hide those columns in the project-level
                 // report. The fixed positions lay out the remaining columns.
                 TicketDataSource.DataItems.Add(new TicketDataItem

@@ -375,7 +375,7 @@ namespace MELVELIX.ViewModel
       {
         Tickets.Add(new V_TicketHolder()
         {
-          Ticket = ticket, 
+          Ticket = ticket, Projekte = Projekte, ProjektName = ticket.proj_name,
           Sec = Sec
         });
       }
