@@ -1,4 +1,6 @@
 // Stand-in for the Excel interop types that MELVELIX does not declare itself: Excel is a host and is not reached here.
+// AppEvents_WorkbookBeforeCloseEventHandler stands here, not in MELVELIX's own interop folder (left out of its build),
+// because Application.WorkbookBeforeClose is typed by it and this assembly cannot see MELVELIX's types.
 
 namespace Microsoft.Office.Interop.Excel
 {

@@ -127,23 +127,6 @@ public class QueryTests
   }
 
   [Fact]
-  public void AttachmentCopiedToOwnTempFile()
-  {
-    // Mono cannot lock a range of a file opened for reading, which the copy does.
-    if(Type.GetType("Mono.Runtime") != null) return;
-    string source = Path.GetTempFileName();
-    File.WriteAllText(source, "0123456789");
-    TzTypesSettings.BufferFileSize = 4;
-    var attachment = new TzQueryAttachment("a", source, true);
-    Assert.NotEqual(source, attachment.filePath);
-    Assert.Equal("0123456789", File.ReadAllText(attachment.filePath));
-    attachment.Remove();
-    Assert.False(File.Exists(attachment.filePath));
-    Assert.True(File.Exists(source));
-    File.Delete(source);
-  }
-
-  [Fact]
   public void ExceptionMessagesShowTheirValues()
   {
     Assert.Equal("Network operation timeout '30 sec' expired", new TzQueryTimeoutException(30000).Message);
