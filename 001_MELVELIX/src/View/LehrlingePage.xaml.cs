@@ -26,7 +26,10 @@ namespace MELVELIX.View
         {
             // The apprentice view model fills and lays out the grid itself.
             if (DataContext is MainWindowViewModel context && context.LehrlingeContext != null)
+            {
                 context.LehrlingeContext.Grid = Grid;
+                context.LehrlingeContext.Update();
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Scheduling;
@@ -9,6 +10,7 @@ using BDEModel;
 using System.Windows;
 using System.Threading;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media.Animation;
 
 namespace MELVELIX.ViewModel
@@ -46,7 +48,53 @@ namespace MELVELIX.ViewModel
         #region Public Methods
         public void Update()
         {
+            // The page hands its grid over when it is shown and calls Update then.
+            if (Grid == null) return;
 
+            var heute = DateTime.Now.Date;
+            var bis = heute.AddDays(_anzahl_tage);
+
+            // Apprentices are the staff whose wage group is named "Lehrling" or "Lernender", as
+            // PersonalViewModel finds them, registered within the shown days.
+            var lehrlinge = TableLohngruppe.Lohngruppe.Where(o => (o.lohngruppe_name.Contains("Lehrling") || o.lohngruppe_name.Contains("Lernender")) && o.lohngruppe_aktiv).Select(o => o.lohngruppe_id).ToList();
+            var perIds = DBService.BDE.perreg.Where(p => p.perreg_von <= bis && (p.perreg_bis == null || p.perreg_bis >= heute)).ToList()
+                .Where(p => p.lohngruppe_id.HasValue && lehrlinge.Contains(p.lohngruppe_id.Value)).Select(p => p.per_id).ToList();
+
+            // The absences as FerienplanungViewModel reads them: hour entries with an absence
+            // approval or on an absence work type.
+            var absenzen = DBService.BDE.v_std_alle
+                .Where(f => f.std_datum >= heute && f.std_datum < bis && (f.std_absenzfreigabe > 0 || f.txt_produktiv_sys == "absenz")).ToList();
+
+            _data.Clear();
+            foreach (var per in TablePer.PersonalAuswahl.Where(p => perIds.Contains(p.per_id)).GroupBy(p => p.per_id).Select(g => g.First()).OrderBy(p => p.per_name))
+            {
+                var row = new LehrlingRow(_data, per.per_id, per.per_name);
+                //für jeden Tag im Zielzeitraum eine Zelle anlegen, abwesend wo eine Absenz gebucht ist
+                for (int i = 0; i < _anzahl_tage; i++)
+                {
+                    var d = heute.AddDays(i);
+                    row.Tage.Add(new LehrlingDateCell(row, d) { Abwesend = absenzen.Any(a => a.per_id == per.per_id && a.std_datum.Date == d) });
+                }
+                _data.Add(row);
+            }
+
+            // A page already shown keeps its grid, so the columns are laid out anew.
+            Grid.Columns.Clear();
+            Grid.Columns.Add(new GridViewDataColumn() { Name = "Name", Header = "Name", DataMemberBinding = new Binding("Name") });
+            for (int i = 0; i < _anzahl_tage; i++)
+            {
+                var dayCol = new GridViewDataColumn()
+                {
+                    Name = "Datum_" + heute.AddDays(i).ToString("ddMMyyyy"),
+                    Header = new TextBlock() { Text = heute.AddDays(i).ToString("dd.MM."), ToolTip = "Woche " + heute.AddDays(i).getWochenNr() },
+                    DataMemberBinding = new Binding("Tage[" + i.ToString() + "].Content"),
+                };
+                Grid.Columns.Add(dayCol);
+            }
+
+            Grid.AutoGenerateColumns = false;
+            Grid.LeftFrozenColumnCount = 1;
+            Grid.ItemsSource = _data;
         }
 
         #endregion

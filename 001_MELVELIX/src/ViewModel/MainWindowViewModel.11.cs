@@ -589,6 +589,7 @@ namespace MELVELIX.ViewModel
             // A page already shown is not loaded again, so the new instance takes its grid here.
             LehrlingeContext.Grid = (MainFrame?.Content as LehrlingePage)?.Grid;
             ActualFrame = "LehrlingePage.xaml";
+            LehrlingeContext.Update();
             _currentContext = LehrlingeContext;
         }
 
