@@ -62,6 +62,11 @@ namespace MELVELIX.View
 			DragDropManager.AddDragEnterHandler(ArtikelGrid, DragEnterHandler, true);
 			DragDropManager.AddDragLeaveHandler(ArtikelGrid, DragLeaveHandler, true);
 			DragDropManager.AddDropHandler(ArtikelGrid, DragDropHandler);
+			DragDropManager.AddDragInitializeHandler(ArtikelTree, TreeOnDragInit);
+			DragDropManager.AddGiveFeedbackHandler(ArtikelTree, OnGiveFeedback);
+			DragDropManager.AddDragEnterHandler(ArtikelTree, TreeDragEnterHandler, true);
+			DragDropManager.AddDragLeaveHandler(ArtikelTree, TreeDragLeaveHandler, true);
+			DragDropManager.AddDropHandler(ArtikelTree, TreeDragDropHandler, true);
 				              
 			// One drag visual is built once and reused for every row drag; GridOnDragInit only
 			// rewrites the texts and font weights of its three text blocks.
@@ -174,15 +179,18 @@ namespace MELVELIX.View
 
 		private void CollapseAllFunction()
 		{
+			ProjektOfferteViewModel.ArtikelGrid.CollapseAllHierarchyItems();
 		}
 
 		private void ExpandAllFunction()
 		{
+			ProjektOfferteViewModel.ArtikelGrid.ExpandAllHierarchyItems();
 		}
 
 		/// <summary>
-		/// Two kinds of drop land here: a row moved inside the grids (_dataGridMoving, set in
-		/// GridOnDragInit) or a catalogue article dragged in from the tree (TreeOnDragInit clears
+		/// Three kinds of drop land here: a row moved inside the grids (_dataGridMoving, set in
+		/// GridOnDragInit), a row dragged from another project window (it is not this page's
+		/// _movingArtikel) or a catalogue article dragged in from a tree (TreeOnDragInit clears
 		/// the flag).
 		/// </summary>
 		private void DragDropHandler(object sender, DragEventArgs e)
@@ -192,7 +200,22 @@ namespace MELVELIX.View
 			MainWindowViewModel vm = this.DataContext as MainWindowViewModel;
 			if (vm != null)
 			{
-				if(_dataGridMoving && Utils.DragDropSource == Utils.DragDropSourceWindow.ProjektWindow)
+				// A drag does not activate the window it ends in: this window's offer and grid are
+				// made the current ones, as ProjektWindow.WindowActivated does, so the drop goes into
+				// this offer and not into the one of the last activated window.
+				var window = Window.GetWindow(this);
+				if (window?.DataContext is ProjektOfferteViewModel offerte)
+				{
+					vm.ProjektOfferteContext = offerte;
+					ProjektOfferteViewModel.ArtikelGrid = ArtikelGrid;
+					window.Activate();
+				}
+
+				if (Utils.DragDropSource == Utils.DragDropSourceWindow.ProjektWindow && Utils.SelectedProjektArtikel != _movingArtikel)
+				{
+					vm.ProjektOfferteContext.CopyArtikelFromOtherWindow(Utils.SelectedProjektArtikel, artikelRow?.Item as ProjektArtikelListItem, e.OriginalSource as RadGridView ?? (e.OriginalSource as FrameworkElement).ParentOfType<RadGridView>(), _actualColumnIndex);
+				}
+				else if(_dataGridMoving && Utils.DragDropSource == Utils.DragDropSourceWindow.ProjektWindow)
 				{
 					// Moving a row needs a target row; a drop on empty grid space is ignored. A
 					// new article from the tree may be dropped without a row, and then a null
@@ -211,14 +234,15 @@ namespace MELVELIX.View
 		}
 
 		/// <summary>
-		/// Resets the move flag and column index first, so a tree drag never reuses state left over
-		/// from an earlier grid drag.
+		/// Resets the move flag, column index and drag source first, so a tree drag never reuses
+		/// state left over from an earlier grid drag.
 		/// </summary>
 		private void TreeOnDragInit(object sender, DragInitializeEventArgs e)
 		{
 			var artikel = Utils.SelectedArtikel;
 			_dataGridMoving = false;
 			_actualColumnIndex = -1;
+			Utils.DragDropSource = Utils.DragDropSourceWindow.ArtikelWindow;
 			if (artikel != null)
 			{
 

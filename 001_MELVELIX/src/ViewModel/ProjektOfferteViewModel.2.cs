@@ -97,7 +97,7 @@ namespace MELVELIX.ViewModel
                         artikelMenu.SubItems.Add(dateAkontoMenu);
                         // A dated down-payment entry can be reprinted only while it is unsent and
                         // no invoice has been sent yet.
-                        InitPrintMenu(dateAkontoMenu, akontoDokId, MELVELIX.Utilities.Constants.ContextMenuActions.PrintAkonto_Date, _isPrintable && dok.txt_status_id != TableTxt.GetDokStatusVersandId() && !haveRechnung);
+                        InitPrintMenu(dateAkontoMenu, akontoDokId, MELVELIX.Utilities.Constants.ContextMenuActions.PrintAkonto_ShowAkonto, _isPrintable && dok.txt_status_id != TableTxt.GetDokStatusVersandId() && !haveRechnung);
                     }
 
 
@@ -132,7 +132,7 @@ namespace MELVELIX.ViewModel
                     {
                         var dateMahnungMenu = new ContextMenuItem() { Text = $"{dok.dok_rechnungsDatum:dd.MM.yyyy}", Action = MELVELIX.Utilities.Constants.ContextMenuActions.PrintMahnung_Date, Id = dok.dok_id, Data = dok };
                         artikelMenu.SubItems.Add(dateMahnungMenu);
-                        InitPrintMenu(dateMahnungMenu, mahnungDokId, MELVELIX.Utilities.Constants.ContextMenuActions.PrintMahnung_Date, !IsProjClosed && dok.txt_status_id != TableTxt.GetDokStatusVersandId());
+                        InitPrintMenu(dateMahnungMenu, mahnungDokId, MELVELIX.Utilities.Constants.ContextMenuActions.PrintMahnung_ShowMahnung, !IsProjClosed && dok.txt_status_id != TableTxt.GetDokStatusVersandId());
                     }
 
                     var headerMahnungMenu = new ContextMenuItem() { Text = "Neue Mahnung", Action = MELVELIX.Utilities.Constants.ContextMenuActions.PrintMahnung_NewHeader };
