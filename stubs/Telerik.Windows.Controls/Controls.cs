@@ -1,12 +1,15 @@
-// Stand-in for Telerik UI for WPF: the common controls of Telerik.Windows.Controls, the tree view and the calendar.
+// Stand-in for Telerik UI for WPF: the common controls of Telerik.Windows.Controls (context menu, tabs, pager), the tree view and the calendar.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using Telerik.Windows.Controls.TreeView;
+using Telerik.Windows.DragDrop;
 
 namespace Telerik.Windows.Controls
 {
@@ -24,9 +27,21 @@ namespace Telerik.Windows.Controls
 
         public static T ParentOfType<T>(this DependencyObject element) where T : DependencyObject
         {
-            for (var parent = element == null ? null : VisualTreeHelper.GetParent(element); parent != null; parent = VisualTreeHelper.GetParent(parent))
+            for (var parent = ParentOf(element); parent != null; parent = ParentOf(parent))
                 if (parent is T match) return match;
             return null;
+        }
+
+        /// <summary>The visual parent, or the logical one for a content element such as a Run.</summary>
+        internal static DependencyObject ParentOf(DependencyObject element) => element is Visual ? VisualTreeHelper.GetParent(element) : element == null ? null : LogicalTreeHelper.GetParent(element);
+
+        internal static T SelfOrParent<T>(object element) where T : DependencyObject => element as T ?? (element as DependencyObject).ParentOfType<T>();
+
+        internal static ItemsPanelTemplate HorizontalPanel()
+        {
+            var panel = new FrameworkElementFactory(typeof(StackPanel));
+            panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            return new ItemsPanelTemplate(panel);
         }
     }
 
@@ -83,44 +98,128 @@ namespace Telerik.Windows.Controls
         public TextSearchMode TextSearchMode { get; set; }
     }
 
+    /// <summary>
+    /// Set on an element, the menu becomes its WPF context menu: the element's ContextMenuOpening raises Opening
+    /// (Handled keeps the menu shut, as does an empty menu), a MenuItem.Click inside the menu raises ItemClick.
+    /// </summary>
     public class RadContextMenu : ContextMenu
     {
-        public static readonly DependencyProperty ContextMenuProperty = DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu));
+        public static new readonly DependencyProperty ContextMenuProperty = DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu), new PropertyMetadata(null, OnContextMenuChanged));
         public static RadContextMenu GetContextMenu(DependencyObject element) => (RadContextMenu)element.GetValue(ContextMenuProperty);
         public static void SetContextMenu(DependencyObject element, RadContextMenu value) => element.SetValue(ContextMenuProperty, value);
+        private DependencyObject clickedElement;
+
+        public RadContextMenu() => AddHandler(MenuItem.ClickEvent, new RoutedEventHandler((s, e) => ItemClick?.Invoke(this, new RadRoutedEventArgs(e.RoutedEvent, e.OriginalSource))));
 
         public event RadRoutedEventHandler Opening;
         public event RadRoutedEventHandler ItemClick;
 
         /// <summary>The element of type T under the mouse where the menu was opened.</summary>
-        public T GetClickedElement<T>() where T : FrameworkElement => Mouse.DirectlyOver as T ?? (Mouse.DirectlyOver as DependencyObject)?.ParentOfType<T>();
+        public T GetClickedElement<T>() where T : FrameworkElement => ChildrenOfTypeExtensions.SelfOrParent<T>(clickedElement);
+
+        protected override DependencyObject GetContainerForItemOverride() => new RadMenuItem();
+
+        private static void OnContextMenuChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (!(d is FrameworkElement element)) return;
+            element.ContextMenu = (ContextMenu)e.NewValue;
+            element.ContextMenuOpening -= OnOwnerOpening;
+            if (e.NewValue != null) element.ContextMenuOpening += OnOwnerOpening;
+        }
+
+        /// <summary>Runs for the element whose menu WPF is about to open, not for an outer one that the event bubbles to.</summary>
+        private static void OnOwnerOpening(object sender, ContextMenuEventArgs e)
+        {
+            var owner = e.OriginalSource as DependencyObject;
+            while (owner != null && !(owner is FrameworkElement element && element.ContextMenu != null)) owner = ChildrenOfTypeExtensions.ParentOf(owner);
+            if (owner != sender) return;
+            var menu = GetContextMenu(owner);
+            menu.clickedElement = e.OriginalSource as DependencyObject;
+            var args = new RadRoutedEventArgs(e.RoutedEvent, menu);
+            menu.Opening?.Invoke(menu, args);
+            e.Handled = args.Handled || !menu.HasItems;
+        }
     }
 
-    public class RadMenuItem : MenuItem { }
+    public class RadMenuItem : MenuItem
+    {
+        protected override DependencyObject GetContainerForItemOverride() => new RadMenuItem();
+    }
 
+    /// <summary>Raises SelectionChanged from the TabControl's own selection change.</summary>
     public class RadTabControl : TabControl
     {
         public new event RadSelectionChangedEventHandler SelectionChanged;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            SelectionChanged?.Invoke(this, new RadSelectionChangedEventArgs(e.RoutedEvent, e.RemovedItems, e.AddedItems));
+        }
     }
 
     public class RadTabItem : TabItem { }
 
-    public class RadTreeView : ItemsControl
+    /// <summary>
+    /// A WPF TreeView of RadTreeViewItems: a left click on an item raises ItemClick, a double click ItemDoubleClick,
+    /// the item's Expanded and Collapsed raise Expanded and Collapsed; SelectedItem follows the selection both ways.
+    /// With IsDragDropEnabled a drag of an item carries its TreeViewDragDropOptions.
+    /// </summary>
+    public class RadTreeView : System.Windows.Controls.TreeView
     {
-        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadTreeView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
-        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-        public bool IsDragDropEnabled { get; set; }
+        public static new readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadTreeView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((RadTreeView)d).Select(e.NewValue)));
+        private bool isDragDropEnabled;
+
+        public RadTreeView()
+        {
+            SelectedItemChanged += (s, e) => { if (e.OriginalSource == this) SelectedItem = e.NewValue; };
+            AddHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler((s, e) => Raise(ItemClick, e)));
+            AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler((s, e) => { if (e.ClickCount == 2) Raise(ItemDoubleClick, e); }), true);
+            AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler((s, e) => Raise(Expanded, e)));
+            AddHandler(TreeViewItem.CollapsedEvent, new RoutedEventHandler((s, e) => Raise(Collapsed, e)));
+            DragDropManager.AddDragInitializeHandler(this, (s, e) =>
+            {
+                if (!isDragDropEnabled || !(ChildrenOfTypeExtensions.SelfOrParent<RadTreeViewItem>(e.OriginalSource) is RadTreeViewItem item)) return;
+                var payload = DragDropPayloadManager.GeneratePayload(null);
+                payload.SetData(TreeViewDragDropOptions.Key, new TreeViewDragDropOptions { DraggedItems = new[] { item.Item } });
+                e.Data = payload;
+            });
+        }
+
+        public new object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
+        public bool IsDragDropEnabled { get => isDragDropEnabled; set { isDragDropEnabled = value; DragDropManager.SetAllowDrag(this, value); } }
         public event RadRoutedEventHandler ItemClick;
         public event RadRoutedEventHandler ItemDoubleClick;
         public event RadRoutedEventHandler Expanded;
         public event RadRoutedEventHandler Collapsed;
 
         public void BringItemIntoView(object item) => (ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement)?.BringIntoView();
+
+        protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
+
+        private void Raise(RadRoutedEventHandler handler, RoutedEventArgs e)
+        {
+            var item = ChildrenOfTypeExtensions.SelfOrParent<RadTreeViewItem>(e.OriginalSource);
+            if (item != null && item.ParentOfType<RadTreeView>() == this) handler?.Invoke(this, new RadRoutedEventArgs(e.RoutedEvent, item));
+        }
+
+        private void Select(object item)
+        {
+            var container = FindContainer(this, item ?? base.SelectedItem);
+            if (container != null) container.IsSelected = item != null;
+        }
+
+        /// <summary>The container of the item among the generated ones, at any depth.</summary>
+        internal static TreeViewItem FindContainer(ItemsControl parent, object item) =>
+            item == null ? null : parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem
+            ?? parent.Items.Cast<object>().Select(child => parent.ItemContainerGenerator.ContainerFromItem(child) as TreeViewItem).Where(c => c != null).Select(c => FindContainer(c, item)).FirstOrDefault(c => c != null);
     }
 
     public class RadTreeViewItem : TreeViewItem
     {
         public object Item => DataContext;
+
+        protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
     }
 
     public class RadDatePicker : DatePicker
@@ -136,13 +235,40 @@ namespace Telerik.Windows.Controls
         public int NewPageIndex { get; set; }
     }
 
-    public class RadDataPager : Control
+    /// <summary>A ListBox of the page numbers; the user's pick of a page sets PageIndex and raises PageIndexChanged.</summary>
+    public class RadDataPager : ListBox
     {
-        public static readonly DependencyProperty ItemCountProperty = DependencyProperty.Register(nameof(ItemCount), typeof(int), typeof(RadDataPager));
+        public static readonly DependencyProperty ItemCountProperty = DependencyProperty.Register(nameof(ItemCount), typeof(int), typeof(RadDataPager), new PropertyMetadata(0, (d, e) => ((RadDataPager)d).ShowPages()));
+        private int pageIndex, pageSize;
+        private bool showing;
+
+        public RadDataPager()
+        {
+            ItemsPanel = ChildrenOfTypeExtensions.HorizontalPanel();
+            ShowPages();
+        }
+
         public int ItemCount { get => (int)GetValue(ItemCountProperty); set => SetValue(ItemCountProperty, value); }
-        public int PageIndex { get; set; }
-        public int PageSize { get; set; }
+        public int PageIndex { get => pageIndex; set { pageIndex = value; ShowPages(); } }
+        public int PageSize { get => pageSize; set { pageSize = value; ShowPages(); } }
         public event EventHandler<PageIndexChangedEventArgs> PageIndexChanged;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (showing || SelectedIndex < 0) return;
+            pageIndex = SelectedIndex;
+            PageIndexChanged?.Invoke(this, new PageIndexChangedEventArgs { NewPageIndex = pageIndex });
+        }
+
+        /// <summary>A page size of 0 shows everything on one page.</summary>
+        private void ShowPages()
+        {
+            showing = true;
+            ItemsSource = Enumerable.Range(1, PageSize > 0 ? Math.Max(1, (int)Math.Ceiling((double)ItemCount / PageSize)) : 1).ToList();
+            SelectedIndex = pageIndex;
+            showing = false;
+        }
     }
 }
 

@@ -9,25 +9,100 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using Telerik.Windows.Controls.GanttView;
 using Telerik.Windows.Controls.Scheduling;
 using Telerik.Windows.Core;
 using Telerik.Windows.Rendering.Virtualization;
 
 namespace Telerik.Windows.Controls
 {
-    public class RadGanttView : Control
+    /// <summary>
+    /// A WPF TreeView of the tasks: each row shows the task's columns and, where a TimeLineVisualizationBehavior is set,
+    /// the event infos it gives for the row as a list to select from; the children are the rows below. Selecting a row
+    /// or an event info sets SelectedItem and SelectedItems (the task, or the event info's OriginalEvent).
+    /// The time axis and the behaviours of drag, resize and link on it are not drawn.
+    /// </summary>
+    public class RadGanttView : System.Windows.Controls.TreeView
     {
-        public static readonly DependencyProperty TasksSourceProperty = DependencyProperty.Register(nameof(TasksSource), typeof(IEnumerable), typeof(RadGanttView));
-        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadGanttView));
+        public static readonly DependencyProperty TasksSourceProperty = DependencyProperty.Register(nameof(TasksSource), typeof(IEnumerable), typeof(RadGanttView), new PropertyMetadata(null, (d, e) => ((RadGanttView)d).ItemsSource = (IEnumerable)e.NewValue));
+        public static new readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadGanttView), new PropertyMetadata(null, (d, e) => ((RadGanttView)d).Select(e.NewValue)));
         public static readonly DependencyProperty VisibleRangeProperty = DependencyProperty.Register(nameof(VisibleRange), typeof(IDateRange), typeof(RadGanttView));
         public static readonly DependencyProperty PixelLengthProperty = DependencyProperty.Register(nameof(PixelLength), typeof(TimeSpan), typeof(RadGanttView));
+        public static readonly DependencyProperty TimeLineVisualizationBehaviorProperty = DependencyProperty.Register(nameof(TimeLineVisualizationBehavior), typeof(ITimeLineVisualizationBehavior), typeof(RadGanttView));
+
+        public RadGanttView()
+        {
+            var row = new FrameworkElementFactory(typeof(GanttRow));
+            ItemTemplate = new HierarchicalDataTemplate { ItemsSource = new Binding(nameof(GanttTask.Children)), VisualTree = row };
+            SelectedItemChanged += (s, e) => { if (e.OriginalSource == this) SelectedItem = e.NewValue; };
+        }
 
         public IEnumerable TasksSource { get => (IEnumerable)GetValue(TasksSourceProperty); set => SetValue(TasksSourceProperty, value); }
-        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
+        public new object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public IDateRange VisibleRange { get => (IDateRange)GetValue(VisibleRangeProperty); set => SetValue(VisibleRangeProperty, value); }
         public TimeSpan PixelLength { get => (TimeSpan)GetValue(PixelLengthProperty); set => SetValue(PixelLengthProperty, value); }
+        public ITimeLineVisualizationBehavior TimeLineVisualizationBehavior { get => (ITimeLineVisualizationBehavior)GetValue(TimeLineVisualizationBehaviorProperty); set => SetValue(TimeLineVisualizationBehaviorProperty, value); }
+        public DefaultTimeLineContainerSelector TimeLineContainerSelector { get; set; }
+        public GanttDragDropBehavior DragDropBehavior { get; set; }
+        public SchedulingResizeBehavior ResizeBehavior { get; set; }
+        public SchedulingLinkBehavior LinkBehavior { get; set; }
         public Collection<GanttView.ColumnDefinition> Columns { get; } = new Collection<GanttView.ColumnDefinition>();
         public IList SelectedItems { get; } = new ObservableCollection<object>();
+
+        private void Select(object item)
+        {
+            SelectedItems.Clear();
+            if (item != null) SelectedItems.Add(item);
+            var container = RadTreeView.FindContainer(this, item);
+            if (container != null) container.IsSelected = true;
+        }
+
+        /// <summary>The event infos of the behaviour for the row of the task in the container.</summary>
+        internal IEnumerable<IEventInfo> EventInfos(TreeViewItem container) =>
+            (TimeLineVisualizationBehavior as DefaultGanttTimeLineVisualizationBehavior)?.EventInfos(new TimeLineVisualizationState { Rounder = new DateRangeRounder() },
+                new HierarchicalItem { SourceItem = container.DataContext, IsExpanded = container.IsExpanded, Index = ItemsControlFromItemContainer(container).ItemContainerGenerator.IndexFromContainer(container) });
+
+        /// <summary>One row: a text for each column, then the event infos of the row; recounted when the row expands or collapses.</summary>
+        private class GanttRow : StackPanel
+        {
+            private readonly ListBox events = new ListBox { ItemsPanel = ChildrenOfTypeExtensions.HorizontalPanel() };
+
+            public GanttRow()
+            {
+                Orientation = Orientation.Horizontal;
+                var text = new FrameworkElementFactory(typeof(TextBlock));
+                text.SetBinding(TextBlock.TextProperty, new MultiBinding { StringFormat = "{0:d} - {1:d}", Bindings = { new Binding("OriginalEvent.Start"), new Binding("OriginalEvent.End") } });
+                events.ItemTemplate = new DataTemplate { VisualTree = text };
+                events.SelectionChanged += (s, e) => { if (events.SelectedItem is EventInfo info) this.ParentOfType<RadGanttView>().SelectedItem = info.OriginalEvent; };
+                Loaded += (s, e) => Show();
+            }
+
+            private void Show()
+            {
+                var gantt = this.ParentOfType<RadGanttView>();
+                var container = this.ParentOfType<TreeViewItem>();
+                if (gantt == null || container == null) return;
+                if (Children.Count == 0)
+                {
+                    foreach (var column in gantt.Columns)
+                    {
+                        var cell = new TextBlock { Margin = new Thickness(0, 0, 10, 0) };
+                        cell.SetBinding(TextBlock.TextProperty, column.MemberBinding);
+                        Children.Add(cell);
+                    }
+                    Children.Add(events);
+                    container.Expanded += (s, e) => { if (e.OriginalSource == container) Show(); };
+                    container.Collapsed += (s, e) => { if (e.OriginalSource == container) Show(); };
+                }
+                events.ItemsSource = gantt.EventInfos(container);
+            }
+        }
+
+        /// <summary>Leaves a range as it is: the rounding to the time axis is not rebuilt.</summary>
+        private class DateRangeRounder : IDateRangeRounder
+        {
+            public IDateRange Round(IDateRange range) => range;
+        }
     }
 }
 
@@ -74,6 +149,7 @@ namespace Telerik.Windows.Controls.GanttView
     public class DefaultGanttTimeLineVisualizationBehavior : ITimeLineVisualizationBehavior
     {
         protected virtual IEnumerable<IEventInfo> GetEventInfos(TimeLineVisualizationState state, HierarchicalItem hierarchicalItem) => Enumerable.Empty<IEventInfo>();
+        internal IEnumerable<IEventInfo> EventInfos(TimeLineVisualizationState state, HierarchicalItem hierarchicalItem) => GetEventInfos(state, hierarchicalItem);
     }
 
     public class DefaultTimeLineContainerSelector

@@ -18,7 +18,11 @@ namespace Telerik.Windows
 {
     public delegate void RadRoutedEventHandler(object sender, RadRoutedEventArgs e);
 
-    public class RadRoutedEventArgs : RoutedEventArgs { }
+    public class RadRoutedEventArgs : RoutedEventArgs
+    {
+        public RadRoutedEventArgs() { }
+        public RadRoutedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source) { }
+    }
 }
 
 namespace Telerik.Windows.DragDrop
@@ -28,43 +32,91 @@ namespace Telerik.Windows.DragDrop
     public delegate void GiveFeedbackEventHandler(object sender, GiveFeedbackEventArgs e);
     public delegate void QueryContinueDragEventHandler(object sender, QueryContinueDragEventArgs e);
 
-    /// <summary>Holds the drag and drop handlers of the elements; no drag runs without the real engine.</summary>
+    /// <summary>
+    /// A left-button drag that starts on an element with AllowDrag raises DragInitialize at the pressed element and
+    /// hands the Data it sets to WPF's DoDragDrop; the handlers added here run on WPF's own drag events.
+    /// </summary>
     public static class DragDropManager
     {
-        private static readonly RoutedEvent DragEnterEvent = Register<DragEventHandler>("DragEnter");
-        private static readonly RoutedEvent DragLeaveEvent = Register<DragEventHandler>("DragLeave");
-        private static readonly RoutedEvent DragOverEvent = Register<DragEventHandler>("DragOver");
-        private static readonly RoutedEvent DropEvent = Register<DragEventHandler>("Drop");
-        private static readonly RoutedEvent DragInitializeEvent = Register<DragInitializeEventHandler>("DragInitialize");
-        private static readonly RoutedEvent GiveFeedbackEvent = Register<GiveFeedbackEventHandler>("GiveFeedback");
-        private static readonly RoutedEvent QueryContinueDragEvent = Register<QueryContinueDragEventHandler>("QueryContinueDrag");
-        public static readonly DependencyProperty AllowDragProperty = DependencyProperty.RegisterAttached("AllowDrag", typeof(bool), typeof(DragDropManager));
+        private static readonly RoutedEvent DragInitializeEvent = EventManager.RegisterRoutedEvent("DragInitialize", RoutingStrategy.Bubble, typeof(DragInitializeEventHandler), typeof(DragDropManager));
+        public static readonly DependencyProperty AllowDragProperty = DependencyProperty.RegisterAttached("AllowDrag", typeof(bool), typeof(DragDropManager), new PropertyMetadata(false, OnAllowDragChanged));
+        private static MouseButtonEventArgs pressed;
+        private static UIElement pressedOn;
+        private static Point start;
 
-        public static bool IsDragInProgress { get; }
+        public static bool IsDragInProgress { get; private set; }
         public static bool GetAllowDrag(DependencyObject obj) => (bool)obj.GetValue(AllowDragProperty);
         public static void SetAllowDrag(DependencyObject obj, bool value) => obj.SetValue(AllowDragProperty, value);
 
-        public static void AddDragEnterHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, DragEnterEvent, handler, handledEventsToo);
-        public static void AddDragLeaveHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, DragLeaveEvent, handler, handledEventsToo);
-        public static void AddDragOverHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, DragOverEvent, handler, handledEventsToo);
-        public static void AddDropHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, DropEvent, handler, handledEventsToo);
+        public static void AddDragEnterHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, System.Windows.DragDrop.DragEnterEvent, Drag(handler), handledEventsToo);
+        public static void AddDragLeaveHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, System.Windows.DragDrop.DragLeaveEvent, Drag(handler), handledEventsToo);
+        public static void AddDragOverHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, System.Windows.DragDrop.DragOverEvent, Drag(handler), handledEventsToo);
+        public static void AddDropHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, System.Windows.DragDrop.DropEvent, Drag(handler), handledEventsToo);
         public static void AddDragInitializeHandler(DependencyObject target, DragInitializeEventHandler handler, bool handledEventsToo = false) => Add(target, DragInitializeEvent, handler, handledEventsToo);
-        public static void AddGiveFeedbackHandler(DependencyObject target, GiveFeedbackEventHandler handler, bool handledEventsToo = false) => Add(target, GiveFeedbackEvent, handler, handledEventsToo);
-        public static void AddQueryContinueDragHandler(DependencyObject target, QueryContinueDragEventHandler handler, bool handledEventsToo = false) => Add(target, QueryContinueDragEvent, handler, handledEventsToo);
+        public static void AddGiveFeedbackHandler(DependencyObject target, GiveFeedbackEventHandler handler, bool handledEventsToo = false) =>
+            Add(target, System.Windows.DragDrop.GiveFeedbackEvent, new System.Windows.GiveFeedbackEventHandler((s, e) => Call(e, new GiveFeedbackEventArgs(e), a => handler(s, a))), handledEventsToo);
+        public static void AddQueryContinueDragHandler(DependencyObject target, QueryContinueDragEventHandler handler, bool handledEventsToo = false) =>
+            Add(target, System.Windows.DragDrop.QueryContinueDragEvent, new System.Windows.QueryContinueDragEventHandler((s, e) => Call(e, new QueryContinueDragEventArgs(e), a => handler(s, a))), handledEventsToo);
 
-        private static RoutedEvent Register<T>(string name) => EventManager.RegisterRoutedEvent(name, RoutingStrategy.Bubble, typeof(T), typeof(DragDropManager));
+        private static System.Windows.DragEventHandler Drag(DragEventHandler handler) => (s, e) => Call(e, new DragEventArgs(e), a => handler(s, a));
         private static void Add(DependencyObject target, RoutedEvent routedEvent, Delegate handler, bool handledEventsToo) => (target as UIElement)?.AddHandler(routedEvent, handler, handledEventsToo);
+
+        private static void Call<T>(RoutedEventArgs wpfArgs, T args, Action<T> handler) where T : RoutedEventArgs
+        {
+            args.Handled = wpfArgs.Handled;
+            handler(args);
+            wpfArgs.Handled = args.Handled;
+        }
+
+        private static void OnAllowDragChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (!(d is UIElement element)) return;
+            element.RemoveHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)Press);
+            element.RemoveHandler(UIElement.MouseMoveEvent, (MouseEventHandler)Move);
+            if (!(bool)e.NewValue) return;
+            element.AddHandler(UIElement.MouseLeftButtonDownEvent, (MouseButtonEventHandler)Press, true);
+            element.AddHandler(UIElement.MouseMoveEvent, (MouseEventHandler)Move, true);
+        }
+
+        /// <summary>The press bubbles from the innermost element with AllowDrag, which takes it.</summary>
+        private static void Press(object sender, MouseButtonEventArgs e)
+        {
+            if (pressed == e) return;
+            pressed = e;
+            pressedOn = (UIElement)sender;
+            start = e.GetPosition(pressedOn);
+        }
+
+        private static void Move(object sender, MouseEventArgs e)
+        {
+            if (sender != pressedOn) return;
+            if (e.LeftButton != MouseButtonState.Pressed) { pressedOn = null; return; }
+            var moved = e.GetPosition(pressedOn) - start;
+            if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance) return;
+            var source = pressedOn;
+            pressedOn = null;
+            var args = new DragInitializeEventArgs(DragInitializeEvent, pressed.OriginalSource) { AllowedEffects = DragDropEffects.All, RelativeStartPoint = start };
+            (pressed.OriginalSource as IInputElement ?? source).RaiseEvent(args);
+            if (args.Cancel) return;
+            IsDragInProgress = true;
+            try { System.Windows.DragDrop.DoDragDrop(source, DragDropPayloadManager.ToDataObject(args.Data), args.AllowedEffects); }
+            finally { IsDragInProgress = false; }
+        }
     }
 
+    /// <summary>Data is the IDataObject of WPF's drag; Effects and the position are those of WPF's drag event.</summary>
     public class DragEventArgs : RadRoutedEventArgs
     {
-        public object Data { get; set; }
-        public DragDropEffects Effects { get; set; }
-        public Point GetPosition(IInputElement relativeTo) => Mouse.GetPosition(relativeTo);
+        private readonly System.Windows.DragEventArgs args;
+        internal DragEventArgs(System.Windows.DragEventArgs args) : base(args.RoutedEvent, args.OriginalSource) => this.args = args;
+        public object Data => args.Data;
+        public DragDropEffects Effects { get => args.Effects; set => args.Effects = value; }
+        public Point GetPosition(IInputElement relativeTo) => args.GetPosition(relativeTo);
     }
 
     public class DragInitializeEventArgs : RadRoutedEventArgs
     {
+        internal DragInitializeEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source) { }
         public DragDropEffects AllowedEffects { get; set; }
         public bool Cancel { get; set; }
         public object Data { get; set; }
@@ -75,13 +127,22 @@ namespace Telerik.Windows.DragDrop
 
     public class GiveFeedbackEventArgs : RadRoutedEventArgs
     {
-        public DragDropEffects Effects { get; set; }
-        public void SetCursor(Cursor cursor) => Mouse.SetCursor(cursor);
+        private readonly System.Windows.GiveFeedbackEventArgs args;
+        internal GiveFeedbackEventArgs(System.Windows.GiveFeedbackEventArgs args) : base(args.RoutedEvent, args.OriginalSource) => this.args = args;
+        public DragDropEffects Effects => args.Effects;
+
+        public void SetCursor(Cursor cursor)
+        {
+            args.UseDefaultCursors = false;
+            Mouse.SetCursor(cursor);
+        }
     }
 
     public class QueryContinueDragEventArgs : RadRoutedEventArgs
     {
-        public DragDropKeyStates KeyStates { get; set; }
+        private readonly System.Windows.QueryContinueDragEventArgs args;
+        internal QueryContinueDragEventArgs(System.Windows.QueryContinueDragEventArgs args) : base(args.RoutedEvent, args.OriginalSource) => this.args = args;
+        public DragDropKeyStates KeyStates => args.KeyStates;
     }
 
     public interface IDragPayload
@@ -93,6 +154,9 @@ namespace Telerik.Windows.DragDrop
     {
         public static IDragPayload GeneratePayload(object dataConverter) => new Payload();
         public static object GetDataFromObject(object draggedData, string format) => ((draggedData as Payload)?.Data ?? draggedData as IDataObject)?.GetData(format);
+
+        /// <summary>What WPF's DoDragDrop carries: the payload's data object, or the data itself.</summary>
+        internal static object ToDataObject(object data) => (data as Payload)?.Data ?? data ?? new DataObject();
 
         private class Payload : IDragPayload
         {
