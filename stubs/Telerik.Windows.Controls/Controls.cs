@@ -161,8 +161,9 @@ namespace Telerik.Windows.Controls
     public class RadTabItem : TabItem { }
 
     /// <summary>
-    /// A WPF TreeView of RadTreeViewItems: a left click on an item raises ItemClick, a double click ItemDoubleClick,
-    /// the item's Expanded and Collapsed raise Expanded and Collapsed; SelectedItem follows the selection both ways.
+    /// A WPF TreeView of RadTreeViewItems: a left click on an item raises ItemClick, a double click ItemDoubleClick
+    /// (before the item toggles its expansion), the item's Expanded and Collapsed raise Expanded and Collapsed;
+    /// SelectedItem follows the selection both ways.
     /// With IsDragDropEnabled a drag of an item carries its TreeViewDragDropOptions.
     /// </summary>
     public class RadTreeView : System.Windows.Controls.TreeView
@@ -174,7 +175,7 @@ namespace Telerik.Windows.Controls
         {
             SelectedItemChanged += (s, e) => { if (e.OriginalSource == this) SelectedItem = e.NewValue; };
             AddHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler((s, e) => Raise(ItemClick, e)));
-            AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler((s, e) => { if (e.ClickCount == 2) Raise(ItemDoubleClick, e); }), true);
+            PreviewMouseLeftButtonDown += (s, e) => { if (e.ClickCount == 2) Raise(ItemDoubleClick, e); };
             AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler((s, e) => Raise(Expanded, e)));
             AddHandler(TreeViewItem.CollapsedEvent, new RoutedEventHandler((s, e) => Raise(Collapsed, e)));
             DragDropManager.AddDragInitializeHandler(this, (s, e) =>
