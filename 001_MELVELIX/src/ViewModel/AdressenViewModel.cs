@@ -13,7 +13,7 @@ using MELVELIX.Service;
 using MELVELIX.Utilities;
 using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Microsoft.Win32;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

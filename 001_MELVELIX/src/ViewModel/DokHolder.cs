@@ -1,7 +1,7 @@
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,7 +4,7 @@ using MELVELIX.Service;
 using MELVELIX.Utilities;
 using static MELVELIX.Utilities.Constants;
 using MELVELIX.View;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using System.Linq;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Telerik.Windows.Controls;
 using Constants = MELVELIX.Utilities.Constants;
 

@@ -14,7 +14,7 @@ using MELVELIX.Reporting;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Microsoft.Win32;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;

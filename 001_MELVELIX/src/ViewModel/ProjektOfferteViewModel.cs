@@ -8,7 +8,7 @@ using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Telerik.Windows.Controls;
 
 namespace MELVELIX.ViewModel

@@ -11,7 +11,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Media;
 
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MELVELIX.View;
 using Telerik.Windows.Controls;
 using static MELVELIX.Utilities.Constants;

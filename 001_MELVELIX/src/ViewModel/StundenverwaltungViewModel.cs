@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using BDEModel;
 using MELVELIX.Utilities;
 using System.Collections.ObjectModel;

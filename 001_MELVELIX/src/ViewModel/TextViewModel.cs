@@ -2,7 +2,7 @@ namespace MELVELIX.ViewModel
 {
     using System;
     using System.Linq;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using Telerik.Windows.Controls;
     using MELVELIX.Service;
     using MELVELIX.Utilities;

@@ -3,7 +3,7 @@ using MELVELIX.Reporting;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using MELVELIX.View;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using MELVELIX.BDEService;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using BDEModel;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -3,7 +3,7 @@ using MELVELIX.Properties;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
 using ComboBoxItem = MELVELIX.Utilities.ComboBoxItem;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System;
 using System.Collections.Generic;
 using System.Data;
