@@ -60,9 +60,9 @@ namespace MELVELIX.View
 
         private void SaveClick(object sender, RoutedEventArgs e)
         {
-            // With emptyAllowed, a comparison involving a null date is false, so this branch only
-            // accepts von after bis; otherwise both dates must be set and von not later than bis.
-            if ((_emptyAllowed && von.SelectedDate > bis.SelectedDate ) ||
+            // With emptyAllowed an empty date passes; otherwise both dates must be set. A set range
+            // needs von not later than bis.
+            if ((_emptyAllowed && (von.SelectedDate == null || bis.SelectedDate == null)) ||
                 (von.SelectedDate != null && bis.SelectedDate != null && von.SelectedDate <= bis.SelectedDate))
             {
                 _ok = true;

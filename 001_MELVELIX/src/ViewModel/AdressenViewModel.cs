@@ -233,6 +233,7 @@ namespace MELVELIX.ViewModel
 				{
 					_isRibbonVisible = value;
 					OnPropertyChanged(() => IsRibbonVisible);
+					OnPropertyChanged(() => IsRibbonKategorieVisible);
 					OnPropertyChanged(() => IsRibbonAdressdatenVisible);
 					OnPropertyChanged(() => IsRibbonKundenfilterVisible);
 					OnPropertyChanged(() => IsUpdateKreditorenVisible);

@@ -1037,8 +1037,9 @@ namespace MELVELIX.ViewModel
                     {
                         // The stored bytes are written to a randomly named file in the working
                         // directory, keeping the original extension, because the converters work
-                        // on files.
-                        string src = Path.GetRandomFileName() + Path.GetExtension(dh.Dok.dok_sharepointVorlage);
+                        // on files; they get its full path, as Office resolves a bare name against
+                        // its own folder.
+                        string src = Path.GetFullPath(Path.GetRandomFileName() + Path.GetExtension(dh.Dok.dok_sharepointVorlage));
                         File.WriteAllBytes(src, dbDok.dokimage_value);
                         MoveDokToPdf(dh.Dok, src, beschreibung);
                         return;

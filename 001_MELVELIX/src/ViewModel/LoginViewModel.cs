@@ -61,6 +61,8 @@ namespace MELVELIX.ViewModel
                 var main = new MainWindow();
                 Application.Current.MainWindow = main;
                 main.Show();
+                // In SharePoint mode the document share is logged in once per session.
+                Netzwerkanmeldung.Login();
                 RequestClose?.Invoke(this, EventArgs.Empty);
             }
             catch (Exception exc)

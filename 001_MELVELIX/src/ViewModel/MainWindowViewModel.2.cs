@@ -36,6 +36,7 @@ namespace MELVELIX.ViewModel
             ArtikelContext = new ArtikelViewModel();
 
             GenerateOutlookItems(); 
+            GenerateProjektStartItems();
             
             ProjektOfferteContext = new ProjektOfferteViewModel();
             ProjektViewContext = new ProjektViewViewModel();

@@ -42,6 +42,32 @@ namespace MELVELIX.ViewModel
             get { return _projektOutlookItems; }
         }
 
+        /// <summary>
+        /// The fixed nodes of the project area, shown above the project list; the list itself is
+        /// cleared and refilled, these stay.
+        /// </summary>
+        public ObservableCollection<OutlookBarItem> ProjektStartOutlookItems { get; } = new ObservableCollection<OutlookBarItem>();
+
+        /// <summary>
+        /// Builds the fixed project nodes once; a node is shown unless the user's profile holds a
+        /// "none" right for its action.
+        /// </summary>
+        private void GenerateProjektStartItems()
+        {
+            ProjektOutlookBarItem = new OutlookBarItem { Name = "Projekte", Action = Constants.OutlookBarActions.Proj_StartKnoten };
+            TicketOutlookBarItem = new OutlookBarItem { Name = "Tickets", Action = Constants.OutlookBarActions.Proj_Ticketübersicht };
+            foreach (var item in new[] { ProjektOutlookBarItem, TicketOutlookBarItem,
+                new OutlookBarItem { Name = "Team", Action = Constants.OutlookBarActions.Proj_Team },
+                new OutlookBarItem { Name = "Allgemeine Dokumente", Action = Constants.OutlookBarActions.Proj_AllgemeineDokumente },
+                new OutlookBarItem { Name = "Controlling", Action = Constants.OutlookBarActions.Proj_Controlling } })
+            {
+                if (Utils.ProfileList
+                        .Where(o => o.profileaction_itemname == item.Action.ToString() &&
+                                    o.profiledetail_right == Constants.ProfileRight.none.ToString()).FirstOrDefault() == null)
+                    ProjektStartOutlookItems.Add(item);
+            }
+        }
+
         public ObservableCollection<OutlookBarItem> SystemOutlookItems
         {
             get { return _systemOutlookItems; }
@@ -151,6 +177,7 @@ namespace MELVELIX.ViewModel
                 {
                     _selectedProjektOutlookItem = value;
                     OnPropertyChanged(() => SelectedProjektOutlookItem);
+                    OnPropertyChanged(() => IsProjektSchnellfilterVisible);
                 }
             }
         }

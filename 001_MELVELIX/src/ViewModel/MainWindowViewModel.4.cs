@@ -202,6 +202,9 @@ namespace MELVELIX.ViewModel
                     case Constants.OutlookBarActions.Adr_Adressen_Personal:
                     {
                         ActualFrame = "AdressenPage.xaml";
+                            // The clicked category is set first: Update decides from it whether
+                            // the Nr column shows.
+                            AdressenContext.SelectedEinteilung = item;
                             // A missing id is passed as 0; item.Sys is passed through unchanged.
                             AdressenContext.Update(item.Id ?? 0, item.Sys);
                         _currentContext = AdressenContext;

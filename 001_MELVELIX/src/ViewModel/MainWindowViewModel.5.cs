@@ -517,6 +517,17 @@ namespace MELVELIX.ViewModel
                             cmis.Add(cmi);
                         }
 
+                        {
+                            ContextMenuItem cmi = new ContextMenuItem
+                            {
+                                Text = "Terminplan",
+                                IconPath = "/MELVELIX;component/images/chart_gantt.ico",
+                                Action = Constants.ContextMenuActions.Proj_Terminplan,
+                                Data = outlookItem
+                            };
+                            cmis.Add(cmi);
+                        }
+
 
                         {
                             ContextMenuItem cmi = new ContextMenuItem
@@ -662,6 +673,17 @@ namespace MELVELIX.ViewModel
                                     Text = "Kopieren (ohne Anhänge u. Offerten)",
                                     IconPath = "/MELVELIX;component/images/copy.ico",
                                     Action = Constants.ContextMenuActions.Proj_AuftragKopieren,
+                                    Data = outlookItem
+                                };
+                                cmis.Add(cmi);
+                            }
+
+                            {
+                                ContextMenuItem cmi = new ContextMenuItem
+                                {
+                                    Text = "Terminplan",
+                                    IconPath = "/MELVELIX;component/images/chart_gantt.ico",
+                                    Action = Constants.ContextMenuActions.Proj_Terminplan,
                                     Data = outlookItem
                                 };
                                 cmis.Add(cmi);
