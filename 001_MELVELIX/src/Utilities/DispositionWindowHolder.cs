@@ -6,17 +6,19 @@ using MELVELIX.View;
 namespace MELVELIX.Utilities
 {
 	/// <summary>
-	/// Ties one open disposition window to its project id and its own planning cache.
+	/// Ties one open disposition window to its project id and site and its own planning cache.
 	/// </summary>
 	internal class DispositionWindowHolder
 	{
 		private int? _projId;
+		private int _standortId;
 		private DispositionWindow _dispositionWindow;
 		private PlanningCache _planningCache;
 
-		public DispositionWindowHolder(int? projId, DispositionWindow projWindow, PlanningCache planningCache)
+		public DispositionWindowHolder(int? projId, int standortId, DispositionWindow projWindow, PlanningCache planningCache)
 		{
 			_projId = projId;
+			_standortId = standortId;
 			_dispositionWindow = projWindow;
 			_planningCache = planningCache;
 		}
@@ -24,6 +26,11 @@ namespace MELVELIX.Utilities
 		public int? projId
 		{
 			get { return _projId; }
+		}
+
+		public int standortId
+		{
+			get { return _standortId; }
 		}
 
 		public DispositionWindow projWindow
@@ -38,7 +45,8 @@ namespace MELVELIX.Utilities
 	}
 
 	/// <summary>
-	/// At most one entry per project id; a null id is a valid key of its own.
+	/// At most one entry per project id and site; the site overviews (null id) get one window
+	/// each.
 	/// </summary>
 	internal static class DispositionWindowManager
 	{
@@ -48,7 +56,7 @@ namespace MELVELIX.Utilities
 		{
 			// An already open window for the project is brought forward instead of opening a
 			// second one.
-			var window = _openDispositionWindows.Where(w => w.projId == projId).FirstOrDefault();
+			var window = _openDispositionWindows.Where(w => w.projId == projId && w.standortId == dispositionViewModel.StandortId).FirstOrDefault();
 
 
 			if(window != null )
@@ -66,7 +74,7 @@ namespace MELVELIX.Utilities
 				PlanningCache cache = new PlanningCache();
 				// Registered before Update so that cells asking getCache during the update find
 				// this cache.
-				_openDispositionWindows.Add(new DispositionWindowHolder(projId, dispositionWindow, cache));
+				_openDispositionWindows.Add(new DispositionWindowHolder(projId, dispositionViewModel.StandortId, dispositionWindow, cache));
 				dispositionViewModel.Update(projId);
 				dispositionWindow.Title = dispositionViewModel.Titel;
 				dispositionWindow.Show();
@@ -76,9 +84,9 @@ namespace MELVELIX.Utilities
 		/// <summary>
 		/// Must be called when a window closes, otherwise addWindow would reuse the closed window.
 		/// </summary>
-		public static void removeWindow(int? projId)
+		public static void removeWindow(int? projId, int standortId)
 		{
-			var window = _openDispositionWindows.Where(w => w.projId == projId).FirstOrDefault();
+			var window = _openDispositionWindows.Where(w => w.projId == projId && w.standortId == standortId).FirstOrDefault();
 
 			if (window != null)
 			{
@@ -86,11 +94,19 @@ namespace MELVELIX.Utilities
 			}
 		}
 
-		public static PlanningCache getCache(int? projId)
+		public static PlanningCache getCache(int? projId, int standortId)
 		{
-			// Null when no window for the project is open.
-			return _openDispositionWindows.Where(p => p.projId == projId).FirstOrDefault()?.planningCache;
+			// Null when no window for the project and site is open.
+			return _openDispositionWindows.Where(p => p.projId == projId && p.standortId == standortId).FirstOrDefault()?.planningCache;
 
+		}
+
+		/// <summary>
+		/// The cache of the window whose grid holds the row.
+		/// </summary>
+		public static PlanningCache getCache(PlanningRow row)
+		{
+			return _openDispositionWindows.Where(p => p.planningCache.Model?.Rows == row.Table).FirstOrDefault()?.planningCache;
 		}
 	}
 }

@@ -19,8 +19,8 @@ namespace MELVELIX.Utilities
 		{
 			get
 			{
-				// Needs an open disposition window for the row's project, otherwise cache is null.
-				PlanningCache cache = DispositionWindowManager.getCache(Row.WindowProjId);
+				// Needs the row in the grid of an open disposition window, otherwise cache is null.
+				PlanningCache cache = DispositionWindowManager.getCache(Row);
 
 				double sum = 0;
 				double dh = 0;

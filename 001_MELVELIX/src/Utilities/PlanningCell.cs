@@ -1,10 +1,12 @@
+using MELVELIX.ViewModel;
+
 namespace MELVELIX.Utilities
 {
     /// <summary>
     /// One cell of the disposition grid. The grid binds Content and ReadOnly; derived cells
-    /// compute their text from the row.
+    /// compute their text from the row and are read again when their Content change is raised.
     /// </summary>
-    public class PlanningCell
+    public class PlanningCell : BaseViewModel
     {
         public PlanningCell(PlanningRow row, string content, bool readOnly = false)
         {
@@ -21,7 +23,11 @@ namespace MELVELIX.Utilities
         public virtual string Content
         {
             get { return _content; }
-            set { _content = value; }
+            set
+            {
+                _content = value;
+                OnPropertyChanged(() => Content);
+            }
         }
 
         public virtual bool ReadOnly

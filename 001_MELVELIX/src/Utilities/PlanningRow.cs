@@ -21,7 +21,7 @@ namespace MELVELIX.Utilities
         public int? ProjId { get; }
 
         /// <summary>
-        /// Project of the open disposition window, null for the overview; selects the cache.
+        /// Project of the open disposition window, null for the overview.
         /// </summary>
         public int? WindowProjId { get; }
         public PlanningRowType RowType { get; }

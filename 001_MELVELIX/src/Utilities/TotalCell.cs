@@ -63,7 +63,7 @@ namespace MELVELIX.Utilities
                                 }
                             }
 
-                            PlanningCache cache = DispositionWindowManager.getCache(Row.ProjId);
+                            PlanningCache cache = DispositionWindowManager.getCache(Row);
                             // Example: 10 present, 4 booked and 2 distributed gives 4. The result
                             // can go negative.
                             double AnzahlMitarbeiterVerfuegbar = AnzahlMitarbeiterAnwesend - anzahlMitarbeiterBuchungen - cache.VerteilteMaproTag[this.Date.Date];

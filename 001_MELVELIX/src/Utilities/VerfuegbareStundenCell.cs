@@ -31,7 +31,7 @@ namespace MELVELIX.Utilities
 
                 double retVal = sollVal - istVal - planVal;
 
-                PlanningCache cache = DispositionWindowManager.getCache(this.Row.WindowProjId);
+                PlanningCache cache = DispositionWindowManager.getCache(this.Row);
                 
                 // Every read also refreshes the cell style in the cached model.
                 cache.Model.RefreshNumberCellStyle(Row.Table.IndexOf(this.Row), "verfügbare Stunden", retVal, false);

@@ -37,7 +37,7 @@ namespace MELVELIX.View
 
         private void WindowClosed(object sender, EventArgs e)
         {
-            DispositionWindowManager.removeWindow(_projId);
+            DispositionWindowManager.removeWindow(_projId, ((DispositionViewModel)DataContext).StandortId);
         }
 
         private void MenuOpening(object sender, RadRoutedEventArgs e)

@@ -23,6 +23,8 @@ namespace MELVELIX.ViewModel
         public RadGridView Grid;
         public View.DispositionWindow Window;
         public string Titel;
+        public int StandortId => _standortId;
+        public ObservableCollection<PlanningRow> Rows => _data;
         int? _windowProjId;
         int _standortId;
         GroupingMode _grouping = GroupingMode.perProject;
@@ -78,7 +80,7 @@ namespace MELVELIX.ViewModel
 
         public void Update(int? projId)
         {
-            _cache = DispositionWindowManager.getCache(projId);
+            _cache = DispositionWindowManager.getCache(projId, _standortId);
             _cache.Model = this;
 
             //ab heute 6 Monate im nach vorne betrachten

@@ -32,7 +32,7 @@ namespace MELVELIX.ViewModel
          }
         public void OpenDisposition(int standortId)
         {
-            // Each call opens a separate dispatch window; earlier ones are not reused.
+            // Each site gets its own dispatch window; choosing a site again brings its window back.
             var model = new DispositionViewModel(null, standortId);
             DispositionWindowManager.addWindow(null, model);
         }
