@@ -129,7 +129,10 @@ namespace Telerik.Windows.Data
 
     public class FilterDescriptor
     {
-        public FilterDescriptor(string member, FilterOperator filterOperator, object value, bool isCaseSensitive) { }
+        public FilterDescriptor(string member, FilterOperator filterOperator, object value, bool isCaseSensitive) { Member = member; Operator = filterOperator; Value = value; }
+        internal string Member { get; }
+        internal FilterOperator Operator { get; }
+        internal object Value { get; }
     }
 
     public class OperatorValueFilterDescriptor
@@ -146,7 +149,8 @@ namespace Telerik.Windows.Data
 
     public class DistinctValuesFilterDescriptor
     {
-        public void AddDistinctValue(object value) { }
+        internal ArrayList DistinctValues { get; } = new ArrayList();
+        public void AddDistinctValue(object value) => DistinctValues.Add(value);
     }
 }
 
