@@ -43,6 +43,7 @@ namespace Telerik.Windows.Controls
         {
             SelectionMode = DataGridSelectionMode.Single;
             CanUserAddRows = false;
+            ColumnWidth = DataGridLength.Auto;
             RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
             Columns.CollectionChanged += ColumnsChanged;
             SelectedItems.CollectionChanged += SelectedItemsChanged;
@@ -512,7 +513,7 @@ namespace Telerik.Windows.Controls.GridView
         public bool IsInEditMode { get => (bool)GetValue(IsInEditModeProperty); set => SetValue(IsInEditModeProperty, value); }
         public bool IsExpandable { get => (bool)GetValue(IsExpandableProperty); set => SetValue(IsExpandableProperty, value); }
         public bool IsExpanded { get => (bool)GetValue(IsExpandedProperty); set => SetValue(IsExpandedProperty, value); }
-        public IList<GridViewCellBase> Cells => this.ChildrenOfType<GridViewCellBase>().Where(c => c.ParentOfType<GridViewRow>() == this).ToList();
+        public IList<GridViewCellBase> Cells => this.ChildrenOfType<GridViewCellBase>().Where(c => c.Column != null && c.ParentOfType<GridViewRow>() == this).ToList();
         public bool CommitEdit() => Grid?.CommitEdit(DataGridEditingUnit.Row, true) ?? true;
 
         public override void OnApplyTemplate()
