@@ -34,10 +34,17 @@ namespace MELVELIX.UserControl
 
         private void MenuOpening(object sender, RadRoutedEventArgs e)
         {
+            BusyIndicator.SetBusy();
+            // The directory's own menu: showing all or only the active entries of its list.
+            if (sender is RadContextMenu menu && DataContext is RecVerzeichnis verzeichnis)
+                menu.ItemsSource = verzeichnis.GetMenuItems();
         }
 
         private void MenuClick(object sender, RadRoutedEventArgs e)
         {
+            BusyIndicator.SetBusy();
+            if (DataContext is RecVerzeichnis verzeichnis && (e.OriginalSource as RadMenuItem)?.Header is ContextMenuItem item)
+                verzeichnis.RecyclingContext.MenuClick(item, verzeichnis);
         }
 
         private void GridLoaded(object sender, RoutedEventArgs e)

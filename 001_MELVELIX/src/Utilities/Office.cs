@@ -337,7 +337,7 @@ namespace MELVELIX.Utilities
                 var ws = (Worksheet)wb.Worksheets[1];
                 var start = ((object[,])ws.UsedRange.Value2 ?? new object[0, 0]).GetLength(0) + 2;
                 WriteTable(ws, start, new List<string> { "Artikel-Nr", "Artikel", "Gebinde", "Preis" },
-                    kunde.Childs.OfType<RecKundeArtikel>().OrderBy(o => o.RecName).Select(a => (IList<object>)new List<object> { a.RecNr, a.RecName, a.Gebinde, a.ActPreis }).ToList());
+                    kunde.Childs.OfType<RecKundeArtikel>().OrderBy(o => o.RecName).Select(a => (IList<object>)new List<object> { a.RecNr, a.RecName, a.Gebinde, a.EingabePreis }).ToList());
                 wb.Save();
                 app.Visible = true;
             }

@@ -922,11 +922,12 @@ namespace MELVELIX.Utilities
         }
 
         /// <summary>
-        /// Inserts the article before the first sibling whose name sorts after it.
+        /// Inserts the article before the first sibling whose shown name sorts after it: RecName
+        /// for a recycling node, the article name for a plain one.
         /// </summary>
         public static void SortedNameInsert(ObservableCollection<Artikel> list, Artikel artikel)
         {
-            var index = list.TakeWhile(o => string.Compare(o.RecName, artikel.RecName, StringComparison.CurrentCultureIgnoreCase) <= 0).Count();
+            var index = list.TakeWhile(o => string.Compare(o.RecName ?? o.ArtGuiName, artikel.RecName ?? artikel.ArtGuiName, StringComparison.CurrentCultureIgnoreCase) <= 0).Count();
             list.Insert(index, artikel);
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using System.Windows.Threading;
 using BDEModel;
 using MELVELIX.Service;
 using MELVELIX.Utilities;
@@ -458,10 +459,12 @@ namespace MELVELIX.ViewModel
                     Preis = preis
                 };
             }
-            else if (art.txt_art_id == TableTxt.RecAbnehmerArtikelId || art.txt_art_id == TableTxt.RecRohmaterialKategorieId)
+            else if (art.txt_art_id == TableTxt.RecAbnehmerArtikelId || art.txt_art_id == TableTxt.RecRohmaterialKategorieId
+                     || art.txt_art_id == TableTxt.RecAbnehmerId || art.txt_art_id == TableTxt.RecKundeId || art.txt_art_id == TableTxt.RecArtikelId
+                     || art.txt_art_id == TableTxt.RecGebindeId || art.txt_art_id == TableTxt.RecBereitstellungId || art.txt_art_id == TableTxt.RecRohmaterialId)
             {
-                // One directory type serves both buyer-article folders and raw-material
-                // categories; the type id is passed in so the item can tell them apart.
+                // One directory type serves the six recycling roots, buyer-article folders and
+                // raw-material categories; the type id is passed in so the item can tell them apart.
                 item = new RecVerzeichnis(art.txt_art_id.GetValueOrDefault(), RecyclingContext)
                 {
                     Art = art,
@@ -586,26 +589,69 @@ namespace MELVELIX.ViewModel
         }
 
         /// <summary>
-        /// Builds the recycling tree from TableArt.AllArtikel, each row under its art_idto parent
-        /// in art_sort order, registers every node in TableArt.ArtikelDictionary and then links
-        /// the references. Rows of another kind are left out with their children.
+        /// Builds the article tree from TableArt.AllArtikel, each row under its art_idto parent
+        /// in art_sort order: the recycling rows as BuildRecyclingItem builds them, every other
+        /// row as a plain Artikel. Every node is registered in TableArt.ArtikelDictionary, each
+        /// recycling article also in TableArt.PriceArtikelDictionary under its raw material, and
+        /// then the references are linked. The top-level nodes go into the bound list on the UI
+        /// thread, which then sets the outlook entries that read the tree.
         /// </summary>
         internal void LoadArtikelTree()
         {
             var rows = TableArt.AllArtikel.ToLookup(o => o.art_idto);
-            void AddChilds(Artikel parent, ObservableCollection<Artikel> list, int? parentId)
+            var roots = new List<Artikel>();
+            void AddChilds(Artikel parent, ICollection<Artikel> list, int? parentId)
             {
                 foreach (var row in rows[parentId].OrderBy(o => o.art_sort))
                 {
                     var item = BuildRecyclingItem(parent, row);
-                    if (item == null) continue;
+                    if (item == null)
+                    {
+                        item = new Artikel { Art = row, Parent = parent };
+                        item.SortArtikel += HauptkategorieSort;
+                    }
                     list.Add(item);
                     TableArt.ArtikelDictionary[row.art_id] = item;
+                    if (item is RecArtikel && row.art_id_rohmaterial.HasValue)
+                        TableArt.PriceArtikelDictionary[row.art_id_rohmaterial.Value] = item;
                     AddChilds(item, item.Childs, row.art_id);
                 }
             }
-            AddChilds(null, TableArt.ArtikelTreeList, null);
+            AddChilds(null, roots, null);
             SetReferenceFromList();
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                foreach (var root in roots) TableArt.ArtikelTreeList.Add(root);
+                SetArtikelOutlookItems();
+            }));
+        }
+
+        /// <summary>
+        /// Once the tree is loaded: the Abfallarten entry gets the raw-material root as its data
+        /// and one entry for each of its categories, and the recycling article root becomes the
+        /// parent of new article categories.
+        /// </summary>
+        private void SetArtikelOutlookItems()
+        {
+            _artikelOBI = TableArt.ArtikelTreeList.Where(o => o.TxtArtId == TableTxt.RecArtikelId).FirstOrDefault();
+            // Only the first article tree node whose text id equals the raw-material id is used;
+            // when none matches, the node stays without Data and without children.
+            var ro = TableArt.ArtikelTreeList.Where(o => o.TxtArtId == TableTxt.RecRohmaterialId).FirstOrDefault();
+            if (ro == null || _abfallartenOBI == null) return;
+            _abfallartenOBI.Data = ro;
+            foreach (var art in ro.Childs)
+            {
+                // Each child carries the article node as Data and its article id as Id, so
+                // selecting a child opens that waste type while sharing the group's action.
+                _abfallartenOBI.MenuItems.Add(new OutlookBarItem
+                {
+                    Name = art.ArtName,
+                    Id = art.Art.art_id,
+                    Data = art,
+                    Action = Constants.OutlookBarActions.Recycling_Abfallarten,
+                    Parent = _abfallartenOBI
+                });
+            }
         }
 
         private void SetReferenceFromList()

@@ -167,6 +167,14 @@ namespace MELVELIX.ViewModel
                 _systemOutlookItems.Add(projektItem);
             }
 
+            projektItem = new OutlookBarItem { Name = "Artikel", Action = Constants.OutlookBarActions.System_KategorieArtikel, Parent = null };
+            if (Utils.ProfileList
+                .Where(o => o.profileaction_itemname == projektItem.Action.ToString() &&
+                            o.profiledetail_right == Constants.ProfileRight.none.ToString()).FirstOrDefault() == null)
+            {
+                _systemOutlookItems.Add(projektItem);
+            }
+
            // Kept in a field rather than the local so the waste-type node stays reachable after
            // this method; Id -1 marks it as a group node, not a record.
            _abfallartenOBI = new OutlookBarItem { Name = "Abf" + "all" + "arten", Action = Constants.OutlookBarActions.Recycling_Abfallarten, Parent = null, Id = -1 };
@@ -174,32 +182,9 @@ namespace MELVELIX.ViewModel
                 .Where(o => o.profileaction_itemname == _abfallartenOBI.Action.ToString() &&
                             o.profiledetail_right == Constants.ProfileRight.none.ToString()).FirstOrDefault() == null)
             {
-                // The group node is added before its children are filled, so it appears even when
-                // no raw-material article exists.
+                // The group node is added now; its data and children are set from the article
+                // tree once it is loaded (SetArtikelOutlookItems).
                 _systemOutlookItems.Add(_abfallartenOBI);
-                // Only the first article tree node whose text id equals the raw-material id is
-                // used; when none matches, the node stays without Data and without children.
-                var ro = TableArt.ArtikelTreeList.Where(o => o.TxtArtId == TableTxt.RecRohmaterialId).FirstOrDefault();
-
-                if (ro != null)
-                {
-                    _abfallartenOBI.Data = ro;
-
-                    foreach (var art in ro.Childs)
-                    {
-                        // Each child carries the article node as Data and its article id as Id, so
-                        // selecting a child opens that waste type while sharing the group's
-                        // action.
-                        _abfallartenOBI.MenuItems.Add(new OutlookBarItem
-                        {
-                            Name = art.ArtName,
-                            Id = art.Art.art_id,
-                            Data = art,
-                            Action = Constants.OutlookBarActions.Recycling_Abfallarten,
-                            Parent = projektItem
-                        });
-                    }
-                }
             }
 
             projektItem = new OutlookBarItem { Name = "Bereitstell" + "ungen", Action = Constants.OutlookBarActions.Recycling_Bereitstellungen, Parent = null, Id = -1 };
@@ -241,7 +226,7 @@ namespace MELVELIX.ViewModel
         }
 
         /// <summary>
-        /// Fills the recycling master-data group; all three entries depend on the single "Artikel"
+        /// Fills the recycling master-data group; all four entries depend on the single "Artikel"
         /// profile key, so they are hidden or shown together.
         /// </summary>
         private void GenerateRecyclingItems()
@@ -262,6 +247,9 @@ namespace MELVELIX.ViewModel
                 RecyclingOutlookItems.Add(i);
 
                 i = new OutlookBarItem { Name = "Kunden", Action = Constants.OutlookBarActions.Recycling_Kunden, Parent = null, Id = -1 };
+                RecyclingOutlookItems.Add(i);
+
+                i = new OutlookBarItem { Name = "Adressen", Action = Constants.OutlookBarActions.Recycling_Adressen, Parent = null };
                 RecyclingOutlookItems.Add(i);
             }
         }

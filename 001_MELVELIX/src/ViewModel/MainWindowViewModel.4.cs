@@ -530,9 +530,10 @@ namespace MELVELIX.ViewModel
                         }
                     case Constants.OutlookBarActions.Recycling_Adressen:
                         {
-                            // Recycling addresses reuse the general address page and view model
-                            // without calling Update, so the address list is shown as last loaded.
+                            // Recycling addresses reuse the general address page and view model;
+                            // without an id the list holds all addresses.
                             ActualFrame = "AdressenPage.xaml";
+                            AdressenContext.Update(item.Id ?? 0, item.Sys);
                             _currentContext = AdressenContext;
                             break;
                         }

@@ -38,7 +38,7 @@ namespace MELVELIX.ViewModel
         private OutlookBarItem _abfallartenOBI;
         private System.Collections.ObjectModel.ObservableCollection<ContextMenuItem> _standortMenu;
         private System.Collections.ObjectModel.ObservableCollection<ContextMenuItem> _mandantMenu;
-        private RecArtikelList _artikelOBI;
+        private Artikel _artikelOBI;
         private int _goToAdressKatId;
         /// <summary>
         /// Nullable so that the absence of a target address can be told apart from an id of zero.

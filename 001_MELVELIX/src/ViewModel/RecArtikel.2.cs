@@ -423,13 +423,13 @@ namespace MELVELIX.ViewModel {
 
 
         /// <summary>
-        /// Built once on first access from the children of the first packaging root node; stays
-        /// empty when no such node exists.
+        /// Filled once, on the first access after the tree is loaded, from the children of the first
+        /// packaging root node; stays empty while no such node exists.
         /// </summary>
         public ObservableCollection<Artikel> Gebinde {
             get {
-                if (_gebinde == null) {
-                    _gebinde = new ObservableCollection<Artikel>();
+                if (_gebindeItem == null) {
+                    if (_gebinde == null) _gebinde = new ObservableCollection<Artikel>();
                     _gebindeItem = TableArt.ArtikelTreeList.Where(o => o.TxtArtId == TableTxt.RecGebindeId)
                         .FirstOrDefault();
                     if (_gebindeItem != null) {

@@ -26,12 +26,12 @@ namespace MELVELIX.ViewModel
         {
             get
             {
-                if (_bereitstellungen == null)
+                if (_bereitstellungItem == null)
                 {
-                    _bereitstellungen = new ObservableCollection<Artikel>();
-                    // Built once, on first read, as a copy of that node's Childs, so later changes
-                    // to Childs don't show up here. Create and delete therefore update both lists.
-                    // If no such node exists, the list stays empty.
+                    if (_bereitstellungen == null) _bereitstellungen = new ObservableCollection<Artikel>();
+                    // Filled once, on the first read after the tree is loaded, as a copy of that
+                    // node's Childs, so later changes to Childs don't show up here. Create and
+                    // delete therefore update both lists. Until the node exists, the list is empty.
                     _bereitstellungItem = TableArt.ArtikelTreeList.Where(o => o.TxtArtId == TableTxt.RecBereitstellungId)
                         .FirstOrDefault();
 
