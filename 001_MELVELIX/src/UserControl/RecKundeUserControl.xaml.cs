@@ -38,6 +38,12 @@ namespace MELVELIX.UserControl
             }
         }
 
+        /// <summary>
+        /// The Delete key is not let through: deleting goes through the menu, which also deletes
+        /// in the database.
+        /// </summary>
+        private void GridDeleting(object sender, GridViewDeletingEventArgs e) => e.Cancel = true;
+
         private void MenuClick(object sender, RadRoutedEventArgs e)
         {
             BusyIndicator.SetBusy();

@@ -867,7 +867,7 @@ namespace MELVELIX.Utilities
                 ActPreis = preise.Sum(o => o.preis_bereinigt ?? o.preis_value ?? 0),
                 Bewertungsdatum = datum,
                 GültigAb = preise.Any() ? preise.Max(o => o.preis_datumVon) : datum,
-                ChangeDate = preise.Max(o => o.preis_changeDate)
+                ChangeDate = preise.Any() ? preise.Max(o => o.preis_changeDate) : (DateTime?)null
             };
         }
 

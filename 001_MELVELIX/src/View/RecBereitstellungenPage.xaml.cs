@@ -55,6 +55,12 @@ namespace MELVELIX.View
             }
         }
 
+        /// <summary>
+        /// The Delete key is not let through: deleting goes through the menu, which also deletes
+        /// in the database.
+        /// </summary>
+        private void GridDeleting(object sender, GridViewDeletingEventArgs e) => e.Cancel = true;
+
         private void MenuClick(object sender, RadRoutedEventArgs e)
         {
             // A click is forwarded only when the menu item's header is a ContextMenuItem. The row

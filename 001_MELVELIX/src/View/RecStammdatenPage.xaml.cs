@@ -48,6 +48,12 @@ namespace MELVELIX.View
 		}
 
 		/// <summary>
+		/// The Delete key is not let through: deleting goes through the menu, which also deletes
+		/// in the database.
+		/// </summary>
+		private void GridDeleting(object sender, GridViewDeletingEventArgs e) => e.Cancel = true;
+
+		/// <summary>
 		/// Without a view model the click is ignored. A null row item is still forwarded as null.
 		/// </summary>
 		private void MenuClick(object sender, RadRoutedEventArgs e)

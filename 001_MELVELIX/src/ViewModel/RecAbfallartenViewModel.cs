@@ -172,6 +172,9 @@ namespace MELVELIX.ViewModel
                 Parent = artikel
             };
 
+            // Sorted into the tree's Childs as on the provision and container pages, and put at
+            // the top of the grid list for editing.
+            Utils.SortedNameInsert(artikel.Childs, newtemp);
             newtemp.SaveArtikel();
             Abfallarten.Insert(0, newtemp);
 

@@ -69,7 +69,7 @@ namespace MELVELIX.ViewModel
 
         public RecyclingViewModel()
         {
-            this.CreateKundenPreislisteCommand = new RelayCommand(new Action(this.CreateKundenPreislisteExecute), new Func<bool>(this.CanCreateKundenPreislisteExecute));
+            this.CreateKundenPreislisteCommand = new RelayCommand(() => this.CreateKundenPreislisteExecute(this.ActualArtikel as RecKunde), new Func<bool>(this.CanCreateKundenPreislisteExecute));
             this.ExecuteFilter = new RelayCommand(new Action(this.ExecuteFilterAction), null);
             this.RedoFilter = new RelayCommand(new Action(this.RedoFilterAction), null);
             this.CancelFilter = new RelayCommand(new Action(this.CancelFilterAction), null);
@@ -240,7 +240,7 @@ namespace MELVELIX.ViewModel
                     }
                     break;
                 case ContextMenuActions.Art_CreatePreisliste:
-                    this.CreateKundenPreislisteExecute();
+                    this.CreateKundenPreislisteExecute(artikel as RecKunde);
                     break;
 
                 case ContextMenuActions.Art_ShowAll:
@@ -854,7 +854,7 @@ namespace MELVELIX.ViewModel
             return this.ActualArtikel?.TxtArtId == TableTxt.RecKundeItemId;
         }
 
-        private void CreateKundenPreislisteExecute()
+        private void CreateKundenPreislisteExecute(RecKunde kunde)
         {
             SaveFileDialog sfd = new SaveFileDialog()
             {
@@ -883,7 +883,7 @@ namespace MELVELIX.ViewModel
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KundenPreislisteTemplate.xlsx"), fileNameExcel);
 
             BusyIndicator.SetBusy();
-            Office.WriteKundenPreisliste(fileNameExcel, this.ActualArtikel as RecKunde);
+            Office.WriteKundenPreisliste(fileNameExcel, kunde);
         }
 
         private void UpdateArtikelActivating(Artikel artikel, bool aktiv)
