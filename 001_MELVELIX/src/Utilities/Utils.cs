@@ -149,6 +149,7 @@ namespace MELVELIX.Utilities
             if (isArtikelWindowNeeded && !isArtikelWindowHidden)
             {
                 if (artikelWindow == null) artikelWindow = new ArtikelWindow { DataContext = mainWindowViewModel?.ArtikelContext };
+                mainWindowViewModel?.ArtikelContext.ShowArtikelRoots();
                 artikelWindow.Show();
             }
             else artikelWindow?.Hide();

@@ -155,7 +155,7 @@ namespace MELVELIX.ViewModel
         {
             var source = dragged as Artikel;
             var parent = ActualArtikel;
-            if (source == null || parent == null || Sec.IsModelReadOnly || !source.IsArtikel || !parent.IsArtikel) return;
+            if (source == null || parent == null || !source.IsArtikel || !parent.IsArtikel) return;
             // A material can not contain itself, directly or through its own components.
             for (var p = parent; p != null; p = p.Parent)
             {
@@ -173,7 +173,8 @@ namespace MELVELIX.ViewModel
             if (index < 0 || index > parent.Childs.Count) index = parent.Childs.Count;
             parent.Childs.Insert(index, component);
             component.SaveArtikel();
-            source.Refs.Add(component);
+            // The component refers to the first original (Init), so it is one of its references.
+            TableArt.ArtikelDictionary[component.ArtIdFrom.Value].Refs.Add(component);
             parent.UpdateKostenUndPreise();
         }
 
@@ -264,7 +265,7 @@ namespace MELVELIX.ViewModel
                     break;
                 case ContextMenuActions.Art_ShowAll:
                 case ContextMenuActions.Art_ShowActiv:
-                    ShowRek(TableArt.ArtikelTreeList, menu.Action == ContextMenuActions.Art_ShowAll);
+                    ShowRek(TableArt.ArtikelTreeList.Where(o => !(o is RecVerzeichnis)), menu.Action == ContextMenuActions.Art_ShowAll);
                     break;
                 case ContextMenuActions.Art_ShowInfo:
                     new ArtikelInfoWindow { DataContext = new ArtikeIInfoViewModel { Art = artikel.Art } }.ShowDialog();
@@ -292,7 +293,8 @@ namespace MELVELIX.ViewModel
         }
 
         /// <summary>
-        /// Copies a node with its subtree below target as new, independent rows.
+        /// Copies a node with its subtree below target as new rows; a component stays a reference
+        /// of its original.
         /// </summary>
         public void DragAndDropCopyTreeArtikel(object dragged, object target)
         {
@@ -307,7 +309,7 @@ namespace MELVELIX.ViewModel
 
         private bool CanDrop(Artikel source, Artikel parent)
         {
-            if (source == null || Sec.IsModelReadOnly || (parent != null && parent.IsArtikel)) return false;
+            if (source == null || (parent != null && parent.IsArtikel)) return false;
             for (var p = parent; p != null; p = p.Parent)
                 if (p == source) return false;
             // Only areas stand on the top level.
@@ -317,9 +319,10 @@ namespace MELVELIX.ViewModel
         private Artikel CopyRek(Artikel source, Artikel parent)
         {
             var copy = new Artikel { Art = new art { txt_art_id = source.Art.txt_art_id }, Parent = parent };
-            copy.Init(source, false);
+            copy.Init(source, source.ArtIdFrom != null);
             copy.Art.art_idto = parent?.Art.art_id;
             copy.SaveArtikel();
+            if (copy.ArtIdFrom != null) TableArt.ArtikelDictionary[copy.ArtIdFrom.Value].Refs.Add(copy);
             copy.SortArtikel += HauptkategorieSort;
             foreach (var child in source.Childs)
                 copy.Childs.Add(CopyRek(child, copy));
@@ -405,6 +408,16 @@ namespace MELVELIX.ViewModel
             artikel.ArtAktiv = aktiv;
         }
 
+        /// <summary>
+        /// The tree list is shared with the recycling page, which filters the roots for its own
+        /// mode: the article page and window show the article roots, not the recycling ones.
+        /// </summary>
+        public void ShowArtikelRoots()
+        {
+            foreach (var root in TableArt.ArtikelTreeList)
+                root.ItemVisibility = root is RecVerzeichnis ? Visibility.Collapsed : Visibility.Visible;
+        }
+
         private static void ShowRek(IEnumerable<Artikel> list, bool all)
         {
             foreach (var artikel in list)
@@ -428,7 +441,7 @@ namespace MELVELIX.ViewModel
 
         public void LoadNewPicture(string fileName)
         {
-            if (ActualArtikel == null || Sec.IsModelReadOnly || !File.Exists(fileName)) return;
+            if (ActualArtikel == null || Sec.IsModelReadOnly) return;
             ActualArtikel.ArtFoto = File.ReadAllBytes(fileName);
         }
 

@@ -191,6 +191,7 @@ namespace MELVELIX.ViewModel
                     {
                         ActualFrame = "ArtikelPage.xaml";
                         _currentContext = ArtikelContext;
+                        ArtikelContext.ShowArtikelRoots();
                         break;
                     }
 
