@@ -149,6 +149,7 @@ namespace MELVELIX.Utilities
             if (isArtikelWindowNeeded && !isArtikelWindowHidden)
             {
                 if (artikelWindow == null) artikelWindow = new ArtikelWindow { DataContext = mainWindowViewModel?.ArtikelContext };
+                mainWindowViewModel?.ArtikelContext.ShowArtikelRoots();
                 artikelWindow.Show();
             }
             else artikelWindow?.Hide();
@@ -867,7 +868,7 @@ namespace MELVELIX.Utilities
                 ActPreis = preise.Sum(o => o.preis_bereinigt ?? o.preis_value ?? 0),
                 Bewertungsdatum = datum,
                 GültigAb = preise.Any() ? preise.Max(o => o.preis_datumVon) : datum,
-                ChangeDate = preise.Max(o => o.preis_changeDate)
+                ChangeDate = preise.Any() ? preise.Max(o => o.preis_changeDate) : (DateTime?)null
             };
         }
 
@@ -922,11 +923,12 @@ namespace MELVELIX.Utilities
         }
 
         /// <summary>
-        /// Inserts the article before the first sibling whose name sorts after it.
+        /// Inserts the article before the first sibling whose shown name sorts after it: RecName
+        /// for a recycling node, the article name for a plain one.
         /// </summary>
         public static void SortedNameInsert(ObservableCollection<Artikel> list, Artikel artikel)
         {
-            var index = list.TakeWhile(o => string.Compare(o.RecName, artikel.RecName, StringComparison.CurrentCultureIgnoreCase) <= 0).Count();
+            var index = list.TakeWhile(o => string.Compare(o.RecName ?? o.ArtGuiName, artikel.RecName ?? artikel.ArtGuiName, StringComparison.CurrentCultureIgnoreCase) <= 0).Count();
             list.Insert(index, artikel);
         }
 
