@@ -169,11 +169,11 @@ namespace Telerik.Windows.Controls
     public class RadTreeView : System.Windows.Controls.TreeView
     {
         public static new readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(RadTreeView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((RadTreeView)d).Select(e.NewValue)));
-        private bool isDragDropEnabled;
+        private bool isDragDropEnabled, clearing;
 
         public RadTreeView()
         {
-            SelectedItemChanged += (s, e) => { if (e.OriginalSource == this) SelectedItem = e.NewValue; };
+            SelectedItemChanged += (s, e) => { if (e.OriginalSource == this && !clearing) SelectedItem = e.NewValue; };
             AddHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler((s, e) => Raise(ItemClick, e)));
             PreviewMouseLeftButtonDown += (s, e) => { if (e.ClickCount == 2) Raise(ItemDoubleClick, e); };
             AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler((s, e) => Raise(Expanded, e)));
@@ -208,6 +208,8 @@ namespace Telerik.Windows.Controls
         {
             var container = FindContainer(this, item ?? base.SelectedItem);
             if (container != null) container.IsSelected = item != null;
+            // An item this tree does not hold (one of another tree bound to the same property) only clears the own selection.
+            else if (FindContainer(this, base.SelectedItem) is TreeViewItem old) { clearing = true; old.IsSelected = false; clearing = false; }
         }
 
         /// <summary>The container of the item among the generated ones, at any depth.</summary>
