@@ -160,10 +160,11 @@ namespace Telerik.Windows.Controls
             syncing = false;
         }
 
-        /// <summary>A column's IsReadOnlyBinding read on the row keeps the cell out of edit; the first cell edited in a row takes the row's old values.</summary>
+        /// <summary>A column's IsReadOnlyBinding read on the row (through its converter) keeps the cell out of edit; the first cell edited in a row takes the row's old values.</summary>
         protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
         {
-            if (GridViewColumn.From(e.Column)?.IsReadOnlyBinding is Binding readOnly && ValueReader.Read(e.Row.Item, readOnly.Path.Path) is true) e.Cancel = true;
+            if (GridViewColumn.From(e.Column)?.IsReadOnlyBinding is Binding readOnly && ValueReader.Read(e.Row.Item, readOnly.Path.Path) is var value
+                && (readOnly.Converter?.Convert(value, typeof(bool), readOnly.ConverterParameter, readOnly.ConverterCulture) ?? value) is true) e.Cancel = true;
             base.OnBeginningEdit(e);
             if (e.Cancel || editItem == e.Row.Item) return;
             editItem = e.Row.Item;
@@ -203,12 +204,12 @@ namespace Telerik.Windows.Controls
             row.SetCurrentValue(GridViewRow.IsInEditModeProperty, false);
         }
 
-        /// <summary>The Delete key on the grid or a cell of it not in edit hands the selected rows to Deleting; unless cancelled they leave the source list.</summary>
+        /// <summary>The Delete key on the grid or a cell of it not in edit hands the selected rows to Deleting (unless the grid is read-only or CanUserDeleteRows is off); unless cancelled they leave the source list.</summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             base.OnPreviewKeyDown(e);
             var cell = e.OriginalSource as DataGridCell ?? (e.OriginalSource as DependencyObject)?.ParentOfType<DataGridCell>();
-            if (e.Key != Key.Delete || IsReadOnly || SelectedItems.Count == 0 || (cell == null ? e.OriginalSource != this : cell.IsEditing || cell.ParentOfType<RadGridView>() != this)) return;
+            if (e.Key != Key.Delete || IsReadOnly || !CanUserDeleteRows || SelectedItems.Count == 0 || (cell == null ? e.OriginalSource != this : cell.IsEditing || cell.ParentOfType<RadGridView>() != this)) return;
             e.Handled = true;
             var args = new GridViewDeletingEventArgs { Items = SelectedItems.ToList() };
             Deleting?.Invoke(this, args);
