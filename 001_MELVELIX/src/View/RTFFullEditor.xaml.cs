@@ -3,12 +3,8 @@ namespace MELVELIX.View;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
-using System.Windows.Data;
-using Telerik.Windows.Documents.FormatProviders.Html;
-using Telerik.Windows.Documents.FormatProviders.Rtf;
 using Telerik.Windows.Documents.Proofing;
 using Utilities;
-using ViewModel;
 
 /// <summary>
 /// Interaktionslogik für RTFFullEditor.xaml
@@ -26,16 +22,6 @@ public partial class RTFFullEditor {
         } else {
             RTFBox.IsSpellCheckingEnabled = false;
         }
-        // The header and footer of a document (DokHolder) are RTF; an article description (from
-        // OffertePage, ArtikelWindow or ArtikelPage) and a template's texts are HTML.
-        DataContextChanged += (s, e) => {
-            var text = new Binding("RTFEditText") { Mode = BindingMode.TwoWay };
-            if (e.NewValue is DokHolder) {
-                RtfProvider.SetBinding(RtfDataProvider.RtfProperty, text);
-            } else {
-                HtmlProvider.SetBinding(HtmlDataProvider.HtmlProperty, text);
-            }
-        };
     }
 
     private void Window_Closing(object sender, CancelEventArgs e) {
