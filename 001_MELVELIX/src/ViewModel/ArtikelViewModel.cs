@@ -155,7 +155,7 @@ namespace MELVELIX.ViewModel
         {
             var source = dragged as Artikel;
             var parent = ActualArtikel;
-            if (source == null || parent == null || !source.IsArtikel || !parent.IsArtikel) return;
+            if (source == null || parent == null || Sec.IsModelReadOnly || !source.IsArtikel || !parent.IsArtikel) return;
             // A material can not contain itself, directly or through its own components.
             for (var p = parent; p != null; p = p.Parent)
             {
@@ -309,7 +309,7 @@ namespace MELVELIX.ViewModel
 
         private bool CanDrop(Artikel source, Artikel parent)
         {
-            if (source == null || (parent != null && parent.IsArtikel)) return false;
+            if (source == null || Sec.IsModelReadOnly || (parent != null && parent.IsArtikel)) return false;
             for (var p = parent; p != null; p = p.Parent)
                 if (p == source) return false;
             // Only areas stand on the top level.
