@@ -594,7 +594,7 @@ namespace MELVELIX.ViewModel
         /// row as a plain Artikel. Every node is registered in TableArt.ArtikelDictionary, each
         /// recycling article also in TableArt.PriceArtikelDictionary under its raw material, and
         /// then the references are linked. The top-level nodes go into the bound list on the UI
-        /// thread, which then sets the outlook entries that read the tree.
+        /// thread, which then sets the outlook entries and fills the lists that read the tree.
         /// </summary>
         internal void LoadArtikelTree()
         {
@@ -623,6 +623,9 @@ namespace MELVELIX.ViewModel
             {
                 foreach (var root in roots) TableArt.ArtikelTreeList.Add(root);
                 SetArtikelOutlookItems();
+                // A provision or container page opened during the load shows its list now.
+                _ = RecGebindeContext.Gebinde;
+                _ = RecBereitstellungenContext.Bereitstellungen;
             }));
         }
 
