@@ -125,36 +125,3 @@ namespace Telerik.Windows.Documents.FormatProviders.Html
         }
     }
 }
-
-namespace Telerik.Windows.Documents.FormatProviders.Rtf
-{
-    /// <summary>Loads the bound RTF into the box and writes the box's RTF back after each change, through WPF's TextRange.</summary>
-    public class RtfDataProvider : FrameworkElement
-    {
-        public static readonly DependencyProperty RichTextBoxProperty = DependencyProperty.Register(nameof(RichTextBox), typeof(RadRichTextBox), typeof(RtfDataProvider), new PropertyMetadata(null, Changed));
-        public static readonly DependencyProperty RtfProperty = DependencyProperty.Register(nameof(Rtf), typeof(string), typeof(RtfDataProvider), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Changed));
-        private readonly BoxTextLink link;
-
-        public RtfDataProvider() => link = new BoxTextLink(() => Rtf, rtf => Rtf = rtf, Load, Save);
-
-        public RadRichTextBox RichTextBox { get => (RadRichTextBox)GetValue(RichTextBoxProperty); set => SetValue(RichTextBoxProperty, value); }
-        public string Rtf { get => (string)GetValue(RtfProperty); set => SetValue(RtfProperty, value); }
-
-        private static void Changed(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((RtfDataProvider)d).link.Show(((RtfDataProvider)d).RichTextBox);
-
-        private static void Load(TextRange range, string rtf)
-        {
-            if (rtf.Length == 0) { range.Text = ""; return; }
-            using (var stream = new MemoryStream(Encoding.Default.GetBytes(rtf))) range.Load(stream, DataFormats.Rtf);
-        }
-
-        private static string Save(TextRange range)
-        {
-            using (var stream = new MemoryStream())
-            {
-                range.Save(stream, DataFormats.Rtf);
-                return Encoding.Default.GetString(stream.ToArray());
-            }
-        }
-    }
-}
