@@ -45,11 +45,6 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public static class CollectionExtensions
-    {
-        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items) { foreach (var item in items) collection.Add(item); }
-    }
-
     public static class KeyboardModifiers
     {
         public static bool IsControlDown => (Keyboard.Modifiers & ModifierKeys.Control) != 0;
@@ -141,9 +136,17 @@ namespace Telerik.Windows.Controls
         }
     }
 
+    /// <summary>A click on an entry with sub-entries raises Click as well, so that ItemClick comes for every entry.</summary>
     public class RadMenuItem : MenuItem
     {
         protected override DependencyObject GetContainerForItemOverride() => new RadMenuItem();
+
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            var header = !e.Handled && Role == MenuItemRole.SubmenuHeader;
+            base.OnMouseLeftButtonUp(e);
+            if (header) OnClick();
+        }
     }
 
     /// <summary>Raises SelectionChanged from the TabControl's own selection change.</summary>

@@ -56,10 +56,12 @@ namespace Telerik.Windows.Controls
         {
             if (busy) return;
             if (box != null) box.DocumentContentChanged -= Save;
+            var sameBox = box == richTextBox;
             box = richTextBox;
             if (box == null) return;
             box.DocumentContentChanged += Save;
-            box.Load(range => load(range, read() ?? ""));
+            // A provider without text leaves a box it is newly given as it is: another provider may fill the same box.
+            if (sameBox || read() != null) box.Load(range => load(range, read() ?? ""));
         }
 
         private void Save(object sender, EventArgs e)

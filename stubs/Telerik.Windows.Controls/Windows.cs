@@ -45,7 +45,6 @@ namespace Telerik.Windows.DragDrop
         private static Point start;
 
         public static bool IsDragInProgress { get; private set; }
-        public static bool GetAllowDrag(DependencyObject obj) => (bool)obj.GetValue(AllowDragProperty);
         public static void SetAllowDrag(DependencyObject obj, bool value) => obj.SetValue(AllowDragProperty, value);
 
         public static void AddDragEnterHandler(DependencyObject target, DragEventHandler handler, bool handledEventsToo = false) => Add(target, System.Windows.DragDrop.DragEnterEvent, Drag(handler), handledEventsToo);
