@@ -43,6 +43,7 @@ namespace Telerik.Windows.Controls
         {
             SelectionMode = DataGridSelectionMode.Single;
             CanUserAddRows = false;
+            CanUserDeleteRows = false;
             ColumnWidth = DataGridLength.Auto;
             RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
             Columns.CollectionChanged += ColumnsChanged;
@@ -203,7 +204,7 @@ namespace Telerik.Windows.Controls
             row.SetCurrentValue(GridViewRow.IsInEditModeProperty, false);
         }
 
-        /// <summary>The Delete key on the grid or a cell of it not in edit hands the selected rows to Deleting; unless cancelled they leave the source list.</summary>
+        /// <summary>The Delete key on the grid or a cell of it not in edit hands the selected rows to Deleting; unless cancelled they leave the source list. The DataGrid's own Delete command is off (CanUserDeleteRows), so no row leaves without Deleting.</summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             base.OnPreviewKeyDown(e);
@@ -212,10 +213,10 @@ namespace Telerik.Windows.Controls
             e.Handled = true;
             var args = new GridViewDeletingEventArgs { Items = SelectedItems.ToList() };
             Deleting?.Invoke(this, args);
-            var view = (IEditableCollectionView)base.Items;
-            if (args.Cancel || !view.CanRemove) return;
+            if (args.Cancel) return;
             CancelEdit(DataGridEditingUnit.Row);
-            foreach (var item in args.Items.Where(base.Items.Contains).ToList()) view.Remove(item);
+            var view = (IEditableCollectionView)base.Items;
+            if (view.CanRemove) foreach (var item in args.Items.Where(base.Items.Contains).ToList()) view.Remove(item);
         }
 
         protected override void OnExecutedCopy(ExecutedRoutedEventArgs args)
