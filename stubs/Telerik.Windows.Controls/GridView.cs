@@ -47,7 +47,7 @@ namespace Telerik.Windows.Controls
             RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
             Columns.CollectionChanged += ColumnsChanged;
             SelectedItems.CollectionChanged += SelectedItemsChanged;
-            FilterDescriptors.CollectionChanged += (s, e) => ApplyFilter();
+            FilterDescriptors.CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Reset) foreach (var column in Columns.Where(c => c.HasFilter)) column.ColumnFilterDescriptor.Clear(); ApplyFilter(); };
             SortDescriptors.CollectionChanged += (s, e) => ApplySort();
         }
 
@@ -219,13 +219,25 @@ namespace Telerik.Windows.Controls
             if (view.CanRemove) foreach (var item in args.Items.Where(base.Items.Contains).ToList()) view.Remove(item);
         }
 
-        protected override void OnCanExecuteDelete(CanExecuteRoutedEventArgs e) => e.Handled = true;
+        protected override void OnCanExecuteDelete(CanExecuteRoutedEventArgs e) => e.Handled = e.ContinueRouting = true;
 
         protected override void OnExecutedCopy(ExecutedRoutedEventArgs args)
         {
             var e = new GridViewClipboardEventArgs();
             Copying?.Invoke(this, e);
             if (!e.Cancel) base.OnExecutedCopy(args);
+        }
+
+        /// <summary>A right click on the header of a column whose filter is set offers to clear it, in place of Telerik's filter popup.</summary>
+        protected override void OnMouseRightButtonUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseRightButtonUp(e);
+            var column = GridViewColumn.From(ChildrenOfTypeExtensions.SelfOrParent<DataGridColumnHeader>(e.OriginalSource)?.Column);
+            if (column?.HasFilter != true) return;
+            var clear = new MenuItem { Header = "Filter löschen" };
+            clear.Click += (s, a) => column.ColumnFilterDescriptor.Clear();
+            new ContextMenu { Items = { clear }, IsOpen = true };
+            e.Handled = true;
         }
 
         internal void OnRowExpandedChanged(GridViewRow row)
@@ -270,6 +282,7 @@ namespace Telerik.Windows.Controls
             }
             if (!columnsShown) return;
             foreach (GridViewColumn column in e.OldItems ?? new GridViewColumn[0]) base.Columns.Remove(column.DataGridColumn);
+            if (e.Action == NotifyCollectionChangedAction.Reset) foreach (var column in base.Columns.Where(c => c != hierarchyColumn).ToList()) base.Columns.Remove(column);
             var index = e.NewStartingIndex + (hierarchyColumn == null ? 0 : 1);
             foreach (GridViewColumn column in e.NewItems ?? new GridViewColumn[0]) base.Columns.Insert(Math.Min(index++, base.Columns.Count), column.Realize());
         }
@@ -600,8 +613,11 @@ namespace Telerik.Windows.Controls.GridView
         public new GridViewColumn Column => GridViewColumn.From(base.Column);
     }
 
+    /// <summary>The cell's TabIndex is its column's index in the grid's Columns, which the expander column does not shift.</summary>
     public class GridViewCell : GridViewCellBase
     {
+        static GridViewCell() => TabIndexProperty.OverrideMetadata(typeof(GridViewCell), new FrameworkPropertyMetadata(int.MaxValue, null, (d, v) => ((GridViewCell)d).Column?.Owner?.Columns.IndexOf(((GridViewCell)d).Column) ?? v));
+
         public GridViewDataColumn DataColumn => Column as GridViewDataColumn;
         public object Value => (Column as GridViewBoundColumnBase)?.ValueOf(DataContext);
     }
