@@ -14,6 +14,10 @@ public partial class ReportWindow {
         InitializeComponent();
         // Once set, design mode stays on for all later windows.
         Utils.DesignMode = DesignerProperties.GetIsInDesignMode(this) || Utils.DesignMode;
+        // The invoice and print buttons of an earlier report are not kept; the opener sets its own after this.
+        Print.Dok = null;
+        Print.IsAllVisible = false;
+        Print.IsEzVisible = false;
         Loaded += ReportWindowLoaded;
     }
 

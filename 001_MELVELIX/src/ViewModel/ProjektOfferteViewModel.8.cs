@@ -263,6 +263,12 @@ namespace MELVELIX.ViewModel
 
             p.SetReportDocument(rep);
 
+            Utils.SendProjId = _projekt_id;
+            Utils.SendEz = false;
+            Utils.SendDateiName = "Kanban";
+            Utils.ReportFileName = null;
+            Utils.SendReport = rep;
+
             p.ShowDialog();
         }
 

@@ -751,6 +751,11 @@ namespace MELVELIX.ViewModel
             Print.RepViewer = repViewer.RepViewer;
             SollstundenReport report = new SollstundenReport();
             repViewer.SetReportDocument(report);
+            Utils.SendProjId = 0;
+            Utils.SendEz = false;
+            Utils.SendDateiName = "Sollstunden";
+            Utils.ReportFileName = null;
+            Utils.SendReport = report;
             repViewer.ShowDialog();
         }
 

@@ -224,6 +224,11 @@ namespace MELVELIX.ViewModel
             Print.RepViewer = window.RepViewer;
             var report = new TicketReport();
             window.SetReportDocument(report);
+            Utils.SendProjId = _projId;
+            Utils.SendEz = false;
+            Utils.SendDateiName = "Ticketübersicht";
+            Utils.ReportFileName = null;
+            Utils.SendReport = report;
             window.ShowDialog();
         }
 

@@ -346,6 +346,11 @@ namespace MELVELIX.ViewModel
       Print.RepViewer = rw.RepViewer;
       TicketReport tRep = new TicketReport();
       rw.SetReportDocument(tRep);
+      Utils.SendProjId = 0;
+      Utils.SendEz = false;
+      Utils.SendDateiName = "Ticketübersicht";
+      Utils.ReportFileName = null;
+      Utils.SendReport = tRep;
       rw.ShowDialog();
     }
 
