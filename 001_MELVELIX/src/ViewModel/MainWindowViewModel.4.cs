@@ -537,6 +537,7 @@ namespace MELVELIX.ViewModel
                             // Recycling addresses reuse the general address page and view model;
                             // without an id the list holds all addresses.
                             ActualFrame = "AdressenPage.xaml";
+                            AdressenContext.SelectedEinteilung = item;
                             AdressenContext.Update(item.Id ?? 0, item.Sys);
                             _currentContext = AdressenContext;
                             break;
