@@ -130,6 +130,7 @@ namespace MELVELIX.ViewModel
             ReloadProjekte = new RelayCommand(ReloadProjekteExecute);
             OpenTermine = new RelayCommand(OpenTermineExecute);
             FindLagerArtikelCommand = new RelayCommand(FindLagerArtikelExecute);
+            FindArtikelCommand = new RelayCommand(FindArtikelExecute);
             ExportOffeneRechnungenCommand = new RelayCommand(ExportOffeneRechnungenExecute);
             ExportZeitdifferenzenCommand = new RelayCommand(ExportZeitdifferenzenExecute);
             ExportBetriebsdatenAuswertungCommand = new RelayCommand(ExportBetriebsdatenAuswertungExecute);

@@ -151,6 +151,7 @@ namespace MELVELIX.ViewModel
         public RelayCommand ReadMercurioCommand { get; set; }
         public RelayCommand ReadZodiakCommand { get; set; }
         public RelayCommand FindLagerArtikelCommand { get; set; }
+        public RelayCommand FindArtikelCommand { get; set; }
         public RelayCommand ExportOffeneRechnungenCommand { get; set; }
         public RelayCommand ExportProduktivMitarbeiterCommand { get; set; }
         public RelayCommand ExportZeitdifferenzenCommand { get; set; }
