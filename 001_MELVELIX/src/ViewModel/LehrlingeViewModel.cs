@@ -88,6 +88,7 @@ namespace MELVELIX.ViewModel
                     Name = "Datum_" + heute.AddDays(i).ToString("ddMMyyyy"),
                     Header = new TextBlock() { Text = heute.AddDays(i).ToString("dd.MM."), ToolTip = "Woche " + heute.AddDays(i).getWochenNr() },
                     DataMemberBinding = new Binding("Tage[" + i.ToString() + "].Content"),
+                    CellStyleSelector = new CustomLehrlingCellStyle(i)
                 };
                 Grid.Columns.Add(dayCol);
             }
