@@ -1192,7 +1192,7 @@ namespace MELVELIX.ViewModel
 			// The body template takes the e-mail address as {0} and the password as {1}.
 			var body = string.Format(TableTxt.GetTxt("config", "dfsBody").txt_name, adr.Adr.adr_emailG, adr.Adr.adr_internetpwd);
 			var sender = TableTxt.GetTxt("config", "dfsSender").txt_name;
-			OutlookMail.SendEMail(adr.Adr.adr_emailG, subject, body, "", sender, "");
+			OutlookMail.SendEMail(adr.Adr.adr_emailG, subject, body, "", "", sender);
 		}
 
 		/// <summary>
