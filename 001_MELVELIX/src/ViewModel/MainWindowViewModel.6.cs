@@ -210,7 +210,7 @@ namespace MELVELIX.ViewModel
                         break;
                     case Constants.ContextMenuActions.Proj_AddOfferteToAuftrag:
                         var offerte1 = DBService.BDE.projstrukt.Where(o => o.projstrukt_id == barItem.Id).FirstOrDefault();
-                        if (offerte1 != null && barItem?.Id != null)
+                        if (offerte1 != null && barItem?.Id != null && item.Id != null)
                         {
                             barItem.VProj.txt_teilprojstatus_id = TableTxt.GetOfferteStatusAuftragId();
                             barItem.VProj.teilprojekt_status = "auftrag";
