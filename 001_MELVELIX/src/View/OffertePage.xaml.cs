@@ -234,13 +234,14 @@ namespace MELVELIX.View
 		}
 
 		/// <summary>
-		/// Resets the move flag, column index and drag source first, so a tree drag never reuses
-		/// state left over from an earlier grid drag.
+		/// Resets the move flag, moved row, column index and drag source first, so a tree drag never
+		/// reuses state left over from an earlier grid drag.
 		/// </summary>
 		private void TreeOnDragInit(object sender, DragInitializeEventArgs e)
 		{
 			var artikel = Utils.SelectedArtikel;
 			_dataGridMoving = false;
+			_movingArtikel = null;
 			_actualColumnIndex = -1;
 			Utils.DragDropSource = Utils.DragDropSourceWindow.ArtikelWindow;
 			if (artikel != null)
