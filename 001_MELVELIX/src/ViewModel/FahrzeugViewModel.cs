@@ -173,10 +173,9 @@ namespace MELVELIX.ViewModel
 
         private void RowDeletingExecute(GridViewDeletingEventArgs obj)
         {
-            // Cancel is set to the result of DeleteFahrzeug. On success the vehicle has already
-            // been removed from Fahrzeuge and saved, and on refusal or error the grid deletes
-            // nothing itself.
-            obj.Cancel = DeleteFahrzeug((fahrzeug)obj.Items.FirstOrDefault());
+            // Cancel is set when DeleteFahrzeug refused or failed, so the grid keeps the row. On
+            // success the vehicle has already been removed from Fahrzeuge and saved.
+            obj.Cancel = !DeleteFahrzeug((fahrzeug)obj.Items.FirstOrDefault());
         }
 
         private bool DeleteFahrzeug(fahrzeug f)

@@ -133,11 +133,12 @@ namespace MELVELIX.ViewModel
                     DBService.BDE.SaveChanges();
                     // Inserted at index 0 so the new row shows at the top of the grid, ready to be
                     // renamed.
-                    Standorte.Insert(0, new StandortHolder { Standort = neu });
+                    var holder = new StandortHolder { Standort = neu };
+                    Standorte.Insert(0, holder);
                     if (Grid != null)
                     {
-                        Grid.SelectedItem = neu;
-                        Grid.CurrentItem = neu;
+                        Grid.SelectedItem = holder;
+                        Grid.CurrentItem = holder;
                         Grid.BeginEdit();
                     }
                     break;
@@ -150,9 +151,8 @@ namespace MELVELIX.ViewModel
 
         private void RowDeletingExecute(GridViewDeletingEventArgs obj)
         {
-            // Cancel is set to the delete result, so the grid removes nothing itself when the
-            // delete succeeded and the lists are already updated.
-            obj.Cancel = DeleteStandort((StandortHolder) obj.Items.FirstOrDefault());
+            // Cancel is set when the delete was declined or failed, so the grid keeps the row.
+            obj.Cancel = !DeleteStandort((StandortHolder) obj.Items.FirstOrDefault());
         }
 
         private bool DeleteStandort(StandortHolder s)
