@@ -651,8 +651,8 @@ namespace MELVELIX.ViewModel
             if (JournalGrid != null)
             {
               JournalGrid.CurrentItem = perDokHolder;
+              JournalGrid.CurrentColumn = JournalGrid.Columns[2];
               JournalGrid.BeginEdit();
-              JournalGrid.CurrentColumn = Grid.Columns[2];
             }
           }
           break;
@@ -688,8 +688,8 @@ namespace MELVELIX.ViewModel
           if (JournalGrid != null)
           {
             JournalGrid.CurrentItem = newPerDok;
+            JournalGrid.CurrentColumn = JournalGrid.Columns[2];
             JournalGrid.BeginEdit();
-            JournalGrid.CurrentColumn = Grid.Columns[2];
           }
           break;
 
