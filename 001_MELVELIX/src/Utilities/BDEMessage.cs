@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Threading;
 
 namespace MELVELIX.Utilities
@@ -70,29 +69,12 @@ namespace MELVELIX.Utilities
         public static bool ShowInput(string caption, string prompt, string okText, string cancelText, ref string value)
         {
             BusyIndicator.SetBusy(false);
-            var box = new TextBox { Text = value ?? "", Margin = new Thickness(0, 8, 0, 12) };
-            var ok = new Button { Content = okText, IsDefault = true, MinWidth = 80, Margin = new Thickness(0, 0, 8, 0) };
-            var cancel = new Button { Content = cancelText, IsCancel = true, MinWidth = 80 };
-            var window = new Window
-            {
-                Title = caption, Width = 400, SizeToContent = SizeToContent.Height, ResizeMode = ResizeMode.NoResize, ShowInTaskbar = false,
-                WindowStartupLocation = WindowStartupLocation.CenterScreen,
-                Content = new StackPanel
-                {
-                    Margin = new Thickness(12),
-                    Children =
-                    {
-                        new TextBlock { Text = prompt, TextWrapping = TextWrapping.Wrap },
-                        box,
-                        new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Children = { ok, cancel } }
-                    }
-                }
-            };
-            ok.Click += (s, e) => window.DialogResult = true;
-            window.Loaded += (s, e) => { box.Focus(); box.SelectAll(); };
-            if (window.ShowDialog() != true) return false;
-            value = box.Text;
-            return true;
+            var window = new View.ChangeWindow { Title = caption, Label = prompt, SaveButttonLabel = okText, CancelButttonLabel = cancelText, Input = value ?? "", AcceptReturn = true };
+            window.ShowDialog();
+            var saved = window.Saved;
+            if (saved) value = window.Input;
+            window.Close();
+            return saved;
         }
 
         private static MessageBoxResult Show(string text, string caption, MessageBoxButton buttons, MessageBoxImage image)
