@@ -147,6 +147,10 @@ namespace MELVELIX.ViewModel
                 ActualFrame = _pageList[_selectedOutlookItemIndex].FrameName;
                 if (_pageList[_selectedOutlookItemIndex].View != null)
                     _pageList[_selectedOutlookItemIndex].View.EnableRibbonCommands();
+                // The article tree's roots are shared: the page that comes back filters them for
+                // itself again.
+                if (_pageList[_selectedOutlookItemIndex].View == ArtikelContext) ArtikelContext.ShowArtikelRoots();
+                else if (_pageList[_selectedOutlookItemIndex].View == RecyclingContext) FilterArtikelTree();
 
             }
             else
