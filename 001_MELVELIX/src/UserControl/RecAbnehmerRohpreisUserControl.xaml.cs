@@ -162,5 +162,14 @@ namespace MELVELIX.UserControl
         {
             (DataContext as RecAbnehmerRohpreis)?.RecyclingContext.DragAndDropGridArtikel(0);
         }
+
+        /// <summary>
+        /// "Suchen" marks the raw materials whose name holds the filter text; an empty box marks
+        /// nothing.
+        /// </summary>
+        private void FilterAbfallartenClick(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is RecAbnehmerRohpreis context && !string.IsNullOrEmpty(context.FilterAbfallarten)) context.FilterAbfallartenExecute();
+        }
     }
 }

@@ -30,6 +30,9 @@ namespace MELVELIX.ViewModel
       RowDeleting = new RelayCommand<GridViewDeletingEventArgs>(DeletingExecute);
 
       UpdateEvents.NewKursEvent += NewKursEvent;
+      // The node is made on the tree's load thread; frozen, its brushes can be used by the UI thread.
+      _foundBrush.Freeze();
+      _notFoundBrush.Freeze();
     }
 
     public override string Icon { get; }
