@@ -675,6 +675,10 @@ namespace MELVELIX.ViewModel
             // bulk inserts such as category drops.
             parent.IsExpanded = expandTree;
             newArtikel.SaveArtikel();
+            // A recycling article is found for the prices of its raw material, as the load
+            // registers it.
+            if (newArtikel is RecArtikel && rohmaterialId.HasValue)
+                TableArt.PriceArtikelDictionary[rohmaterialId.Value] = newArtikel;
         }
 
         public void OpenTree(bool b)
@@ -883,6 +887,13 @@ namespace MELVELIX.ViewModel
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KundenPreislisteTemplate.xlsx"), fileNameExcel);
 
             BusyIndicator.SetBusy();
+            // A customer taken from the tree menu may never have been selected: its prices and
+            // Gebinde are refreshed here as a selection refreshes them.
+            Utils.UpdateAllAbnehmerArtikelPreise(DateTime.Today);
+            foreach (var item in kunde.Childs)
+            {
+                (item as RecKundeArtikel)?.UpdatePreis(true);
+            }
             Office.WriteKundenPreisliste(fileNameExcel, kunde);
         }
 
