@@ -6,8 +6,10 @@ using System.Linq;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using Telerik.Windows.Controls.Calendar;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.DragDrop;
 
@@ -189,7 +191,7 @@ namespace Telerik.Windows.Controls
         public event RadRoutedEventHandler Expanded;
         public event RadRoutedEventHandler Collapsed;
 
-        public void BringItemIntoView(object item) => (ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement)?.BringIntoView();
+        public void BringItemIntoView(object item) => FindContainer(this, item)?.BringIntoView();
 
         protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
 
@@ -201,6 +203,7 @@ namespace Telerik.Windows.Controls
 
         private void Select(object item)
         {
+            UpdateLayout(); // generates the containers under the parents just expanded
             var container = FindContainer(this, item ?? base.SelectedItem);
             if (container != null) container.IsSelected = item != null;
             // An item this tree does not hold (one of another tree bound to the same property) only clears the own selection.
@@ -220,13 +223,46 @@ namespace Telerik.Windows.Controls
         protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
     }
 
+    /// <summary>SelectedValue and the SelectedDate the picker shows and edits follow each other.</summary>
     public class RadDatePicker : DatePicker
     {
-        public static readonly DependencyProperty SelectedValueProperty = DependencyProperty.Register(nameof(SelectedValue), typeof(DateTime?), typeof(RadDatePicker), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty SelectedValueProperty = DependencyProperty.Register(nameof(SelectedValue), typeof(DateTime?), typeof(RadDatePicker), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => d.SetCurrentValue(SelectedDateProperty, e.NewValue)));
         public DateTime? SelectedValue { get => (DateTime?)GetValue(SelectedValueProperty); set => SetValue(SelectedValueProperty, value); }
+
+        protected override void OnSelectedDateChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectedDateChanged(e);
+            SetCurrentValue(SelectedValueProperty, SelectedDate);
+        }
     }
 
-    public class RadCalendar : System.Windows.Controls.Calendar { }
+    /// <summary>
+    /// A WPF Calendar: the DayButtonStyleSelector gets a CalendarButtonContent for each day button whenever the button
+    /// shows a day or is enabled again; the button takes the style it returns and is disabled where it set IsEnabled false.
+    /// </summary>
+    public class RadCalendar : System.Windows.Controls.Calendar
+    {
+        public RadCalendar() => Loaded += (s, e) =>
+        {
+            foreach (var button in this.ChildrenOfType<CalendarDayButton>())
+            {
+                button.DataContextChanged += (b, a) => SelectDayStyle(button);
+                // The calendar enables its day buttons again on each update, before it hands them a new day.
+                button.IsEnabledChanged += (b, a) => { if ((bool)a.NewValue) Dispatcher.BeginInvoke(new Action(() => SelectDayStyle(button))); };
+                SelectDayStyle(button);
+            }
+        };
+
+        public StyleSelector DayButtonStyleSelector { get; set; }
+
+        private void SelectDayStyle(CalendarDayButton button)
+        {
+            if (DayButtonStyleSelector == null || !(button.DataContext is DateTime date)) return;
+            var content = new CalendarButtonContent { Date = date, ButtonType = date == DateTime.Today ? CalendarButtonType.TodayDate : CalendarButtonType.Date, IsEnabled = true };
+            button.Style = DayButtonStyleSelector.SelectStyle(content, button);
+            if (!content.IsEnabled) button.IsEnabled = false;
+        }
+    }
 
     public class PageIndexChangedEventArgs : EventArgs
     {

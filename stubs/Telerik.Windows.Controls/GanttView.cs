@@ -17,9 +17,10 @@ using Telerik.Windows.Rendering.Virtualization;
 namespace Telerik.Windows.Controls
 {
     /// <summary>
-    /// A WPF TreeView of the tasks: each row shows the task's columns and, where a TimeLineVisualizationBehavior is set,
-    /// the event infos it gives for the row as a list to select from; the children are the rows below. Selecting a row
-    /// or an event info sets SelectedItem and SelectedItems (the task, or the event info's OriginalEvent).
+    /// A WPF TreeView of the tasks: each row shows the task's columns (a column's CellEditTemplate where it has one) and,
+    /// where a TimeLineVisualizationBehavior is set, the event infos it gives for the row as a list to select from; the
+    /// children are the rows below. Selecting a row or an event info sets SelectedItem and SelectedItems (the task, or the
+    /// event info's OriginalEvent) and clears the event info selected in any other row.
     /// The time axis and the behaviours of drag, resize and link on it are not drawn.
     /// </summary>
     public class RadGanttView : System.Windows.Controls.TreeView
@@ -53,6 +54,7 @@ namespace Telerik.Windows.Controls
         {
             SelectedItems.Clear();
             if (item != null) SelectedItems.Add(item);
+            foreach (var row in this.ChildrenOfType<GanttRow>()) if ((row.events.SelectedItem as EventInfo)?.OriginalEvent != item) row.events.SelectedItem = null;
             var container = RadTreeView.FindContainer(this, item);
             if (container != null) container.IsSelected = true;
         }
@@ -62,10 +64,10 @@ namespace Telerik.Windows.Controls
             (TimeLineVisualizationBehavior as DefaultGanttTimeLineVisualizationBehavior)?.EventInfos(new TimeLineVisualizationState { Rounder = new DateRangeRounder() },
                 new HierarchicalItem { SourceItem = container.DataContext, IsExpanded = container.IsExpanded, Index = ItemsControlFromItemContainer(container).ItemContainerGenerator.IndexFromContainer(container) });
 
-        /// <summary>One row: a text for each column, then the event infos of the row; recounted when the row expands or collapses.</summary>
+        /// <summary>One row: a text or the edit template for each column, then the event infos of the row; recounted when the row expands or collapses.</summary>
         private class GanttRow : StackPanel
         {
-            private readonly ListBox events = new ListBox { ItemsPanel = ChildrenOfTypeExtensions.HorizontalPanel() };
+            internal readonly ListBox events = new ListBox { ItemsPanel = ChildrenOfTypeExtensions.HorizontalPanel() };
 
             public GanttRow()
             {
@@ -86,8 +88,9 @@ namespace Telerik.Windows.Controls
                 {
                     foreach (var column in gantt.Columns)
                     {
-                        var cell = new TextBlock { Margin = new Thickness(0, 0, 10, 0) };
-                        cell.SetBinding(TextBlock.TextProperty, column.MemberBinding);
+                        var cell = column.CellEditTemplate?.LoadContent() as FrameworkElement ?? new TextBlock();
+                        cell.Margin = new Thickness(0, 0, 10, 0);
+                        if (column.CellEditTemplate == null) cell.SetBinding(TextBlock.TextProperty, column.MemberBinding);
                         Children.Add(cell);
                     }
                     Children.Add(events);
