@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Markup;
 
@@ -90,8 +89,8 @@ namespace Telerik.Windows.DragDrop
         {
             if (sender != pressedOn) return;
             if (e.LeftButton != MouseButtonState.Pressed) { pressedOn = null; return; }
-            // Another element holding the mouse (a scrollbar thumb, an expander, a column gripper) starts no drag; a list or grid captures on its own press.
-            if (Mouse.Captured != null && Mouse.Captured != Controls.ChildrenOfTypeExtensions.SelfOrParent<Selector>(pressed.OriginalSource)) return;
+            // Another element holding the mouse (a scrollbar thumb, an expander, a column gripper) starts no drag; a grid captures on its own press.
+            if (Mouse.Captured != null && Mouse.Captured != Controls.ChildrenOfTypeExtensions.SelfOrParent<DataGrid>(pressed.OriginalSource)) return;
             var moved = e.GetPosition(pressedOn) - start;
             if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance) return;
             var source = pressedOn;

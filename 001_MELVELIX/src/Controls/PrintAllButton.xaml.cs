@@ -44,8 +44,8 @@ namespace MELVELIX.Controls
 
             // Only invoice and deposit documents get a QR invoice or payment slip after the
             // report.
-            if (Print.Dok.txt_doktype_id == Service.TableTxt.GetRechnungDokId() ||
-                Print.Dok.txt_doktype_id == Service.TableTxt.GetAkontoDokId())
+            if (Print.Dok?.txt_doktype_id == Service.TableTxt.GetRechnungDokId() ||
+                Print.Dok?.txt_doktype_id == Service.TableTxt.GetAkontoDokId())
             {
                 if (Service.TableTxt.QrCode)
                     Print.QRCodeErzeugen(true);
