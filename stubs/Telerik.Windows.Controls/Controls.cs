@@ -97,7 +97,8 @@ namespace Telerik.Windows.Controls
 
     /// <summary>
     /// Set on an element, the menu becomes its WPF context menu: the element's ContextMenuOpening raises Opening
-    /// (Handled keeps the menu shut, as does an empty menu), a MenuItem.Click inside the menu raises ItemClick.
+    /// (Handled keeps the menu shut, as does an empty menu), a MenuItem.Click inside the menu raises ItemClick;
+    /// with NotifyOnHeaderClick, so does a click on an entry with sub-entries.
     /// </summary>
     public class RadContextMenu : ContextMenu
     {
@@ -107,6 +108,8 @@ namespace Telerik.Windows.Controls
         private DependencyObject clickedElement;
 
         public RadContextMenu() => AddHandler(MenuItem.ClickEvent, new RoutedEventHandler((s, e) => ItemClick?.Invoke(this, new RadRoutedEventArgs(e.RoutedEvent, e.OriginalSource))));
+
+        public bool NotifyOnHeaderClick { get; set; }
 
         public event RadRoutedEventHandler Opening;
         public event RadRoutedEventHandler ItemClick;
@@ -141,6 +144,19 @@ namespace Telerik.Windows.Controls
     public class RadMenuItem : MenuItem
     {
         protected override DependencyObject GetContainerForItemOverride() => new RadMenuItem();
+
+        /// <summary>A left click on an entry with sub-entries closes the menu and raises Click where the menu notifies on a header click.</summary>
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            ItemsControl owner = this;
+            while (owner != null && !(owner is RadContextMenu)) owner = ItemsControlFromItemContainer(owner);
+            if (!e.Handled && Role == MenuItemRole.SubmenuHeader && owner is RadContextMenu menu && menu.NotifyOnHeaderClick)
+            {
+                menu.IsOpen = false;
+                RaiseEvent(new RoutedEventArgs(ClickEvent, this));
+            }
+            base.OnMouseLeftButtonUp(e);
+        }
     }
 
     /// <summary>Raises SelectionChanged from the TabControl's own selection change.</summary>

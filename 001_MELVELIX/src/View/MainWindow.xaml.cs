@@ -83,10 +83,15 @@ namespace MELVELIX.View
 
         private void OutlookMenuClick(object sender, RadRoutedEventArgs e)
         {
-            // An entry with sub-entries only opens them, except an offer or order status filter:
-            // clicked as a whole it shows that status for every object type.
+            // An entry with sub-entries only opens them, except those with an action of their own:
+            // an offer or order status filter clicked as a whole shows that status for every object
+            // type, a template makes an offer or order, and an object type, offer or order sets a
+            // category's content.
             if (!((e.OriginalSource as RadMenuItem)?.Header is ContextMenuItem item) || item.SubItems.Count > 0
-                && item.Action != Constants.ContextMenuActions.Proj_OfferteFilterItem && item.Action != Constants.ContextMenuActions.Proj_AuftragFilterItem)
+                && item.Action != Constants.ContextMenuActions.Proj_OfferteFilterItem && item.Action != Constants.ContextMenuActions.Proj_AuftragFilterItem
+                && item.Action != Constants.ContextMenuActions.Proj_OfferteAusVorlageErzeugen && item.Action != Constants.ContextMenuActions.Proj_AuftragAusVorlageErzeugen
+                && item.Action != Constants.ContextMenuActions.Adr_InhaltOjektart && item.Action != Constants.ContextMenuActions.Adr_InhaltOfferte
+                && item.Action != Constants.ContextMenuActions.Adr_InhaltAuftrag)
                 return;
             switch (item.Action)
             {

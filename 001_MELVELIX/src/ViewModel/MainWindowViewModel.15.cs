@@ -148,7 +148,7 @@ namespace MELVELIX.ViewModel
                     .OrderByDescending(p => p.proj_nr).ThenBy(p => p.projstrukt_name))
             {
                 v_projekteInPanelbar parent = row;
-                if (row.projstrukt_idfrom.HasValue) parent = TableProj.AllePanelbarProjekte.Where(o => o.projstrukt_id == row.projstrukt_id).FirstOrDefault();
+                if (row.projstrukt_idfrom.HasValue) parent = TableProj.AllePanelbarProjekte.Where(o => o.projstrukt_id == row.projstrukt_idfrom).FirstOrDefault();
                 GenerateProjektItemsHelp(parent, ref projektItem, ref projId, false);
             }
         }

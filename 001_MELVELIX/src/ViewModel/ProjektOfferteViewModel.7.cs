@@ -131,7 +131,7 @@ namespace MELVELIX.ViewModel {
                     }));
             }
 
-            if (destArtikel.Parent.ItemType == Constants.ProjektArtikelListItemType.Abschnitt) {
+            if (destArtikel.Parent != null && destArtikel.Parent.ItemType == Constants.ProjektArtikelListItemType.Abschnitt) {
                 var abschnittId = destArtikel.Parent.ProjAbId;
                 // Reference rows for a section are the items whose Id is the negated section id;
                 // when any exist, they are removed and rebuilt from the database so they show the
