@@ -50,7 +50,7 @@ namespace MELVELIX.Dakosy
                     TableTxt.VelranexFtpPwd, out downloadedFiles, out errStr))
                 {
                     BDEMessage.ShowError($"Fehler beim Zugriff auf das FTP-Verzeichnis {TableTxt.VelranexFtpServer} : {errStr}");
-                    return;
+                    if (downloadedFiles.Count == 0) return;
                 }
             }
             else
@@ -59,7 +59,7 @@ namespace MELVELIX.Dakosy
                     TableTxt.VelranexFtpPwd, out downloadedFiles, out errStr))
                 {
                     BDEMessage.ShowError($"Fehler beim Zugriff auf das FTP-Verzeichnis {TableTxt.VelranexFtpServer} : {errStr}");
-                    return;
+                    if (downloadedFiles.Count == 0) return;
                 }
             }
 
@@ -70,17 +70,17 @@ namespace MELVELIX.Dakosy
             {
                 if (File.Exists(f))
                 {
-                    // This fills _abgabenbescheid, which GenerateAufträge and every helper below
-                    // read. It must run before GenerateAufträge for the same file.
-                    ReadXml(f);
-
                     string filename = Path.GetFileName(f) ?? "";
                     // The done folder is the default target. It is replaced by the error folder
-                    // when GenerateAufträge returns false or throws.
+                    // when reading throws or GenerateAufträge returns false or throws.
                     string destDir = Path.Combine(TableTxt.PrireroFilePath, filename);
 
                     try
                     {
+                        // This fills _abgabenbescheid, which GenerateAufträge and every helper below
+                        // read. It must run before GenerateAufträge for the same file.
+                        ReadXml(f);
+
                         if (!GenerateAufträge(filename))
                             destDir = Path.Combine(TableTxt.PrireroErrorFilePath, filename);
                     }
@@ -180,7 +180,7 @@ namespace MELVELIX.Dakosy
         /// <summary>
         /// Downloads every non-directory, non-dot entry to the temp folder and deletes it on the
         /// server right after the download. On any exception it returns false, and ReadFile then
-        /// processes none of the files.
+        /// still processes the files already downloaded.
         /// </summary>
         static bool ListSFtpFiles(string server, int? port, string path, string userName, string password,
             out List<string> fileList, out string errStr)
@@ -334,6 +334,7 @@ namespace MELVELIX.Dakosy
                     FtpListItem[] result = ftp.GetListing();
                     foreach (FtpListItem f in result)
                     {
+                        if (f.Type == FtpFileSystemObjectType.Directory) continue;
                         string destFile = GetLocalTempPath(f.Name);
                         if (destFile == null) continue;
                         // FileMode.Create would truncate anyway. The delete also clears a
@@ -366,9 +367,9 @@ namespace MELVELIX.Dakosy
 
         /// <summary>
         /// Stores one declaration and creates or corrects its order. Returns false, without saving,
-        /// when the file is older than or equal to what is stored, or when the duty totals do not
-        /// add up. Only the newest stored row for the key, the one with the highest correction
-        /// code, is compared.
+        /// when the file is older than or equal to what is stored, when the duty totals do not add
+        /// up, or when no new order could be created. Only the newest stored row for the key, the
+        /// one with the highest correction code, is compared.
         /// </summary>
         bool GenerateAufträge(string file)
         {
@@ -424,8 +425,6 @@ namespace MELVELIX.Dakosy
             zd.zolldeklaration_importtime = DateTime.Now;
             zd.zolldeklaration_usr = Utils.UserName;
             zd.zolldeklaration_korrekturcode = korrekturcode;
-            zd.zolldeklaration_beschreibung = GetArtikelBeschreibung(zd.zolldeklaration_annahmedatum);
-
             oldZD2.zolldeklaration_zollabgaben = zd.zolldeklaration_zollabgaben;
             oldZD2.zolldeklaration_mwstabgaben = zd.zolldeklaration_mwstabgaben;
             oldZD2.zolldeklaration_zusatzabgaben = zd.zolldeklaration_zusatzabgaben;
@@ -433,6 +432,11 @@ namespace MELVELIX.Dakosy
             oldZD2.zolldeklaration_kontozoll = zd.zolldeklaration_kontozoll;
             oldZD2.zolldeklaration_kontomwst = zd.zolldeklaration_kontomwst;
             oldZD2.zolldeklaration_beschreibung = zd.zolldeklaration_beschreibung;
+            zd.zolldeklaration_beschreibung = GetArtikelBeschreibung(zd.zolldeklaration_annahmedatum);
+            zd.zolldeklaration_zollabgaben = null;
+            zd.zolldeklaration_mwstabgaben = null;
+            zd.zolldeklaration_zusatzabgaben = null;
+            zd.zolldeklaration_gebühren = null;
 
             // The type of each levy comes from the first letter of AbgabeArt. A goes to customs
             // duty, B to VAT, C to additional levies and E to fees. Other letters and empty types
@@ -483,6 +487,7 @@ namespace MELVELIX.Dakosy
             else
             {
                 CreatNewAuftrag(zd);
+                if (zd.projstrukt_id == -1) return false;
             }
 
             // The order step runs first because a new order sets zd.projstrukt_id before the row
@@ -822,7 +827,7 @@ namespace MELVELIX.Dakosy
             }
 
             // nur dazurechnen, wenn einer der anderen Beträge grösser Null ist (also nur dann den Zoll und die Mwst berechnen)
-            if (gotBetrag) betrag += zd.zolldeklaration_zusatzabgabenEvv ?? zd.zolldeklaration_zusatzabgaben ?? zd.zolldeklaration_gebührenEvv ?? zd.zolldeklaration_gebühren ?? 0;
+            if (gotBetrag) betrag += (zd.zolldeklaration_zusatzabgabenEvv ?? zd.zolldeklaration_zusatzabgaben ?? 0) + (zd.zolldeklaration_gebührenEvv ?? zd.zolldeklaration_gebühren ?? 0);
 
             return betrag;
         }
