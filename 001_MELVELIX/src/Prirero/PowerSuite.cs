@@ -350,6 +350,8 @@ namespace MELVELIX.Prirero
                             else
                             {
                                 CreatNewAuftrag(zd, kd);
+                                if (zd.projstrukt_id == -1)
+                                    return false;
                             }
                         }
 
