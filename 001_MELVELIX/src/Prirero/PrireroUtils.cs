@@ -310,9 +310,9 @@ namespace MELVELIX.Prirero
                     vTeilproj = res.VProj;
                 }
 
-                // The gutschrift argument is true here, so InsertArtikel books every amount with a
-                // negative sign.
-                InsertArtikel(vTeilproj, sammelRechnungAdresse, zd.zolldeklaration_posName, zd, vorlageAbschnitt, land, true);
+                // The gutschrift argument is false here, so InsertArtikel books every amount with
+                // its own sign.
+                InsertArtikel(vTeilproj, sammelRechnungAdresse, zd.zolldeklaration_posName, zd, vorlageAbschnitt, land, false);
                 // The declaration is moved to the new sub-project. Later collective-invoice sums
                 // look up declarations by projstrukt_id.
                 zd.projstrukt_id = vTeilproj.projstrukt_id;
