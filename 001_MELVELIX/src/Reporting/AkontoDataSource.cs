@@ -160,9 +160,9 @@ namespace MELVELIX.Reporting
                 // This is checked further down, after the other addresses are read, so QrName and
                 // the other QR fields are set even on the error path.
                 AdrId = Utils.GetRechnungsadresse(ProjId, out rechnungsAdr1, out rechnungsAdr2, out rechnungsAdr3, out rechnungsAdr4, out rechnungsAdr5, out rechnungsAdr6, out rechnungsAdr7, out rechnungsAdr8, out rechnungsAdr9, out rechnungsAdr10, out rechnungsAdr11);
-                Utils.GetAdresse(ProjId, AdressType.versand, out versandadr1, out versandadr2, out versandadr3, out versandadr4, out versandadr5, out rechnungsAdr6, out rechnungsAdr7);
-                Utils.GetAdresse(ProjId, AdressType.rechnung, out rechnungadr1, out rechnungadr2, out rechnungadr3, out rechnungadr4, out rechnungadr5, out rechnungsAdr6, out rechnungsAdr7);
-                Utils.GetAdresse(ProjId, AdressType.bauleitung, out bauleitungAdr1, out bauleitungAdr2, out bauleitungAdr3, out bauleitungAdr4, out bauleitungAdr5, out rechnungsAdr6, out rechnungsAdr7);
+                Utils.GetAdresse(ProjId, AdressType.versand, out versandadr1, out versandadr2, out versandadr3, out versandadr4, out versandadr5, out string _, out string _);
+                Utils.GetAdresse(ProjId, AdressType.rechnung, out rechnungadr1, out rechnungadr2, out rechnungadr3, out rechnungadr4, out rechnungadr5, out string _, out string _);
+                Utils.GetAdresse(ProjId, AdressType.bauleitung, out bauleitungAdr1, out bauleitungAdr2, out bauleitungAdr3, out bauleitungAdr4, out bauleitungAdr5, out string _, out string _);
                 QrName = rechnungsAdr8;
                 QrStrasse = rechnungsAdr9;
                 QrPlz = rechnungsAdr10;
@@ -379,8 +379,8 @@ namespace MELVELIX.Reporting
             printWindow.CreateImage(path1, out double actualWidth129, out double actualHeight129);
             // Images are scaled to a fixed width of 524pt, and the height keeps the aspect ratio.
             // For example, a capture of 1048 x 200 gives 200 / (1048 / 524) = 100pt.
-            string htmlImageHeightHeader = (actualHeight128 / (actualWidth128 / 524.0)).ToString() + "pt";
-            string htmlImageHeightFooter = (actualHeight129 / (actualWidth129 / 524.0)).ToString() + "pt";
+            string htmlImageHeightHeader = (actualHeight128 / (actualWidth128 / 524.0)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
+            string htmlImageHeightFooter = (actualHeight129 / (actualWidth129 / 524.0)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
             foreach (var item in AkontoReportDs)
             {
                 item.HeaderHTMLImage = path;
@@ -404,7 +404,7 @@ namespace MELVELIX.Reporting
                 {
                     VersandadresseHTMLImage = path2,
                     VersandadresseHTMLImageWidth = "524pt",
-                    VersandadresseHTMLImageHeight = (actualHeight / (actualWidth / 524.0)).ToString() + "pt"
+                    VersandadresseHTMLImageHeight = (actualHeight / (actualWidth / 524.0)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt"
                 });
             }
             BauleitungsadresseDataSource.AdressList.Clear();
@@ -418,7 +418,7 @@ namespace MELVELIX.Reporting
                 {
                     VersandadresseHTMLImage = path2,
                     VersandadresseHTMLImageWidth = "524pt",
-                    VersandadresseHTMLImageHeight = (actualHeight / (actualWidth / 524.0)).ToString() + "pt"
+                    VersandadresseHTMLImageHeight = (actualHeight / (actualWidth / 524.0)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt"
                 });
             }
             printWindow.Close();
