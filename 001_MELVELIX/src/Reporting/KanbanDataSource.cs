@@ -72,6 +72,7 @@ namespace MELVELIX.Reporting
                             MemoryStream ms = new MemoryStream(art.ArtFoto, 0, art.ArtFoto.Length);
 
                             ms.Write(art.ArtFoto, 0, art.ArtFoto.Length);
+                            ms.Position = 0;
                             // GDI+ needs the source stream to stay open for the lifetime of an
                             // image created from it, so the stream is not disposed here.
                             img = Image.FromStream(ms, true);
