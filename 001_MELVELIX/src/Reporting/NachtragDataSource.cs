@@ -62,8 +62,9 @@ namespace MELVELIX.Reporting
                     betrag += total.ProjartikelTotal.GetValueOrDefault();                    
                 }
             }
-            // Marks the last supplement line for the underline above the grand total. This throws
-            // when no supplement had a Total line, because ReportDs is still empty at this point.
+            // Marks the last supplement line for the underline above the grand total. When no
+            // supplement had a Total line, nothing is listed, not even the grand total line.
+            if (!ReportDs.Any()) return;
             ReportDs.Last().Unterstrich1 = true;
             // The grand total row uses the same template styling as the supplement rows. Missing
             // sizes fall back to "10pt", and a stored size of 12 becomes "12pt".
