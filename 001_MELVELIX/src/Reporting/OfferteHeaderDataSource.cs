@@ -210,13 +210,12 @@ namespace MELVELIX.Reporting
 				string bl_nachname;
 				string bl_titel;
 
-				// Each GetAdresse call overwrites kunde_ansprache and adrAnz. The values from the
-				// last call, for bauleitung, are the ones passed on.
-				MELVELIX.Utilities.Utils.GetAdresse(ProjId, MELVELIX.Utilities.Constants.AdressType.versand, out vers_firma, out vers_abteilung, out vers_vorname, out vers_nachname, out vers_titel, out kunde_ansprache, out adrAnz);
+				// The salutation and contact person stay those of the invoice address.
+				MELVELIX.Utilities.Utils.GetAdresse(ProjId, MELVELIX.Utilities.Constants.AdressType.versand, out vers_firma, out vers_abteilung, out vers_vorname, out vers_nachname, out vers_titel, out _, out _);
 
-				MELVELIX.Utilities.Utils.GetAdresse(ProjId, MELVELIX.Utilities.Constants.AdressType.rechnung, out string rg_firma, out string rg_abteilung, out string rg_vorname, out string rg_nachname, out string rg_titel, out kunde_ansprache, out adrAnz);
+				MELVELIX.Utilities.Utils.GetAdresse(ProjId, MELVELIX.Utilities.Constants.AdressType.rechnung, out string rg_firma, out string rg_abteilung, out string rg_vorname, out string rg_nachname, out string rg_titel, out _, out _);
 
-				MELVELIX.Utilities.Utils.GetAdresse(ProjId, MELVELIX.Utilities.Constants.AdressType.bauleitung, out bl_firma, out bl_abteilung, out bl_vorname, out bl_nachname, out bl_titel, out kunde_ansprache, out adrAnz);
+				MELVELIX.Utilities.Utils.GetAdresse(ProjId, MELVELIX.Utilities.Constants.AdressType.bauleitung, out bl_firma, out bl_abteilung, out bl_vorname, out bl_nachname, out bl_titel, out _, out _);
 
 				QrName = adrArt;
 				QrStrasse = adrStrasse;
@@ -333,8 +332,8 @@ namespace MELVELIX.Reporting
 							BDEModel.art abschnitt = MELVELIX.Service.TableArt.AllArtikel.Where(o => o.art_id == origArtikel?.art_idto).FirstOrDefault();
 							if (!mwstArtikelDict.TryGetValue(abschnitt?.art_id ?? 0, out MELVELIX.Utilities.RechnungItem rechnungItem))
 							{
-								rechnungItem = new MELVELIX.Utilities.RechnungItem { AbschnittName = abschnitt.art_name, ProjAbId = abschnitt.art_id, Betrag = 0, MwstPflichtig = abschnitt.art_mwstPflicht ?? true };
-								mwstArtikelDict.Add(abschnitt.art_id, rechnungItem);
+								rechnungItem = new MELVELIX.Utilities.RechnungItem { AbschnittName = abschnitt?.art_name, ProjAbId = abschnitt?.art_id ?? 0, Betrag = 0, MwstPflichtig = abschnitt?.art_mwstPflicht ?? true };
+								mwstArtikelDict.Add(abschnitt?.art_id ?? 0, rechnungItem);
 							}
 							rechnungItem.Betrag += item.ProjartikelTotal ?? 0;
 
@@ -351,8 +350,8 @@ namespace MELVELIX.Reporting
 									BDEModel.art abschnitt = MELVELIX.Service.TableArt.AllArtikel.Where(o => o.art_id == origArtikel?.art_idto).FirstOrDefault();
 									if (!mwstArtikelDict.TryGetValue(abschnitt?.art_id ?? 0, out MELVELIX.Utilities.RechnungItem rechnungItem))
 									{
-										rechnungItem = new MELVELIX.Utilities.RechnungItem { AbschnittName = abschnitt.art_name, ProjAbId = abschnitt.art_id, Betrag = 0, MwstPflichtig = abschnitt.art_mwstPflicht ?? true };
-										mwstArtikelDict.Add(abschnitt.art_id, rechnungItem);
+										rechnungItem = new MELVELIX.Utilities.RechnungItem { AbschnittName = abschnitt?.art_name, ProjAbId = abschnitt?.art_id ?? 0, Betrag = 0, MwstPflichtig = abschnitt?.art_mwstPflicht ?? true };
+										mwstArtikelDict.Add(abschnitt?.art_id ?? 0, rechnungItem);
 									}
 									rechnungItem.Betrag += aitem.ProjartikelTotal ?? 0;
 
@@ -369,8 +368,8 @@ namespace MELVELIX.Reporting
 											BDEModel.art abschnitt = MELVELIX.Service.TableArt.AllArtikel.Where(o => o.art_id == origArtikel?.art_idto).FirstOrDefault();
 											if (!mwstArtikelDict.TryGetValue(abschnitt?.art_id ?? 0, out MELVELIX.Utilities.RechnungItem rechnungItem))
 											{
-												rechnungItem = new MELVELIX.Utilities.RechnungItem { AbschnittName = abschnitt.art_name, ProjAbId = abschnitt.art_id, Betrag = 0, MwstPflichtig = abschnitt.art_mwstPflicht ?? true };
-												mwstArtikelDict.Add(abschnitt.art_id, rechnungItem);
+												rechnungItem = new MELVELIX.Utilities.RechnungItem { AbschnittName = abschnitt?.art_name, ProjAbId = abschnitt?.art_id ?? 0, Betrag = 0, MwstPflichtig = abschnitt?.art_mwstPflicht ?? true };
+												mwstArtikelDict.Add(abschnitt?.art_id ?? 0, rechnungItem);
 											}
 											rechnungItem.Betrag += pitem.ProjartikelTotal ?? 0;
 
@@ -770,7 +769,7 @@ namespace MELVELIX.Reporting
 
 
 			// Skontoinformationen ergänzen (falls es was auszubezahlen gibt)
-			System.DateTime date = Dok?.dok_rechnungsDatum ?? System.DateTime.Today;
+			System.DateTime date = rechnungsdatum;
 			string fristRG = "";
 			string datumRG = "";
 			string fristSkonto = "";
@@ -837,10 +836,10 @@ namespace MELVELIX.Reporting
 			// ratio. For example, a 1460 x 200 image gives 200 / (1460 / 524) ≈ 71.8pt height. The
 			// footer below uses the same formula.
 			double tmp = headerImageHeight / (headerImageWidth / 524);
-			string headerImageHeightStr = tmp.ToString() + "pt";
+			string headerImageHeightStr = tmp.ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
 
 			tmp = foterImageHeight / (footerImageWidth / 524);
-			string footerImageHeightStr = tmp.ToString() + "pt";
+			string footerImageHeightStr = tmp.ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
 
 			foreach (var rowitem in HeaderReportDs)
 			{
@@ -865,7 +864,7 @@ namespace MELVELIX.Reporting
 				{
 					VersandadresseHTMLImage = versandimagetmpfile,
 					VersandadresseHTMLImageWidth = "524pt",
-					VersandadresseHTMLImageHeight = (versandImageHeight / (versandImageWidth / 524)).ToString() + "pt"
+					VersandadresseHTMLImageHeight = (versandImageHeight / (versandImageWidth / 524)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt"
 				});
 			}
 
@@ -880,7 +879,7 @@ namespace MELVELIX.Reporting
 				{
 					VersandadresseHTMLImage = bauleitungTmpfile,
 					VersandadresseHTMLImageWidth = "524pt", 
-					VersandadresseHTMLImageHeight = (bauleitungImageHeight / (bauleitungImageWidth / 524)).ToString() + "pt"
+					VersandadresseHTMLImageHeight = (bauleitungImageHeight / (bauleitungImageWidth / 524)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt"
 				});
 			}
 			pwindow.Close();
