@@ -220,7 +220,7 @@ namespace MELVELIX.Reporting
                         artikelItem.ImageName = filename;
                         // Scales the height to a 224pt wide image box. For example, an 800x400
                         // render gives 400/(800/224) = 112pt.
-                        artikelItem.ImageHeight = (y / (x / 224)).ToString() + "pt";
+                        artikelItem.ImageHeight = (y / (x / 224)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
                     }
 
                     if (ShowAusmass)

@@ -98,7 +98,7 @@ namespace MELVELIX.Reporting
                 if (string.IsNullOrEmpty(ReportHeaderImageUrl))
                     return "0pt";
                 else
-                    return (ReportHeaderImage.Height / 1.3).ToString() + "pt";
+                    return (ReportHeaderImage.Height / 1.3).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
             }
         }
 

@@ -244,8 +244,8 @@ namespace MELVELIX.Reporting
 
             // Scales height to a fixed 524pt width, for example 1048 by 200 gives 200 / 2 = 100pt.
             // A width of zero yields infinity or NaN.
-            string hHeight = ((headerHeight / (headerWidth / (double)524)) + "pt");
-            string fHeight = ((footerHeight / (footerWidth / (double)524)) + "pt");
+            string hHeight = ((headerHeight / (headerWidth / (double)524)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt");
+            string fHeight = ((footerHeight / (footerWidth / (double)524)).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt");
 
 
             RegieReportDs.Add(new RegieItem()
