@@ -19,18 +19,19 @@ namespace MELVELIX.Service
             {
                 if (_addressDoksDic == null)
                 {
-                    _addressDoksDic = new Dictionary<int, List<addressdok>>();
+                    var dic = new Dictionary<int, List<addressdok>>();
                     // One pass over all rows; an adr_id with no documents gets no key, so callers
                     // must use TryGetValue.
                     foreach (var o in DBService.BDE.addressdok.ToList())
                     {
-                        if (!_addressDoksDic.TryGetValue(o.adr_id, out List<addressdok> doks))
+                        if (!dic.TryGetValue(o.adr_id, out List<addressdok> doks))
                         {
                             doks = new List<addressdok>();
-                            _addressDoksDic.Add(o.adr_id, doks);
+                            dic.Add(o.adr_id, doks);
                         }
                         doks.Add(o);
                     }
+                    _addressDoksDic = dic;
 
                 }
                 return _addressDoksDic;
