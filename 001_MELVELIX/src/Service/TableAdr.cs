@@ -47,6 +47,9 @@ namespace MELVELIX.Service {
         public  static void LoadAdressen() {
             System.ComponentModel.BackgroundWorker bg = new System.ComponentModel.BackgroundWorker();
             bg.DoWork += Load;
+            bg.RunWorkerCompleted += (s, e) => {
+                if (e.Error != null) BDEMessage.ShowError("Die Adressen konnten nicht geladen werden", e.Error);
+            };
             bg.RunWorkerAsync();
         }
 
