@@ -25,8 +25,8 @@ namespace MELVELIX.Service
                     {
                         List<mandant> m = DBService.BDE.mandant.OrderBy(o => o.mandant_name).ToList();
                         // Filtered on the client after loading all tenants; a tenant with a null
-                        // standort_id throws here.
-                        _mandanten = m.Where(o => Utilities.Utils.KundeStandorte.Contains(o.standort_id.Value)).ToList();
+                        // standort_id is left out.
+                        _mandanten = m.Where(o => o.standort_id.HasValue && Utilities.Utils.KundeStandorte.Contains(o.standort_id.Value)).ToList();
                     }
                 }
                 return _mandanten;
