@@ -55,9 +55,13 @@ namespace MELVELIX.Service
             {
                 BDEMessage.ShowError("Fehler beim Laden der Projekte", ex);
             }
+            finally
+            {
+                projekteLoading = false;
+            }
 
             // This part runs even after a failed load; if _allePanelbarProjekte is still null, the
-            // Where call throws outside the try.
+            // top list is reset and nothing is built.
             int anzProjekte = 0;
             int lastProjektNr = 0;
     
@@ -69,6 +73,14 @@ namespace MELVELIX.Service
             }
 
             // Top-10 anzeigen
+            lock (TableLock.v_projekteInPanelbar_lock)
+            {
+            if (_allePanelbarProjekte == null)
+            {
+                _topTenPanelbarProjekte = null;
+                return;
+            }
+            var topTen = new List<v_projekteInPanelbar>();
             foreach (var projekt in _allePanelbarProjekte
                 .Where(o => o.kat_id_intern_sys == "projleiter"
                 && o.user_id == Utils.UserId
@@ -80,7 +92,7 @@ namespace MELVELIX.Service
                 // from the previous row, so it relies on a project's rows being adjacent after
                 // sorting by update date.
                 if (anzProjekte < maxProjekte)
-                    _topTenPanelbarProjekte.Add(projekt);
+                    topTen.Add(projekt);
                 else
                     break;
 
@@ -92,6 +104,8 @@ namespace MELVELIX.Service
                     lastProjektNr = projekt.proj_id;
                 }
 
+            }
+            _topTenPanelbarProjekte = topTen;
             }
         }
 
@@ -262,11 +276,11 @@ namespace MELVELIX.Service
                     }
                 }
 
-                InsertIntoAllePanelbarProjekte(p, true);
-                UpdateEvents.ChangeProjekte(p, true);
                 // The address links made by CreateProjAdr are only queued, so this second save
                 // writes them.
                 DBService.BDE.SaveChanges();
+                InsertIntoAllePanelbarProjekte(p, true);
+                UpdateEvents.ChangeProjekte(p, true);
                 return p;
             }
             catch (Exception ex)
@@ -456,9 +470,9 @@ namespace MELVELIX.Service
                     dicProjekte.Add(p.proj_id, tokenListe);
             }
 
-            // Splitting on single spaces yields empty terms for double or trailing spaces; in
-            // exact mode an empty term is contained in every token.
-            foreach (var token in suchbegriffe.Split(' '))
+            // Empty terms from double or trailing spaces are dropped, since in exact mode an
+            // empty term is contained in every token.
+            foreach (var token in suchbegriffe.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (token.StartsWith("+"))
                 {
