@@ -35,6 +35,7 @@ namespace MELVELIX.UserControl
         {
             if (sender is RadGridView grid)
             {
+                grid.Loaded -= GridLoaded;
                 DragDropManager.AddDragEnterHandler(grid, DragEnterHandler, true);
                 DragDropManager.AddDragLeaveHandler(grid, DragLeaveHandler, true);
                 DragDropManager.AddDropHandler(grid, DragDropHandler, true);

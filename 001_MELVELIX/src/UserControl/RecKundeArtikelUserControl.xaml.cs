@@ -38,6 +38,7 @@ namespace MELVELIX.UserControl
                 return;
             }
 
+            grid.Loaded -= GridLoaded;
             DragDropManager.AddDragEnterHandler(grid, DragEnterHandler, true);
             DragDropManager.AddDragLeaveHandler(grid, DragLeaveHandler, true);
             DragDropManager.AddDropHandler(grid, DragDropHandler, true);

@@ -68,6 +68,7 @@ namespace MELVELIX.UserControl
                 return;
             }
 
+            grid.Loaded -= GridLoaded;
             // Passing true makes the handlers fire even for drag events that row elements have
             // already handled.
             DragDropManager.AddDragEnterHandler(grid, DragEnterHandler, true);

@@ -51,6 +51,7 @@ namespace MELVELIX.UserControl
         {
             if (sender is RadGridView grid)
             {
+                grid.Loaded -= GridLoaded;
                 // The true argument makes these handlers run even when the grid has already marked
                 // the event handled.
                 DragDropManager.AddDragEnterHandler(grid, DragEnterHandler, true);
