@@ -126,6 +126,7 @@ namespace MELVELIX.Utilities
 			catch (Exception e)
 			{
 				Utils.LogText("ExcelCloser.SaveDocument()", e);
+				BDEMessage.ShowError("Die Datei konnte nicht (vollständig) auf den Server kopiert werden. Die lokale Kopie bleibt erhalten.\n" + Filename + "\n" + e.Message);
 			}
 		}
 

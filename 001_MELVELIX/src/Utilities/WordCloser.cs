@@ -148,6 +148,7 @@ namespace MELVELIX.Utilities
             catch (System.Exception ex)
             {
                 Utils.LogText("WordCloser.SaveDocument()", ex);
+                BDEMessage.ShowError("Die Datei konnte nicht (vollständig) auf den Server kopiert werden. Die lokale Kopie bleibt erhalten.\n" + Filename + "\n" + ex.Message);
             }
         }
     }
