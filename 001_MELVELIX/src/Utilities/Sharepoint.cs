@@ -163,7 +163,7 @@ namespace MELVELIX.Utilities
                     // The file is moved before the database update, so a failed move leaves the
                     // stored path unchanged.
                     System.IO.File.Move(oldFilePath, newFilePath);
-                    dh.Dok.dok_sharepointPath = relativePath + "\\" + newDokName;
+                    dh.Dok.dok_sharepointPath = newFilePath.Substring(Utils.GetDokBasisPath().Length);
                     BDE.UpdateObject(dh.Dok);
                     BDE.SaveChanges();
                     dh.OnPropertyChanged(() => dh.DokumentPfad);    
@@ -182,7 +182,7 @@ namespace MELVELIX.Utilities
                     if (string.IsNullOrEmpty(System.IO.Path.GetExtension(newFilePath))) newFilePath += System.IO.Path.GetExtension(dh.PerDok.perdok_sharepointPath);
                     var oldFilePath = Utils.GetDokBasisPath() + dh.PerDok.perdok_sharepointPath;
                     System.IO.File.Move(oldFilePath, newFilePath);
-                    dh.PerDok.perdok_sharepointPath = relativePath + "\\" + newDokName;
+                    dh.PerDok.perdok_sharepointPath = newFilePath.Substring(Utils.GetDokBasisPath().Length);
                     BDE.UpdateObject(dh.PerDok);
                     BDE.SaveChanges();
                     dh.OnPropertyChanged(() => dh.DokumentPfad);
