@@ -70,13 +70,16 @@ namespace MELVELIX.Utilities
                         var adrItem = kvp.Value;
                         IParty party;
                         // The party is looked up by the BDE id stored as its free number, then by
-                        // address number. If both give PartyNum -1, it counts as new to Topal and
-                        // UpdateAdressen creates it.
+                        // address number. One found by number without a free number is linked by
+                        // writing the adr_id as its free number. If both give PartyNum -1, it
+                        // counts as new to Topal and UpdateAdressen creates it.
                         TopalManager.FindFreeParty(GetNum10(adrItem.adr_id), out party);
                         if (party.PartyNum == -1)
                             TopalManager.FindParty(adrItem.adr_nr ?? 0, out party);
                         if (party.PartyNum == -1)
                             count++;
+                        else if (string.IsNullOrEmpty(party.FreePartyNum))
+                            party.FreePartyNum = GetNum10(adrItem.adr_id);
 
                         isChanged |= UpdateAdressen(adrItem, true, ref party);
                     }
@@ -650,6 +653,8 @@ namespace MELVELIX.Utilities
                 }
 
             var updateKreditorenList = new List<UpdateKreditorHolder>();
+            var mand = "";
+            var mandOk = false;
 
             foreach (var p in list)
             {
@@ -658,7 +663,13 @@ namespace MELVELIX.Utilities
                 var neuLieferantId = 0;
                 // The BDE supplier id is read from the party's free number. It stays 0 when the
                 // party is missing or its free number is not numeric.
-                if (TopalManager.FindParty(p.HelpPartyNum, out IParty party) == (int) TzCommandError.None)
+                if (mand != p.Mandant)
+                {
+                    mand = p.Mandant;
+                    mandOk = SetClient(mand, out _);
+                }
+
+                if (mandOk && TopalManager.FindParty(p.HelpPartyNum, out IParty party) == (int) TzCommandError.None)
                     int.TryParse(party.FreePartyNum, out neuLieferantId);
 
                 TableAdr.AlleAdressenDic.TryGetValue(neuLieferantId, out adr lieferant);
@@ -877,8 +888,11 @@ namespace MELVELIX.Utilities
                     if (m != h.Mandant)
                     {
                         m = h.Mandant;
-                        if (!SetClient(m, out errStr))
+                        if (!SetClient(m, out var clientErr))
+                        {
+                            errStr += clientErr;
                             return false;
+                        }
                     }
 
                     TopalManager.LoadInvoice(h.Invoice);
@@ -1083,7 +1097,7 @@ namespace MELVELIX.Utilities
             foreach (var s in strArr)
             {
                 var v = TopalManager.FindVAT(s);
-                if (v.Rate == (decimal)dh.MWSTProzent)
+                if (v != null && v.Rate == (decimal)dh.MWSTProzent)
                 {
                     vat = v;
                     break;
@@ -1232,7 +1246,7 @@ namespace MELVELIX.Utilities
             //Akonto
             if ((decimal)dh.Akonto != 0)
             {
-                var akonto = (decimal)Math.Round(dh.Akonto, 2);
+                var akonto = (decimal)Math.Round(dh.Akonto * rate, 2);
 
                 // The Akonto amount is gross, so VAT is taken out of it. Example: 1080 at 8% gives
                 // vat = 1080 / 1.08 * 0.08 = 80.00 and a net posting of 1000.
@@ -1264,7 +1278,7 @@ namespace MELVELIX.Utilities
             //Akonto pro Abschnitt
             foreach (var item in dh.AkontoItems)
             {
-                var betragBrutto = (decimal)Math.Round(item.Betrag, 2);
+                var betragBrutto = (decimal)Math.Round(item.Betrag * rate, 2);
                 // Unlike the single Akonto posting, the VAT here is computed on top of the section
                 // amount, not extracted from it.
                 var vatVal = Math.Round(betragBrutto * (decimal)item.MwstValue / 100, 2);
@@ -1352,7 +1366,7 @@ namespace MELVELIX.Utilities
             //Nachtrag
             if ((decimal)dh.Nachtrag != 0)
             {
-                var nachtrag = (decimal)Math.Round(dh.Nachtrag, 2);
+                var nachtrag = (decimal)Math.Round(dh.Nachtrag * rate, 2);
                 var mwst = Math.Round(nachtrag * dh.MwStValue / 100, 2);
                 rechnungPosting = new Posting();
                 postingList.Add(rechnungPosting);
@@ -1377,7 +1391,7 @@ namespace MELVELIX.Utilities
             // split in two. Example: a remainder of 150 against postings of 100 and 80 switches
             // the first to the other rate and splits the second into 30 at the invoice rate and 50
             // at the other rate.
-            while (betragMwStFalsch > 0)
+            while (betragMwStFalsch > 0 && postingList.Sum(o => o.Amount) > 0)
                 foreach (var post in postingList)
                     if (betragMwStFalsch > post.Amount)
                     {
@@ -1418,7 +1432,7 @@ namespace MELVELIX.Utilities
             //Abzüge
             if ((decimal)dh.Abzüge != 0)
             {
-                var abzug = (decimal)Math.Round(dh.Abzüge, 2);
+                var abzug = (decimal)Math.Round(dh.Abzüge * rate, 2);
                 var mwst = Math.Round(abzug * dh.MwStValue / 100, 2);
                 rechnungPosting = new Posting
                 {
