@@ -82,6 +82,10 @@ namespace MELVELIX.View
 					// Cursor am Ende positionieren. Dieser darf nicht verändert werden.
 					InputBox.CaretIndex = InputBox.Text.Length;
 				}
+				else if (InputBox.Text.Length < _password.Length)
+				{
+					_password = _password.Substring(0, InputBox.Text.Length);
+				}
 			}
 		}
 
