@@ -262,7 +262,7 @@ namespace MELVELIX.View
                 {
                     var holder = row.DataContext as TempMaHolder;
                     var vm = DataContext as MainWindowViewModel;
-                    if (vm != null) vm.PersonalContext.SelectTemporärMitarbeiterTage(holder.TempMa);
+                    if (vm != null && holder != null) vm.PersonalContext.SelectTemporärMitarbeiterTage(holder.TempMa);
                 }    
             }
         }
@@ -351,6 +351,11 @@ namespace MELVELIX.View
                     var dataObject = new OutlookDataObject((IDataObject) e.Data);
                     var files = new System.Collections.Specialized.StringCollection();
                     string[] filenames = (string[])dataObject.GetData("FileGroupDescriptorW");
+                    if (filenames == null)
+                    {
+                        e.Handled = true;
+                        return;
+                    }
                     MemoryStream[] filestreams = (MemoryStream[])dataObject.GetData("FileContents");
                     for (int i = 0; i < filenames.Length; i++)
                     {
