@@ -184,7 +184,10 @@ namespace MELVELIX.ViewModel
         {
             if (!IsLoaded)
             {
-                Abzug = DBService.BDE.abzug.Where(o => o.abzug_id == Abzug.abzug_id).FirstOrDefault();
+                var cur = DBService.BDE.abzug.Where(o => o.abzug_id == Abzug.abzug_id).FirstOrDefault();
+                if (cur == null)
+                    return false;
+                Abzug = cur;
             }
             if (Abzug != null)
             {
