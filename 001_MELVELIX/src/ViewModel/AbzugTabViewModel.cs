@@ -169,6 +169,7 @@ namespace MELVELIX.ViewModel
                         IsLoaded = true,
                         ProjStruktName = _projStruktName,
                         Projstruktur = ProjStrukturen,
+                        ProjId = _projektId,
                         IsEnabled = true,
                         Abzugliste = Abzuege,
                         Nachtragliste = _nachtragliste,
