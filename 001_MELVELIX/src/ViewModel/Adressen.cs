@@ -259,10 +259,10 @@ namespace MELVELIX.ViewModel
             catch (System.Exception ex)
             {
                 BDEMessage.ShowError("Die Adresse konnte nicht gespeichert werden", ex);
-                // Detaching and reattaching clears the pending add or update so later SaveChanges
+                // Detaching (and reattaching stored rows) clears the pending add or update so later SaveChanges
                 // calls do not retry the failed entity; the in-memory edits stay on the object.
                 DBService.BDE.Detach(newAdr.Adr);
-                DBService.BDE.AttachTo("adr", newAdr.Adr);
+                if (newAdr.Adr.adr_id != 0) DBService.BDE.AttachTo("adr", newAdr.Adr);
             }
         }
 
