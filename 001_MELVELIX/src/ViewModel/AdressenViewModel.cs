@@ -847,6 +847,7 @@ namespace MELVELIX.ViewModel
 			switch (menu.Action)
 			{
 				case ContextMenuActions.Adr_NeueEinteilung:
+					_isMultiselection = false;
 					foreach (var adr in selAdrList)
 					{
 
@@ -2061,16 +2062,16 @@ namespace MELVELIX.ViewModel
 				//Prozentuale Berechnung der einzelnen Spaltenweite 
 				var toMuchWidth = usedWidth - mainWidth;
 				// Worked example: 8 visible columns and 60 px too wide give diff = 15 and wPart =
-				// 15. Each of the five known columns then gets width -15, and every other column
-				// gets 5.
+				// 15. Each of the five known columns is then reduced by 15 (not below 0), and
+				// every other column gets 5.
 				var diff = (visibleColumns - 5) * 5; //Die bekannten Spalten auf 0 setzen wegen dem Rechnen
 				var wPart = (toMuchWidth + diff) / 5;
 
-				adrFirma = -wPart;
-				adrNachname = -wPart;
-				adrStrasse = -wPart;
-				adrPlz = -wPart;
-				adrWohnor = -wPart;
+				adrFirma = Math.Max(0, adrFirma - wPart);
+				adrNachname = Math.Max(0, adrNachname - wPart);
+				adrStrasse = Math.Max(0, adrStrasse - wPart);
+				adrPlz = Math.Max(0, adrPlz - wPart);
+				adrWohnor = Math.Max(0, adrWohnor - wPart);
 				otherWidth = 5;
 			}
 			else
