@@ -140,7 +140,8 @@ namespace MELVELIX.ViewModel
                     OpenDok(dh);
                     break;
                 case ContextMenuActions.Adr_DokLöschen:
-                    DeleteDokument(dh);
+                    if (!Sec.IsModelReadOnly)
+                        DeleteDokument(dh);
                     break;
 
             }
@@ -150,8 +151,10 @@ namespace MELVELIX.ViewModel
         {
             if (pdfDokHolder == null)
                 return;
-            // Holders loaded from the database have no file bytes attached, so opening does
-            // nothing for them.
+            // Holders loaded from the database have no file bytes attached, so they are fetched
+            // here when the document is first opened.
+            if (pdfDokHolder.Image == null)
+                pdfDokHolder.Image = DBService.BDE.pdfdokimage.Where(o => o.pdfdok_id == pdfDokHolder.PdfDok.pdfdok_id).FirstOrDefault();
             if (pdfDokHolder.Image == null)
                 return;
             
@@ -168,6 +171,7 @@ namespace MELVELIX.ViewModel
         private void ReloadDoks()
         {
             _dokumente = null;
+            OnPropertyChanged(() => Dokumente);
         }
 
 
