@@ -676,13 +676,13 @@ namespace MELVELIX.ViewModel
                         UpdateReferencedArtikelAnzahl();
                         _updatingPrice = false;
                         // The same quantity is applied to the matching child in every reference of
-                        // the parent. The match is made by ArtIdFrom, so it also fires when both
-                        // values are null.
+                        // the parent. The match is made on the original id, which is ArtIdFrom for
+                        // a reference and the own id for an original.
                         if (Parent != null)
                         {
                             foreach (var parent in Parent.Refs)
                             {
-                                var child = parent.Childs.Where(o => o.ArtIdFrom == ArtIdFrom).FirstOrDefault();
+                                var child = parent.Childs.Where(o => o.ArtIdFrom == (ArtIdFrom ?? Art.art_id)).FirstOrDefault();
                                 if (child != null) child.ArtMenge = Art.art_menge;
                             }
                         }
