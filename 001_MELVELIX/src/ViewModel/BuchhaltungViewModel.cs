@@ -163,7 +163,15 @@ namespace MELVELIX.ViewModel
                     // The handler is attached before Start so an early exit is not missed.
                     p.Exited += Exited;
                     _processList.Add(p);
-                    p.Start();
+                    try
+                    {
+                        p.Start();
+                    }
+                    catch
+                    {
+                        _processList.Remove(p);
+                        throw;
+                    }
                 }
             }
             catch (Exception e)
@@ -345,11 +353,16 @@ namespace MELVELIX.ViewModel
         }
 
         /// <summary>
-        /// Runs on a process thread, not the UI thread, so Files is only touched through the
-        /// dispatcher.
+        /// Raised on a process thread, not the UI thread, so the work is passed to the UI thread
+        /// through the dispatcher.
         /// </summary>
         private void Exited(object sender, EventArgs e)
         {
+            if (!Application.Current.Dispatcher.CheckAccess())
+            {
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Exited(sender, e)));
+                return;
+            }
             ProcessHelper p = sender as ProcessHelper;
             if (p != null)
             {
