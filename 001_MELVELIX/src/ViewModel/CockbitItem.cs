@@ -336,6 +336,8 @@ namespace MELVELIX.ViewModel
                 {
                     _isMatEditVisible = value;
                     OnPropertyChanged(() => IsMatEditVisible);
+                    OnPropertyChanged(() => MatVisibility);
+                    OnPropertyChanged(() => MatBackColor);
                 }
             }
         }
@@ -349,6 +351,7 @@ namespace MELVELIX.ViewModel
                 {
                     _isMatReadOnlyVisible = value;
                     OnPropertyChanged(() => IsMatReadOnlyVisible);
+                    OnPropertyChanged(() => MatVisibility);
                 }
             }
         }
@@ -362,6 +365,8 @@ namespace MELVELIX.ViewModel
                 {
                     _isStdEditVisible = value;
                     OnPropertyChanged(() => IsStdEditVisible);
+                    OnPropertyChanged(() => StdVisibility);
+                    OnPropertyChanged(() => StdBackColor);
                 }
             }
         }
@@ -375,6 +380,7 @@ namespace MELVELIX.ViewModel
                 {
                     _isStdReadOnlyVisible = value;
                     OnPropertyChanged(() => IsStdReadOnlyVisible);
+                    OnPropertyChanged(() => StdVisibility);
                 }
             }
         }
