@@ -875,12 +875,12 @@ namespace MELVELIX.ViewModel
                 }
                 if (vIstAbschnitt)
                 {
-                    citem2AK.OffenStdH += abs.projartikel_vist_std ?? 0;
-                    citem2AK.OffenStdF += Utils.Round05(citem2AK.OffenStdH * stundensatz);
+                    citem2AK.OffenStdH = (citem2AK.OffenStdH ?? 0) + (abs.projartikel_vist_std ?? 0);
+                    citem2AK.OffenStdF = (citem2AK.OffenStdF ?? 0) + Utils.Round05((abs.projartikel_vist_std ?? 0) * stundensatz);
                 }
                 if (vIstAbschnitt)
                 {
-                    citem2AK.OffenMat += abs.projartikel_vist_mat ?? 0;
+                    citem2AK.OffenMat = (citem2AK.OffenMat ?? 0) + (abs.projartikel_vist_mat ?? 0);
                 }
                 if (isFirst)
                 {
@@ -899,7 +899,7 @@ namespace MELVELIX.ViewModel
                 }
                 else
                 {
-                    citem3KS.OffenStdH += abs.projartikel_vist_std;
+                    citem3KS.OffenStdH += abs.projartikel_vist_std ?? 0;
                     citem3KS.OffenStdF += Utils.Round05(abs.projartikel_vist_std * stundensatz);
                     citem3KS.MatGKZ += item.projstrukt_matGKZ ?? 0;
                     citem3KS.StdGKZ += item.projstrukt_stdGKZ ?? 0;
@@ -948,11 +948,11 @@ namespace MELVELIX.ViewModel
                     citem3KSSollF += arbeitsArtHead.SollF;
                     citem3KSCalc += arbeitsArtHead.CalcF ?? 0;
                 }
-                citem3KS.IstH = citem3KSIstH;
-                citem3KS.IstF = citem3KSIstF;
-                citem3KS.SollH = citem3KSSollH;
-                citem3KS.SollF = citem3KSSollF;
-                citem3KS.CalcF = citem3KSCalc;
+                citem3KS.IstH = arbeitsartenDic.Values.Sum(o => o.IstH ?? 0);
+                citem3KS.IstF = arbeitsartenDic.Values.Sum(o => o.IstF);
+                citem3KS.SollH = arbeitsartenDic.Values.Sum(o => o.SollH ?? 0);
+                citem3KS.SollF = arbeitsartenDic.Values.Sum(o => o.SollF);
+                citem3KS.CalcF = arbeitsartenDic.Values.Sum(o => o.CalcF ?? 0);
                 citem3KS.Gewinn = citem3KS.SollF - citem3KS.IstF - (citem3KS.OffenStdF ?? 0) - (citem3KS.OffenMat ?? 0);
 
                 //Material
@@ -988,7 +988,7 @@ namespace MELVELIX.ViewModel
                 }
                 else
                 {
-                    citem3KM.OffenMat += abs.projartikel_vist_mat;
+                    citem3KM.OffenMat += abs.projartikel_vist_mat ?? 0;
                     if (sollkosten != null) citem3KM.SollF += sollkosten.SollF;
                     if (sollkosten != null) citem3KM.CalcF += sollkosten.CalcF;
                     citem3KM.MatGKZ += item.projstrukt_matGKZ ?? 0;
@@ -1088,8 +1088,12 @@ namespace MELVELIX.ViewModel
                 isFirst = false;
             }
             // Appendices are merged into the same combined rows, and their work types into the
-            // shared work type rows.
-            InsertAnhangSumme(citem2AK, citem3KS, citem3KM, item.projstrukt_id, arbeitsartenDic, ref allIstH, ref allIstF, ref allVIstStdH, ref allVIstStdF, ref allVIstMat, ref allSollH, ref allSollF);
+            // shared work type rows. Without sections there are no combined rows, so appendices
+            // get their own rows as in the section view.
+            if (citem2AK == null)
+                InsertAnhang(citem1K, item.projstrukt_id, ref allIstH, ref allIstF, ref allVIstStdH, ref allVIstStdF, ref allVIstMat, ref allSollH, ref allSollF);
+            else
+                InsertAnhangSumme(citem2AK, citem3KS, citem3KM, item.projstrukt_id, arbeitsartenDic, ref allIstH, ref allIstF, ref allVIstStdH, ref allVIstStdF, ref allVIstMat, ref allSollH, ref allSollF);
         }
 
         /// <summary>
@@ -1270,13 +1274,13 @@ namespace MELVELIX.ViewModel
                     citem3KM.StdGKZ += anh.projstrukt_stdGKZ ?? 0;
 
                     //Summen
-                    allIstH += citem2AK.IstH ?? 0;
-                    allIstF += citem2AK.IstF;
-                    allVIstStdH += citem2AK.OffenStdH;
-                    allVIstStdF += citem2AK.OffenStdF;
-                    allVIstMat += citem2AK.OffenMat;
-                    allSollH += citem2AK.SollH ?? 0;
-                    allSollF += citem2AK.SollF;
+                    allIstH += citem3KSIstH;
+                    allIstF += citem3KSIstF + citem3KMIstF;
+                    allVIstStdH += vistStd;
+                    allVIstStdF += Utils.Round05(vistStd * sollkosten);
+                    allVIstMat += vistMat;
+                    allSollH += citem3KSSollH;
+                    allSollF += citem3KSSollF + citem3KMSollF;
                 }
             }
         }
@@ -1444,9 +1448,11 @@ namespace MELVELIX.ViewModel
                 parent.PropertyChanged -= ChangeOffen;
             if (parent.ItemType == CockbitItemType.Teilprojekt)
             {
-                // The sub-project row only gets the forecast cost, as open hours cost plus open
-                // material.
-                parent.VIst = sumStdF + sumMat;
+                // The sub-project row gets the forecast result: invoiced amount minus actual cost
+                // minus open hours cost and open material.
+                var kostenChild = parent.Childs.FirstOrDefault(o => o.ItemType == CockbitItemType.Kosten);
+                var einnahmeChild = parent.Childs.FirstOrDefault(o => o.ItemType == CockbitItemType.Einnahme);
+                parent.VIst = (einnahmeChild?.VIst ?? 0) - (kostenChild?.IstF ?? 0) - sumStdF - sumMat;
             }
             else
             {
