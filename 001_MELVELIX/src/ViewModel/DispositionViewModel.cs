@@ -89,8 +89,8 @@ namespace MELVELIX.ViewModel
                     .OrderByDescending(s => s.stdpt_datum).FirstOrDefault();
             // The count includes today: if the last stdpt date is 10 days ahead, this gives 11.
             // FirstOrDefault returns null when no future stdpt row exists for the site, and
-            // reading stdpt_datum would then throw.
-            _anzahl_tage = (tag.stdpt_datum.Value - DateTime.Now.Date).Days + 1;
+            // the full 180 days are then used.
+            _anzahl_tage = tag != null ? (tag.stdpt_datum.Value - DateTime.Now.Date).Days + 1 : 180;
             if (_anzahl_tage > 180) _anzahl_tage = 180;
 
             // The loop above clamps the day count to 180, but this assignment always overrides it,
