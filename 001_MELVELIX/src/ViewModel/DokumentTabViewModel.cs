@@ -327,12 +327,20 @@ namespace MELVELIX.ViewModel
                     // teilprojekt and type, so the file is regenerated into it rather than added a
                     // second time.
                     var projDok = Dokumente.Where(o => o.ProjStruktId == artikelMenu.Id && o.Dok.txt_doktype_id==artikelMenu.Parent.Id).FirstOrDefault();
+                    var isNewProjDok = projDok == null;
                     if(projDok==null)
                         projDok = CreateNewDok(artikelMenu.Parent.Text, artikelMenu.Parent.Id, artikelMenu.Id);
+                    var oldProjDokSharepointId = projDok.Dok.dok_sharepointId;
                     if (TableTxt.IsSharePoint())
                         projDok.Dok.dok_sharepointId = Sharepoint.CreateDok("PRO", "ProjektDOK", _mainModel, _projId, artikelMenu.Id, (int)artikelMenu.Parent.Data, projDok.Dok.dok_id, out pfad);
                     else
                         projDok.Dok.dok_sharepointId = DbDokument.CreateProjDok(_mainModel, _projId, artikelMenu.Id ?? 0, (int)artikelMenu.Data, projDok.Dok.dok_id,artikelMenu.Pos, out pfad);
+                    if (!isNewProjDok && projDok.Dok.dok_sharepointId == null)
+                    {
+                        projDok.Dok.dok_sharepointId = oldProjDokSharepointId;
+                        BDEMessage.ShowError("Das Dokument konnte nicht eingefügt werden!");
+                        break;
+                    }
                     SaveDokInfos(projDok, pfad, artikelMenu.Parent.Text);
                     break;
                 case Constants.ContextMenuActions.Dokument_Kopieren:
@@ -592,10 +600,11 @@ namespace MELVELIX.ViewModel
                 if (result != true) return;
                 BusyIndicator.SetBusy();
                 var ext = System.IO.Path.GetExtension(openFileDlg.FileName);
-                item = BDEService.DBService.BDE.doktemplate.Where(o => o.doktemplate_name == "Projektreport" && o.txt_id_type == null).FirstOrDefault();
+                var newType = BDEService.TableTxt.GetTxt("doktypeProj", "Projektreport");
+                int? reportTypeId = newType.txt_id;
+                item = BDEService.DBService.BDE.doktemplate.Where(o => o.doktemplate_name == "Gesamtreport" && o.txt_id_type == reportTypeId).FirstOrDefault();
                 if (item == null)
                 {
-                    var newType = BDEService.TableTxt.GetTxt("doktypeProj", "Projektreport");
                     // A new report template is added to the cached template list as well, so it is
                     // available without reloading.
                     item = new doktemplate { doktemplate_name = "Gesamtreport", doktemplate_ext = ext, doktemplate_value = File.ReadAllBytes(openFileDlg.FileName),txt_id_type=newType.txt_id };
