@@ -165,6 +165,9 @@ namespace MELVELIX.ViewModel
                 {
                     Dokvorlage.txt_font_id = value;
                     OnPropertyChanged(() => TxtFontId);
+                    OnPropertyChanged(() => EditorFontFamily);
+                    OnPropertyChanged(() => TxtFontSys);
+                    OnPropertyChanged(() => TextFont);
                     Save();
                 }
             }
@@ -425,6 +428,7 @@ namespace MELVELIX.ViewModel
                 {
                     Dokvorlage.dokvorlage_position_size = value;
                     OnPropertyChanged(() => PositionSize);
+                    OnPropertyChanged(() => EditorFontSize);
                     Save();
                 }
             }
