@@ -107,12 +107,11 @@ namespace MELVELIX.ViewModel
                         else
                         {
                             // Weekends are skipped, so Friday to Monday is a gap of 3 days and
-                            // starts a new period. Extending sets End to midnight of the day
-                            // instead of end of day, so the next day's difference is still
-                            // measured from the date.
+                            // starts a new period. Extending sets End to end of day; the next
+                            // day's difference is still measured from the date.
                             if ((aktTag.Date - aktMa.End.Date).Days == 1)
                             {
-                                aktMa.End = aktTag.Date;
+                                aktMa.End = Utils.getEndOfDay(aktTag.Date);
                             }
                             else
                             {
