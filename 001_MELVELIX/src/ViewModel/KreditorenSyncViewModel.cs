@@ -69,7 +69,8 @@ namespace MELVELIX.ViewModel
                 // The invoice number is cut out of the ESR reference at the supplier's configured
                 // start and length. Both must be set. With start 5 and length 8, characters 5 to
                 // 12 become the number.
-                if (!string.IsNullOrEmpty(o.Esr) && o.Lieferant?.adr_refNumPosStart != null && o.Lieferant?.adr_refNumPosLen != null)
+                if (!string.IsNullOrEmpty(o.Esr) && o.Lieferant?.adr_refNumPosStart != null && o.Lieferant?.adr_refNumPosLen != null
+                    && o.Esr.Length >= o.Lieferant.adr_refNumPosStart + o.Lieferant.adr_refNumPosLen)
                     rechnungsNr = o.Esr.Substring(o.Lieferant?.adr_refNumPosStart ?? 0, o.Lieferant?.adr_refNumPosLen ?? 0); ;
 
                 Zuweisungen.Add(new ZuweisungHolder(projectDict, projectStructureDict, sectionDict)
