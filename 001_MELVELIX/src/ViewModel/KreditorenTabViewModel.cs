@@ -101,6 +101,7 @@ namespace MELVELIX.ViewModel
                 .Where(o => o.proj_id == projektId)
                 .OrderBy(o => o.kreditorhead_datum)
                 .ThenBy(o => o.kreditorhead_nr)
+                .ThenBy(o => o.kreditorhead_id)
                 .ToList();
 
             KreditorHeadHolder khead = null;
@@ -653,9 +654,17 @@ namespace MELVELIX.ViewModel
                 tmpPath = Path.Combine(tmpPath, "KreditorUnzipTmp");
                 // The folder is wiped and recreated on every open, so a file extracted by an
                 // earlier call is deleted and a second open of the same invoice does not collide
-                // with it in ExtractToFile.
-                if (Directory.Exists(tmpPath))
-                    Directory.Delete(tmpPath, true);
+                // with it in ExtractToFile. If a file in it is still in use, a fresh subfolder is
+                // used instead.
+                try
+                {
+                    if (Directory.Exists(tmpPath))
+                        Directory.Delete(tmpPath, true);
+                }
+                catch (IOException)
+                {
+                    tmpPath = Path.Combine(tmpPath, Guid.NewGuid().ToString("N"));
+                }
                 Directory.CreateDirectory(tmpPath);
 
                 // Only the first entry of the archive is extracted and opened; any further entries
