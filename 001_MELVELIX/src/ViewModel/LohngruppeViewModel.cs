@@ -234,9 +234,11 @@ namespace MELVELIX.ViewModel
                 catch (Exception)
                 {
                     // Any failure on save is reported as a reference conflict; detaching drops the
-                    // pending delete so later SaveChanges calls do not retry it.
+                    // pending delete so later SaveChanges calls do not retry it; attaching again
+                    // keeps the still-visible row tracked so it can be edited and saved.
                     BDEMessage.ShowError("Die Lohngruppe konnte nicht gelöscht werden, da sie bereits referenziert wird.");
                     DBService.BDE.Detach(lg.Lohngruppe);
+                    DBService.BDE.AttachTo("lohngruppe", lg.Lohngruppe);
                     return false;
                 }
                 return true;
