@@ -489,10 +489,10 @@ namespace MELVELIX.ViewModel
         void ActivateArtikel(int artAId, bool value)
         {
             // Every catalogue entry whose art_id_rohmaterial points at the given raw material is
-            // affected, but only those currently active are changed and updated.
+            // affected, but only those whose state differs from the given value are changed and updated.
             foreach (var item in TableArt.ArtikelDictionary.Where(o => o.Value.Art.art_id_rohmaterial == artAId))
             {
-                if (item.Value.Art.art_aktiv)
+                if (item.Value.Art.art_aktiv != value)
                 {
                     item.Value.Art.art_aktiv = value;
                     DBService.BDE.UpdateObject(item.Value.Art);
