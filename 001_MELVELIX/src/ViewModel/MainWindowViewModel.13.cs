@@ -172,6 +172,8 @@ namespace MELVELIX.ViewModel
                 MobilienContext.DisableRibbonCommands();
                 CockpitContext.DisableRibbonCommands();
                 AbzugContext.DisableRibbonCommands();
+                EmailContext.DisableRibbonCommands();
+                BilderContext.DisableRibbonCommands();
 
                 // Weil MainOutlook null ist beim WellcomePage
                 if (_selectedProjektDatenTab == null)
