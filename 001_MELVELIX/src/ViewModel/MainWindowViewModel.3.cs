@@ -121,9 +121,11 @@ namespace MELVELIX.ViewModel
             // must follow the assignment or bindings would read the old area.
             _selectedOutlookItemIndex = index;
             // IsProjektRibbonDispositionVisible and
-            // IsProjektRibbonGroupFerienplanungDispositionVisible are not in this list, so
-            // bindings to them are not told when the area changes.
+            // IsProjektRibbonGroupFerienplanungDispositionVisible are in this list, so
+            // bindings to them are told when the area changes.
             OnPropertyChanged(() => IsProjektRibbonVisible);
+            OnPropertyChanged(() => IsProjektRibbonDispositionVisible);
+            OnPropertyChanged(() => IsProjektRibbonGroupFerienplanungDispositionVisible);
             OnPropertyChanged(() => IsZollRibbonVisible);
             OnPropertyChanged(() => IsProjektSchnellfilterVisible);
             OnPropertyChanged(() => IsProjektRibbonFerienplanungVisible);
