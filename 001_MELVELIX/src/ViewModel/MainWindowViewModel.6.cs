@@ -93,7 +93,7 @@ namespace MELVELIX.ViewModel
                             // Part projects are added in teilprojekt_von order. Ones already
                             // present in the menu are skipped, so running the command twice adds
                             // no duplicates.
-                            foreach (var row in TableProj.AllePanelbarProjekte.Where(p => p.projstrukt_id == barItem.ProjId).OrderBy(p => p.teilprojekt_von))
+                            foreach (var row in TableProj.AllePanelbarProjekte.Where(p => p.proj_id == barItem.ProjId).OrderBy(p => p.teilprojekt_von))
                             {
                                 // The match goes by projstrukt_id, so children without a VProj
                                 // never count as already present.
