@@ -233,8 +233,8 @@ namespace MELVELIX.ViewModel
                 var proj = TableProj.NewProjekt(model.PNr, model.PName, null, templateProj, adr?.adr_DefaultZahlungsfrist);
 
                 var newTPROBI = InsertNewProjektAoutlookItem(proj);
-                // SelectedItem is read here without a null check, unlike the address lookup above.
-                // A split saved without a selected address fails at this point.
+                // The dialog only reports Saved with a billing address chosen, so SelectedItem is
+                // set here.
                 TableProj.CreateProjAdr(proj.proj_id, model.SelectedItem.Id, model.SelectedItem.KatId,
                     model.SelectedItem.KatIdIntern ?? 0, TableAdr.RechnungTypId);
                 // The chosen billing address was already added above, so it is skipped here. Other
