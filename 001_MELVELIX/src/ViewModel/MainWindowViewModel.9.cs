@@ -88,6 +88,8 @@ public partial class MainWindowViewModel : BaseViewModel
 
     #region Neues Teilprojekt
 
+    private bool _copyTeilprojektFailed;
+
     /// <summary>
     ///     Kopiert das Teilprojekt und die Titel.
     /// </summary>
@@ -100,6 +102,7 @@ public partial class MainWindowViewModel : BaseViewModel
     /// <param name="isMoveToAuftrag"></param>
     public void CopyTeilprojekt(int srcId, int destId, string oldName, string newName, bool ovewriteTitle = false, bool gutschrift = false, bool isMoveToAuftrag = false)
     {
+        _copyTeilprojektFailed = false;
         try
         {
             //copy artikel
@@ -185,12 +188,13 @@ public partial class MainWindowViewModel : BaseViewModel
                 };
                 DBService.BDE.AddToabzug(newAbzug);
             }
-            // Errors are shown to the user and not rethrown, so callers go on even when the copy
-            // failed.
+            // Errors are shown to the user and not rethrown; the failure is recorded for callers
+            // that must not go on.
             DBService.BDE.SaveChanges();
         }
         catch (Exception ex)
         {
+            _copyTeilprojektFailed = true;
             BDEMessage.ShowError("Das Teilprojekt konnte nicht kopiert werden! CopyTeilprojekt()" + ex.Message);
         }
     }
@@ -229,6 +233,7 @@ public partial class MainWindowViewModel : BaseViewModel
         // ovewriteTitle is true, so every title row (itemtype 0) of the copy is renamed to tpName
         // rather than having the template name replaced inside it.
         CopyTeilprojekt(proj.projstrukt_id, projObiT.Id ?? 0, proj.projstrukt_name, tpName, true);
+        if (_copyTeilprojektFailed) return;
 
         PrireroUtils.InsertSammelartikel(projObiT.VProj, zolldeklarations, land);
 
