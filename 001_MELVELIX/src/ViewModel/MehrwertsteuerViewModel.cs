@@ -364,9 +364,12 @@ namespace MELVELIX.ViewModel
                 catch (Exception)
                 {
                     // Any save failure is reported as a reference conflict, and the head is
-                    // detached so the context does not keep the pending delete.
+                    // detached so the context does not keep the pending delete; a saved head is
+                    // attached again so later edits stay tracked.
                     BDEMessage.ShowError("Die die Mehrwersteuer konnte nicht gelöscht werden, da sie bereits referenziert wird.");
                     DBService.BDE.Detach(h.MwstHead);
+                    if (h.MwstHead.mwsthead_id != 0)
+                        DBService.BDE.AttachTo("mwsthead", h.MwstHead);
                     return false;
                 }
 
