@@ -115,8 +115,9 @@ namespace MELVELIX.ViewModel
                 catch (Exception)
                 {
                     BDEMessage.ShowError("Der zeitbereich konnte nicht gelöscht werden!");
-                    // Detaching drops the pending delete; the row stays in the list.
+                    // Detaching drops the pending delete and re-attaching keeps the row tracked; the row stays in the list.
                     DBService.BDE.Detach(h.Mwst);
+                    DBService.BDE.AttachTo("mwst", h.Mwst);
                     return false;
                 }
 
