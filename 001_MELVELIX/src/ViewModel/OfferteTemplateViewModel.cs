@@ -410,10 +410,11 @@ namespace MELVELIX.ViewModel
                 catch (Exception)
                 {
                     // Any failure is reported as a reference conflict. Detach drops the pending
-                    // delete so it is not sent again on the next SaveChanges, but the row is also
-                    // no longer tracked afterwards.
+                    // delete so it is not sent again on the next SaveChanges, and the row is
+                    // attached again so later edits stay tracked.
                     BDEMessage.ShowError("Die Vorlage konnte nicht gelöscht werden, da sie referenziert wird. Alternativ können Sie die Vorlage deaktivieren.");
                     DBService.BDE.Detach(h.Dokvorlage);
+                    DBService.BDE.AttachTo("dokvorlage", h.Dokvorlage);
                     return false;
                 }
                 return true;
