@@ -49,7 +49,7 @@ namespace MELVELIX.ViewModel
                 if (Per.per_nr != value)
                 {
                     //prüfen ob Nummer bereits verwendet wird
-                    if (DBService.BDE.per.Where(o => o.per_nr == value).FirstOrDefault() == null)
+                    if (value == null || DBService.BDE.per.Where(o => o.per_nr == value).FirstOrDefault() == null)
                     {
                         Per.per_nr = value;
                         // Other views are told about the new number. A null number is passed on as
