@@ -939,10 +939,10 @@ namespace MELVELIX.ViewModel
       if(!pd.Geburi.HasValue)
         return 0;
       var geburi = pd.Geburi.Value;
-      var jetzt = DateTime.Today;
+      var jetzt = new DateTime(PersonalbestandJahr, 1, 1);
       var alter = jetzt.Year - geburi.Year;
       var alterMinus1 = alter - 1;
-      var stichtag = geburi.Month != 2 || geburi.Day != 29 ? new DateTime(DateTime.Today.Year, geburi.Month, geburi.Day) : new DateTime(DateTime.Today.Year, geburi.Month, 28);
+      var stichtag = geburi.Month != 2 || geburi.Day != 29 ? new DateTime(jetzt.Year, geburi.Month, geburi.Day) : new DateTime(jetzt.Year, geburi.Month, 28);
       var lehrlinge = TableLohngruppe.Lohngruppe.Where(o => (o.lohngruppe_name.Contains("Lehrling") || o.lohngruppe_name.Contains("Lernender")) && o.lohngruppe_aktiv).Select(o => o.lohngruppe_id);
       var stdpro = TableTxt.GetStdProFerientag();
       var ret = 0.0;
@@ -951,13 +951,13 @@ namespace MELVELIX.ViewModel
 			var txtLehr = TableTxt.GetTxt("feriensaldo", "Lehrling").txt_name;
 			if (!(int.TryParse(txtVon, out var stdalterMinus1) && int.TryParse(txtBis, out var stdalter) && int.TryParse(txtLehr, out var stdlehr)))
 				return 0;
-			var anfangdesjahres = new DateTime(DateTime.Today.Year, 1, 1);
-      var enddesjahres = new DateTime(DateTime.Today.Year, 12, 31);
+			var anfangdesjahres = new DateTime(jetzt.Year, 1, 1);
+      var enddesjahres = new DateTime(jetzt.Year, 12, 31);
 
       foreach (var arbeitszeit in per.Arbeitszeiten.OrderBy(o => o.Von))
       {
-				var std = lehrlinge.Contains(arbeitszeit.LohngruppeId.Value) ? stdlehr : stdalterMinus1;
-        var stdAlter1 = lehrlinge.Contains(arbeitszeit.LohngruppeId.Value) ? stdlehr : stdalter;
+				var std = arbeitszeit.LohngruppeId.HasValue && lehrlinge.Contains(arbeitszeit.LohngruppeId.Value) ? stdlehr : stdalterMinus1;
+        var stdAlter1 = arbeitszeit.LohngruppeId.HasValue && lehrlinge.Contains(arbeitszeit.LohngruppeId.Value) ? stdlehr : stdalter;
 
 				if (arbeitszeit.Von <= anfangdesjahres && (!arbeitszeit.Bis.HasValue || arbeitszeit.Bis >= enddesjahres))
         {
@@ -1603,7 +1603,8 @@ namespace MELVELIX.ViewModel
     {
       if (_droppedPer != null)
       {
-        PerDokHolder tmp = _droppedPer.JournalDokumente.Where(o => o.PerDok.perdok_id == item.perdok_id).FirstOrDefault();
+        var dokId = item?.perdok_id ?? id;
+        PerDokHolder tmp = _droppedPer.JournalDokumente.Where(o => o.PerDok.perdok_id == dokId).FirstOrDefault();
 
         if (tmp == null)
         {
