@@ -53,10 +53,10 @@ namespace MELVELIX.Service {
                     }
                     if (lastPreis != null) {
                         // Later rows overwrite earlier ones, so the actual price is the newest
-                        // that has started by today and the future price is the last one still to
+                        // that has started by today and the future price is the next one still to
                         // come.
                         if (actPreis.preis_datumVon.Date <= DateTime.Today) lastPreis.ActualPreis = actPreis;
-                        if (actPreis.preis_datumVon.Date > DateTime.Today) lastPreis.FuturePreis = actPreis;
+                        if (actPreis.preis_datumVon.Date > DateTime.Today && (lastPreis.FuturePreis == null || lastPreis.FuturePreis.preis_datumVon == actPreis.preis_datumVon)) lastPreis.FuturePreis = actPreis;
                         lastPreis.PreisList.Add(actPreis);
                     }
                     lastArtId = actPreis.art_id;

@@ -57,13 +57,13 @@ namespace MELVELIX.ViewModel
             ActualPreis = null;
             FuturePreis = null;
             // Ordered by start date, then change date. The last entry starting today or earlier
-            // becomes current, and the last later entry becomes future. Example: with starts on
+            // becomes current, and the earliest later start date becomes future. Example: with starts on
             // day 1, day 20 and day 30 and today being day 10, current is day 1 and future is day
-            // 30. For equal start dates, the newest change wins.
+            // 20. For equal start dates, the newest change wins.
             foreach (var preis in PreisList.OrderBy(o => o.preis_datumVon).ThenBy(o => o.preis_changeDate))
             {
                 if (preis.preis_datumVon <= DateTime.Today) ActualPreis = preis;
-                else FuturePreis = preis;
+                else if (_futurePreis == null || _futurePreis.preis_datumVon == preis.preis_datumVon) FuturePreis = preis;
             }
         }
     }
