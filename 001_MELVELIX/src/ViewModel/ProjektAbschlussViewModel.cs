@@ -145,12 +145,12 @@ namespace MELVELIX.ViewModel
 		}
 
 		/// <summary>
-		/// Lists every public property, so a newly added public property automatically becomes a
-		/// template field.
+		/// Lists every readable public property, so a newly added public property with a getter
+		/// automatically becomes a template field.
 		/// </summary>
 		public string[] PropertyNames()
 		{
-			return GetType().GetProperties().Select(p => p.Name).ToArray();
+			return GetType().GetProperties().Where(p => p.CanRead).Select(p => p.Name).ToArray();
 		}
 
 		/// <summary>
