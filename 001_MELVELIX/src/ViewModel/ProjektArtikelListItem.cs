@@ -858,7 +858,7 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private string FilterEinheiten(string ausmassFormel)
         {
-            string s = ausmassFormel;
+            string s = ausmassFormel ?? "";
             // The tokens must go before the character filter. Otherwise the digit in "m2" or "m3"
             // and the dot in "Fr." would survive and change the expression.
             s = s.Replace("CHF", "");
