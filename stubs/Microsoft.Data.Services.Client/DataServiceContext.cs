@@ -1,4 +1,4 @@
-// Stand-in for WCF Data Services 5 (Microsoft.Data.Services.Client): the context takes the changes the program hands it and keeps none; every query, Execute and SaveChanges fails, as no data service answers.
+// Stand-in for WCF Data Services 5 (Microsoft.Data.Services.Client): the context tracks the entities the program adds or attaches until they are detached, and keeps no change; every query, Execute and SaveChanges fails, as no data service answers.
 using System.Collections.Generic;
 using System.Net;
 
@@ -11,6 +11,7 @@ namespace System.Data.Services.Client
     public class DataServiceContext
     {
         private readonly Uri _serviceRoot;
+        private readonly HashSet<object> _tracked = new HashSet<object>();
 
         public DataServiceContext(Uri serviceRoot) { _serviceRoot = serviceRoot; }
 
@@ -24,11 +25,13 @@ namespace System.Data.Services.Client
 
         public IEnumerable<T> Execute<T>(Uri requestUri) => throw NoAnswer();
 
-        public void AddObject(string entitySetName, object entity) { }
+        public void AddObject(string entitySetName, object entity) => _tracked.Add(entity);
 
-        public void AttachTo(string entitySetName, object entity) { }
+        public void AttachTo(string entitySetName, object entity) => _tracked.Add(entity);
 
-        public void Detach(object entity) { }
+        public void Detach(object entity) => _tracked.Remove(entity);
+
+        public EntityDescriptor GetEntityDescriptor(object entity) => _tracked.Contains(entity) ? new EntityDescriptor(entity) : null;
 
         public void UpdateObject(object entity) { }
 
@@ -39,6 +42,13 @@ namespace System.Data.Services.Client
         public void SaveChanges(SaveChangesOptions options) => throw NoAnswer();
 
         internal InvalidOperationException NoAnswer() => new InvalidOperationException($"Unter '{_serviceRoot}' antwortet kein Datendienst.");
+    }
+
+    public sealed class EntityDescriptor
+    {
+        internal EntityDescriptor(object entity) { Entity = entity; }
+
+        public object Entity { get; }
     }
 
     public class SendingRequest2EventArgs : EventArgs

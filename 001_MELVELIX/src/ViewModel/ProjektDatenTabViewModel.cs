@@ -249,7 +249,15 @@ namespace MELVELIX.ViewModel
             };
 
             DBService.BDE.AddToprojadr(padr);
-            DBService.BDE.SaveChanges();
+            try
+            {
+                DBService.BDE.SaveChanges();
+            }
+            catch
+            {
+                DBService.BDE.Detach(padr);
+                throw;
+            }
 
             ProjektAdressen.Add(new ProjAdrHolder { ProjAdr = padr, Parent = this });
         }
@@ -1023,9 +1031,10 @@ namespace MELVELIX.ViewModel
 
             try
             {
-                // A proj_id of 0 marks a row not yet known to the context, so it is added;
-                // otherwise the existing row is updated.
-                if (row.ProjAdr.proj_id == 0)
+                // A proj_id of 0, or an unsaved row the context no longer tracks, marks a row not
+                // yet known to the context, so it is added; otherwise the existing row is updated.
+                if (row.ProjAdr.proj_id == 0 ||
+                    (row.ProjAdr.projadr_id == 0 && DBService.BDE.GetEntityDescriptor(row.ProjAdr) == null))
                     DBService.BDE.AddToprojadr(row.ProjAdr);
                 else
                     DBService.BDE.UpdateObject(row.ProjAdr);
