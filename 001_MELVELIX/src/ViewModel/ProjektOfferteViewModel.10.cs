@@ -49,10 +49,23 @@ namespace MELVELIX.ViewModel
                     return false;
                 }
 
+                // The list of used articles is loaded once and cached; later deletes reuse it
+                // without querying again.
+                if (_usedProjektartikel == null)
+                    _usedProjektartikel = DBService.BDE.v_projektartikelUsed
+                        .Where(o => o.projstrukt_id == ProjstruktId).ToList();
+
+                if (ArtikelIsUsed(artikel))
+                {
+                    BDEMessage.ShowInfo("Die Artikel können nicht gelöscht werden, da bereits darauf gebucht wurde. Bitte korrigieren Sie diese Buchungen und wiederholen Sie den Löschvorgang.");
+                    return false;
+                }
+
                 if (artikel.ItemType == Constants.ProjektArtikelListItemType.Abschnitt)
                 {
-                    var stkEinteilung = DBService.BDE.v_stuecklisteEinteilung
-                               .Where(o => o.projstrukt_id == ProjstruktId && o.art_id_projabschnitt == artikel.ProjAbId).FirstOrDefault();
+                    var stkEinteilungen = DBService.BDE.v_stuecklisteEinteilung
+                               .Where(o => o.projstrukt_id == ProjstruktId && o.art_id_projabschnitt == artikel.ProjAbId).ToList();
+                    var stkEinteilung = stkEinteilungen.FirstOrDefault();
                     if (stkEinteilung != null)
                     {
                         // A parts list division must always point at some section, so it is moved
@@ -66,30 +79,20 @@ namespace MELVELIX.ViewModel
                             return false;
                         }
 
-                        var currentStkEinteilung = DBService.BDE.stuecklisteEinteilung
-                               .Where(o => o.stuecklisteEinteilung_id == stkEinteilung.stuecklisteEinteilung_id).FirstOrDefault();
-                        if (currentStkEinteilung != null)
+                        foreach (var einteilung in stkEinteilungen)
                         {
-                            // otherAbschnitt can have a null ProjAbId, which is stored as 0 here.
-                            currentStkEinteilung.art_id_projabschnitt = otherAbschnitt.ProjAbId ?? 0;
-                            DBService.BDE.UpdateObject(currentStkEinteilung);
-                            // This save runs before the booking check below, so the reassignment
-                            // stays saved even if that check then refuses the delete.
-                            DBService.BDE.SaveChanges();
+                            var currentStkEinteilung = DBService.BDE.stuecklisteEinteilung
+                                   .Where(o => o.stuecklisteEinteilung_id == einteilung.stuecklisteEinteilung_id).FirstOrDefault();
+                            if (currentStkEinteilung != null)
+                            {
+                                // otherAbschnitt can have a null ProjAbId, which is stored as 0 here.
+                                currentStkEinteilung.art_id_projabschnitt = otherAbschnitt.ProjAbId ?? 0;
+                                DBService.BDE.UpdateObject(currentStkEinteilung);
+                                // This save runs after the booking check above has passed.
+                                DBService.BDE.SaveChanges();
+                            }
                         }
                     }
-                }
-
-                // The list of used articles is loaded once and cached; later deletes reuse it
-                // without querying again.
-                if (_usedProjektartikel == null)
-                    _usedProjektartikel = DBService.BDE.v_projektartikelUsed
-                        .Where(o => o.projstrukt_id == ProjstruktId).ToList();
-
-                if (ArtikelIsUsed(artikel))
-                {
-                    BDEMessage.ShowInfo("Die Artikel können nicht gelöscht werden, da bereits darauf gebucht wurde. Bitte korrigieren Sie diese Buchungen und wiederholen Sie den Löschvorgang.");
-                    return false;
                 }
 
                 DeleteArtikelRecursiv(artikel);
@@ -144,8 +147,8 @@ namespace MELVELIX.ViewModel
         }
 
         /// <summary>
-        /// Climbs to the enclosing section and looks for another row in it with the same ArtIdfrom
-        /// as any row in this subtree. With no enclosing section it returns false.
+        /// Climbs to the enclosing section and checks that every row in this subtree has another
+        /// row in it with the same ArtIdfrom. With no enclosing section it returns false.
         /// </summary>
         private bool ArbeitsartMehrfachVorhanden(ProjektArtikelListItem artikel)
         {
@@ -165,29 +168,29 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private bool SucheAlleArbeitsartRek(ProjektArtikelListItem abschnitt, ProjektArtikelListItem artikel)
         {
-            if (ArbeitsartInAbschnittRek(abschnitt, artikel))
-                return true;
+            if (!ArbeitsartInAbschnittRek(abschnitt, artikel))
+                return false;
 
             foreach (var child in artikel.Childs)
             {
-                if (SucheAlleArbeitsartRek(abschnitt, child))
-                    return true;
+                if (!SucheAlleArbeitsartRek(abschnitt, child))
+                    return false;
             }
 
             foreach (var komp in artikel.Komponenten)
             {
-                if (SucheAlleArbeitsartRek(abschnitt, komp))
-                    return true;
+                if (!SucheAlleArbeitsartRek(abschnitt, komp))
+                    return false;
             }
 
-            return false;
+            return true;
         }
 
         private bool ArbeitsartInAbschnittRek(ProjektArtikelListItem abschnitt, ProjektArtikelListItem artikel)
         {
             // The ProjartikelId comparison skips the row itself, so only a second row with the
             // same ArtIdfrom counts.
-            if (abschnitt.ProjartikelId != artikel.ProjartikelId && abschnitt.ArtIdfrom == artikel.ArtIdfrom)
+            if (abschnitt.ProjartikelId != artikel.ProjartikelId && artikel.ArtIdfrom != null && abschnitt.ArtIdfrom == artikel.ArtIdfrom)
                 return true;
 
             foreach (var child in abschnitt.Childs)
@@ -211,7 +214,9 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private bool IsUsedArbeitsartRek(ProjektArtikelListItem artikel)
         {
-            if (_usedProjektartikel.Where(o => o.projstrukt_id == artikel.ProjStruktId &&
+            var abschnitt = GetAbschnittProjArtikel(artikel);
+            if ((abschnitt == null || !ArbeitsartInAbschnittRek(abschnitt, artikel)) &&
+                _usedProjektartikel.Where(o => o.projstrukt_id == artikel.ProjStruktId &&
                                                o.art_id_projabschnitt == artikel.ProjAbId &&
                                                o.art_id_arbeitsart == artikel.ArtIdfrom)
                                    .FirstOrDefault() != null)
