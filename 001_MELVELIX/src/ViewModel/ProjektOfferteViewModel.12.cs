@@ -174,6 +174,7 @@ namespace MELVELIX.ViewModel
                     actual.ProjartikelTotal = ctotal;
 
                     cSelbstkosten = cSelbstkosten * (actual.ProjartikelIstMenge ?? 1);
+                    cekp = cekp * (actual.ProjartikelIstMenge ?? 1);
                     // Cost is only shown on the section when it has a quantity, yet the scaled sum
                     // is passed up either way.
                     actual.Selbstkosten = actual.ProjartikelIstMenge.HasValue ? cSelbstkosten : null;
