@@ -75,7 +75,7 @@ namespace MELVELIX.ViewModel
             }
 
             //search for existing row
-            var existing = typ == PrireroArtikel.Provision ? ProjektArtikel.Where(o => o.PrireroType == (int)typ).FirstOrDefault() : ProjektArtikel.Where(o => (o.PrireroType == (int)typ && o.PrireroPosName == posName) || o.PrireroPosName == posName).FirstOrDefault();
+            var existing = typ == PrireroArtikel.Provision ? ProjektArtikel.Where(o => o.PrireroType == (int)typ).FirstOrDefault() : ProjektArtikel.Where(o => o.PrireroType == (int)typ && o.PrireroPosName == posName).FirstOrDefault();
 
             // A value of zero removes the row. If it is the only child of its position, the
             // position is deleted from the database and from both lists as well; the cursor then
@@ -402,6 +402,7 @@ namespace MELVELIX.ViewModel
             ConsumeBemerkungChangeEvents = false;
 
             var returnList = new List<projartikel>();
+            var neueArtikel = new List<ProjektArtikelListItem>();
 
             lock (TableLock.projartikel_lock)
             {
@@ -442,6 +443,7 @@ namespace MELVELIX.ViewModel
                             if (artBuchungen != null)
                                 artBuchungen.TryGetValue(item.Id, out buchungen);
                             item.ProjArtikel = new projartikel();
+                            neueArtikel.Add(item);
                             updateArtikel(item.ProjArtikel, item, projstruktId);
                             returnList.Add(item.ProjArtikel);
                             DBService.BDE.AddToprojartikel(item.ProjArtikel);
@@ -474,8 +476,9 @@ namespace MELVELIX.ViewModel
                 try
                 {
                     // ContinueOnError keeps sending the remaining changes when one fails; any
-                    // failure still throws, and the catch detaches every entity collected here and
-                    // returns an empty list, so callers treat the whole save as failed.
+                    // failure still throws, and the catch detaches the newly added entities that
+                    // were not stored (id still 0), clears their references and returns an empty
+                    // list, so callers treat the whole save as failed.
                     DBService.BDE.SaveChanges(System.Data.Services.Client.SaveChangesOptions.ContinueOnError);
                     HasChanges = false;
                     if (insertNew)
@@ -483,8 +486,11 @@ namespace MELVELIX.ViewModel
                 }
                 catch (System.Exception ex)
                 {
-                    foreach (var obj in collection)
-                        DBService.BDE.Detach(obj);
+                    foreach (var neu in neueArtikel.Where(o => o.ProjArtikel.id == 0))
+                    {
+                        DBService.BDE.Detach(neu.ProjArtikel);
+                        neu.ProjArtikel = null;
+                    }
 
                     BDEMessage.ShowError("Die Artikel konnten nicht gespeichert werden. SaveProjektartikel()", ex);
                     returnList.Clear();
