@@ -448,10 +448,11 @@ namespace MELVELIX.ViewModel
                 //Index in der Gui
                 var indexGui = newIndex == 0 ? ProjektArtikel.IndexOf(GetLastKomponente(destArtikel)) + 1 : ProjektArtikel.IndexOf(GetLastChild(destArtikel.Childs[newIndex - 1])) + 1;
 
-                var prevArtikel = newIndex == 0 ? null : destArtikel.Childs[newIndex - 1];
+                var lstDest = movingArtikel.ItemType == Constants.ProjektArtikelListItemType.Komponente ? destArtikel.Komponenten : destArtikel.Childs;
+                var prevArtikel = newIndex == 0 ? null : lstDest[newIndex - 1];
                 // The neighbours are read before CopyElement inserts. After the insert, the item
                 // at newIndex is the copy itself.
-                var nextArtikel = newIndex >= destArtikel.Childs.Count ? null : destArtikel.Childs[newIndex];
+                var nextArtikel = newIndex >= lstDest.Count ? null : lstDest[newIndex];
 
                 //Artikel kopieren
                 var newArtikel = CopyElement(movingArtikel, destArtikel, newIndex, ref indexGui);
