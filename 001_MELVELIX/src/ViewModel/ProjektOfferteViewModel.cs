@@ -318,7 +318,7 @@ namespace MELVELIX.ViewModel
                 // Links the item just after the inserted block back to the last inserted
                 // supplement item, so navigation skips over the whole block. It assumes at least
                 // one row follows the block; the 30 filler rows guarantee that.
-                ProjektArtikel[(index + 1)].Prev = ProjektArtikel[(index - 1)];
+                ProjektArtikel[(index + 1)].Prev = ProjektArtikel[index];
             }
 
             // Costs are recalculated from the first row only when supplement rows were added.
