@@ -217,12 +217,12 @@ namespace MELVELIX.ViewModel
                         var verweisName = "neuer Verweis ...";
                         if (BDEMessage.ShowInput("neuer Verweis", "Bitte Name des Verweises eingeben:", ref verweisName))
                         {
-                            // The new sub-project is found again by its name, and the first match
-                            // wins. Two projects with the same name can therefore pick the wrong
-                            // one.
+                            // The new sub-project is found again by its name, among the projects
+                            // that did not exist before it was created.
+                            var vorhandeneProjstruktIds = TableProj.AllePanelbarProjekte.Select(p => p.projstrukt_id).ToList();
                             Utils.mainWindowViewModel.NeuesTeilprojektFromProjstruktId(ProjstruktId, verweisName);
                             int? projstruktIdNeu = TableProj.AllePanelbarProjekte
-                                        .Where(p => p.projstrukt_name == verweisName).FirstOrDefault()?.projstrukt_id;
+                                        .Where(p => p.projstrukt_name == verweisName && !vorhandeneProjstruktIds.Contains(p.projstrukt_id)).FirstOrDefault()?.projstrukt_id;
                             ProjektArtikelListItem verweis = CreateNewPosition(gridRow, verweisName, false);
                             verweis.ItemType = Constants.ProjektArtikelListItemType.Verweis;
                             // This assumes the lookup above found a project. If it did not,
@@ -281,10 +281,10 @@ namespace MELVELIX.ViewModel
 
                         index = ProjektArtikel.IndexOf(gridRow) + 1;
                         // The page break comes right after the clicked row, both in the flat list
-                        // and in its parent's Childs, and it is created with the clicked row as
-                        // its parent.
+                        // and in its parent's Childs, and it is created with the clicked row's
+                        // parent as its parent.
                         parentIndex = gridRow.Parent.Childs.IndexOf(gridRow) + 1;
-                        InsertFreeArtikel(index, parentIndex, "", "<<<SEITENUMBRUCH>>>", Constants.ProjektArtikelListItemType.NeueSeite, gridRow, false, true);
+                        InsertFreeArtikel(index, parentIndex, "", "<<<SEITENUMBRUCH>>>", Constants.ProjektArtikelListItemType.NeueSeite, gridRow.Parent, false, true);
                         RebindGrid(parentView);
                         break;
 
