@@ -542,8 +542,8 @@ namespace MELVELIX.ViewModel
             BusyIndicator.SetBusy();
             if (!this.DbObjIsLoaded)
             {
-                // On the first change the tracked row is loaded and quantity, remark and returns
-                // are copied onto it. stueckliste_stamm is not copied.
+                // On the first change the tracked row is loaded and quantity, remark, returns and
+                // stamm are copied onto it.
                 stueckliste saveStueckliste = DBService.BDE.stueckliste.Where(o => o.stueckliste_id == this.Stueckliste.stueckliste_id).FirstOrDefault();
                 if (saveStueckliste != null)
                 {
@@ -551,6 +551,7 @@ namespace MELVELIX.ViewModel
                     saveStueckliste.stueckliste_anzahl = this.Stueckliste.stueckliste_anzahl;
                     saveStueckliste.stueckliste_bemerkung = this.Stueckliste.stueckliste_bemerkung;
                     saveStueckliste.stueckliste_retouren = this.Stueckliste.stueckliste_retouren;
+                    saveStueckliste.stueckliste_stamm = this.Stueckliste.stueckliste_stamm;
                     this.Stueckliste = saveStueckliste;
                 }
             }
