@@ -331,13 +331,15 @@ namespace MELVELIX.ViewModel
                 TableProj.AllePanelbarProjekte.Remove(item);
             }
             // add to alle projekte panelbar
+            var firstRow = true;
             foreach (var item in MELVELIX.Service.DBService.BDE.v_projekteInPanelbar.Where(o => o.projstrukt_id == srcTeilprojekt.Id).ToList())
             {
                 TableProj.AllePanelbarProjekte.Add(item);
                 // The first fresh row is always taken. Later rows only replace it if they belong
                 // to the current user, matching the rule in GenerateProjektItems.
-                if (srcTeilprojekt.VProj == null || item.user_id == Utils.UserId)
+                if (firstRow || item.user_id == Utils.UserId)
                     srcTeilprojekt.VProj = item;
+                firstRow = false;
             }
         }
 
