@@ -186,11 +186,9 @@ namespace MELVELIX.ViewModel
                     break;
 
                 case Constants.ContextMenuActions.Delete:
-                    // Returning here also skips the steps after the switch when the user declines.
-                    if (!BDEMessage.ShowQuestion($"Wollen Sie wirklich den Rabatt '{holder.RabattName}' löschen?")) return;
-                    DBService.BDE.DeleteObject(holder.Rabatt);
-                    DBService.BDE.SaveChanges();
-                    Rabatte.Remove(holder);
+                    // As in the grid delete: asks first and catches a failed save.
+                    if (Sec.IsModelReadOnly) return;
+                    DeleteRabatt(holder);
                     break;
 
                 case Constants.ContextMenuActions.Add:
@@ -231,9 +229,20 @@ namespace MELVELIX.ViewModel
                     break;
 
                 case Constants.ContextMenuActions.Delete:
-                    DBService.BDE.DeleteObject(holder.RabattItem);
-                    DBService.BDE.SaveChanges();
-                    holder.Parent.RabattItems.Remove(holder);
+                    if (Sec.IsModelReadOnly) return;
+                    if (!BDEMessage.ShowQuestion("Wollen Sie die Rabattstufe wirklich löschen?")) return;
+                    try
+                    {
+                        DBService.BDE.DeleteObject(holder.RabattItem);
+                        DBService.BDE.SaveChanges();
+                        holder.Parent.RabattItems.Remove(holder);
+                    }
+                    catch (Exception e)
+                    {
+                        BDEMessage.ShowError("Die Rabattstufe konnte nicht gelöscht werden", e);
+                        DBService.BDE.Detach(holder.RabattItem);
+                        DBService.BDE.AttachTo("rabattitem", holder.RabattItem);
+                    }
                     break;
             }
         }
@@ -329,6 +338,7 @@ namespace MELVELIX.ViewModel
                 {
                     BDEMessage.ShowError("Der Rabatt konnte nicht gelöscht werden", e);
                     DBService.BDE.Detach(h.Rabatt);
+                    DBService.BDE.AttachTo("rabatt", h.Rabatt);
                     return false;
                 }
 
