@@ -112,7 +112,7 @@ namespace MELVELIX.ViewModel
 
         /// <summary>
         /// New entries go under _selectedArtikel, which LoadAbfallarten sets to the chosen grouping
-        /// or, with -1, to the root.
+        /// or, with -1, to the first grouping; its Einteilung column lets the user move the entry.
         /// </summary>
         public void MenuClick(ContextMenuItem artikelMenu, RecRohmaterial artikel)
         {
@@ -151,7 +151,7 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private void CreateNewAbfallart(Artikel artikel)
         {
-            // Happens before any grouping has been loaded or when the root is missing.
+            // Happens before any grouping has been loaded or when no grouping exists.
             if (artikel == null)
                 return;
 
@@ -253,6 +253,9 @@ namespace MELVELIX.ViewModel
                         }
                     }
                 }
+
+            if (_selectedEinteilung == -1)
+                _selectedArtikel = _selectedArtikel?.Childs.FirstOrDefault();
 
             Abfallarten.AddRange(artikel.OrderBy(o => o.ArtNr));
         }
