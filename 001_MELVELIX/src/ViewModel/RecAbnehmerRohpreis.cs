@@ -239,8 +239,18 @@ namespace MELVELIX.ViewModel
       catch (Exception exception)
       {
         BDEMessage.ShowError("Die Daten konnten nicht gespeichert werden", exception);
-        // After a failed save the row item is detached so the next SaveChanges does not retry it.
-        DBService.BDE.Detach(((RadRowItem) args.Row).Item);
+        // After a failed save the price entity is detached so the next SaveChanges does not retry it;
+        // a stored price is attached again unchanged, so it can still be edited.
+        var failedItem = ((RadRowItem) args.Row).Item as RecAbnehmerRohpreisItem;
+        var failedPreis = failedItem?.Preis?.FuturePreis;
+        if (failedPreis != null)
+        {
+          DBService.BDE.Detach(failedPreis);
+          if (failedPreis.preis_id == 0)
+            failedItem.Preis.PreisList.Remove(failedPreis);
+          else
+            DBService.BDE.AttachTo("preis", failedPreis);
+        }
       }
     }
 
