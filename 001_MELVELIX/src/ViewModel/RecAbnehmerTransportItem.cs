@@ -147,15 +147,15 @@ namespace MELVELIX.ViewModel
                     Preis.PreisList.Add(Preis.ActualPreis);
                     DBService.BDE.AddTopreis(Preis.ActualPreis);
                 }
-                // The nearest upcoming price takes the same rate, so its converted value matches
-                // the current one.
-                if (Preis?.FuturePreis != null)  // update nearest future price
+                // The nearest upcoming price in the same currency takes the same rate, so its
+                // converted value matches the current one.
+                if (Preis?.FuturePreis != null && EingabeWährungId == WährungId)  // update nearest future price
                 {
                     Preis.FuturePreis.preis_kurs = newKurs;
                     Preis.FuturePreis.preis_bereinigt = Preis.FuturePreis.preis_value * Preis.FuturePreis.preis_kurs;
                     Preis.FuturePreis.preis_changeDate = DateTime.Today;
                     Preis.FuturePreis.preis_log += "\n" + Utils.GetPreisLog(Preis.FuturePreis.preis_value, Preis.FuturePreis.preis_kurs);
-                    DBService.BDE.UpdateObject(Preis.FuturePreis);
+                    if (DBService.BDE.GetEntityDescriptor(Preis.FuturePreis) != null) DBService.BDE.UpdateObject(Preis.FuturePreis);
                 }
                 // Every article derived from this one (art_idfrom) shares this Preis object, and
                 // its buyer article prices are recomputed.
