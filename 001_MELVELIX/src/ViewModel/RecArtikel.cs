@@ -181,8 +181,9 @@ namespace MELVELIX.ViewModel
                         if (kundeItem.Key == Art.art_id_abnehmer && gebItem.Key == (Art.art_id_gebinde ?? 0))
                             first = gebItem.Value;
                         // The first offer seeds the minimum even if its price is null; later
-                        // offers replace it only when their price is non-null and lower.
-                        if (tief == null || (gebItem.Value.ActPreis < tief.ActPreis  && gebItem.Value.ActPreis != null)) tief = gebItem.Value;
+                        // offers replace it only when their price is non-null and lower, or the
+                        // current minimum has no price.
+                        if (tief == null || (gebItem.Value.ActPreis != null && (tief.ActPreis == null || gebItem.Value.ActPreis < tief.ActPreis))) tief = gebItem.Value;
 
                         lph.Add(gebItem.Value);
                     }
