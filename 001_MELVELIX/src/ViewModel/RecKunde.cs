@@ -88,13 +88,13 @@ namespace MELVELIX.ViewModel
                         Action = MELVELIX.Utilities.Constants.ContextMenuActions.Art_ResetMarge,
                         IconPath = "/MELVELIX;component/images/undo.ico"
                     });
-                // Id and Data refer to this customer's article, not to the artikel argument.
+                // Id and Data refer to the artikel argument.
                 contextMenuItemList.Add(new ContextMenuItem()
                 {
                     Text = "Artikel löschen",
                     Action = MELVELIX.Utilities.Constants.ContextMenuActions.Art_Delete,
-                    Id = new int?(this.Art.art_id),
-                    Data = (object)this,
+                    Id = new int?(artikel.Art.art_id),
+                    Data = (object)artikel,
                     IconPath = "/MELVELIX;component/images/delete.ico"
                 });
             }
