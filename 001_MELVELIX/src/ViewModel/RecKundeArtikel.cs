@@ -384,6 +384,8 @@ namespace MELVELIX.ViewModel
                         preis_value = new double?(actPreis),
                         preis_bereinigt = new double?(v_preisBereinigt),
                         preis_eingabe = manuelleEingabe ? Preis?.ActualPreis?.preis_eingabe : new double?(v_preisBereinigt),
+                        preis_manuelleEingabe = new bool?(manuelleEingabe),
+                        preis_marge = Preis?.ActualPreis?.preis_marge,
                         preis_datumVon = v_preisDatumVon,
                         preis_changeDate = DateTime.Today,
                         preis_log = str,
@@ -447,7 +449,7 @@ namespace MELVELIX.ViewModel
             // from the cached one.
             if (!(margenPreis1.GetValueOrDefault() == actPreis.GetValueOrDefault() & margenPreis1.HasValue == actPreis.HasValue))
             {
-                actPreis = ActPreis;
+                actPreis = actualPreis;
                 Utils.GetMarge(actPreis.GetValueOrDefault(), out _margeProzent, out _margeBetrag);
                 _margenPreis = actualPreis;
             }
