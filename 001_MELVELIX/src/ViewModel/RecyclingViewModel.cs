@@ -219,8 +219,7 @@ namespace MELVELIX.ViewModel
                     {
                         var id = artikel.Art.art_id;
                         var idRoh = artikel.Art.art_id_rohmaterial;
-                        this.DeleteArtikel(artikel);
-                        if (this.ActualArtikel is RecAbnehmerArtikelItem)
+                        if (this.DeleteArtikel(artikel) && this.ActualArtikel is RecAbnehmerArtikelItem)
                         {
                             Utils.DeleteAbnehmerArtikelPreise(idRoh.GetValueOrDefault(), id);
                         }
@@ -428,6 +427,7 @@ namespace MELVELIX.ViewModel
             // Collects every item marked for deletion so that, after the save, they can be removed
             // from the caches or, on failure, re-attached.
             List<Artikel> deleteLis = new List<Artikel>();
+            int? preiseRohId = null;
             try
             {
                 if (artikel.TxtArtId == TableTxt.RecAbnehmerItemId)
@@ -472,6 +472,15 @@ namespace MELVELIX.ViewModel
                 }
                 else if (artikel.TxtArtId == TableTxt.RecAbnehmerArtikelItemId)
                 {
+                    var abnehmerArtikel = TableArt.ArtikelDictionary.Where(o => o.Value.Art.art_id_abnehmer == artikel.Art.art_id).FirstOrDefault();
+                    if (abnehmerArtikel.Value != null)
+                    {
+                        if (!BDEMessage.ShowQuestion("Der Abnehmer für diese Abfallart wird bereits verwendet, wollen Sie ihn trotzdem löschen?"))
+                        {
+                            return false;
+                        }
+                    }
+
                     // The component carrying a raw material id links back, via art_idfrom, to the
                     // Abnehmer price row it was created from; that row is deleted together with
                     // this item.
@@ -487,21 +496,9 @@ namespace MELVELIX.ViewModel
                         }
                     }
 
-                    var abnehmerArtikel = TableArt.ArtikelDictionary.Where(o => o.Value.Art.art_id_abnehmer == artikel.Art.art_id).FirstOrDefault();
-                    if (abnehmerArtikel.Value != null)
-                    {
-                        if (!BDEMessage.ShowQuestion("Der Abnehmer für diese Abfallart wird bereits verwendet, wollen Sie ihn trotzdem löschen?"))
-                        {
-                            return false;
-                        }
-                    }
-
-                    // When no component has a raw material id, key 0 is looked up, so only a
-                    // cached entry under 0 would be touched.
-                    if (Utils.AbnehmerArtikelPreise.TryGetValue(refRohArt?.Art.art_id_rohmaterial ?? 0, out var aa))
-                    {
-                        aa.Remove(artikel.Art.art_id);
-                    }
+                    // When no component has a raw material id, key 0 is used, so only a cached
+                    // entry under 0 would be touched; the entry is removed after the save.
+                    preiseRohId = refRohArt?.Art.art_id_rohmaterial ?? 0;
 
                     this.DeleteRek(artikel.Childs, deleteLis);
                 }
@@ -554,6 +551,8 @@ namespace MELVELIX.ViewModel
                     TableArt.ArtikelDictionary.Remove(item.Art.art_id);
                     TableArt.AllArtikel.Remove(item.Art);
                 }
+                if (preiseRohId.HasValue)
+                    Utils.DeleteAbnehmerArtikelPreise(preiseRohId.Value, artikel.Art.art_id);
 
                 artikel.Parent.Childs.Remove(artikel);
 
