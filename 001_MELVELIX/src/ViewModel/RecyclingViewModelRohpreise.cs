@@ -122,16 +122,16 @@ namespace MELVELIX.ViewModel
                     DBService.BDE.AddTopreis(Preis.ActualPreis);
                 }
 
-                // The pending future price is converted with the new rate as well, so it is not
-                // left at an outdated rate when it takes effect.
-                if (Preis?.FuturePreis != null)
+                // The pending future price in the same currency is converted with the new rate as
+                // well, so it is not left at an outdated rate when it takes effect.
+                if (Preis?.FuturePreis != null && Preis.FuturePreis.txt_id_waehrung == WährungId)
                 {
                     Preis.FuturePreis.preis_kurs = newKurs;
                     Preis.FuturePreis.preis_bereinigt = Preis.FuturePreis.preis_value * Preis.FuturePreis.preis_kurs;
                     Preis.FuturePreis.preis_changeDate = DateTime.Today;
                     Preis.FuturePreis.preis_log += "\n" + Utils.GetPreisLog(Preis.FuturePreis.preis_value,
                         Preis.FuturePreis.preis_kurs);
-                    DBService.BDE.UpdateObject(Preis.FuturePreis);
+                    if (DBService.BDE.GetEntityDescriptor(Preis.FuturePreis) != null) DBService.BDE.UpdateObject(Preis.FuturePreis);
                 }
 
                 // Linked articles get the same Preis instance, and their buyer prices are then
@@ -410,7 +410,18 @@ namespace MELVELIX.ViewModel
             catch (Exception e)
             {
                 BDEMessage.ShowError("Die Daten konnten nicht gespeichert werden", e);
-                DBService.BDE.Detach(((RadRowItem)args.Row).Item);
+                // The failed price is detached so the next SaveChanges does not retry it; a stored
+                // price is attached again unchanged, so it can still be edited.
+                var failedItem = ((RadRowItem)args.Row).Item as RecAbnehmerTransportItem;
+                var failed = failedItem?.Preis?.FuturePreis;
+                if (failed != null)
+                {
+                    DBService.BDE.Detach(failed);
+                    if (failed.preis_id == 0)
+                        failedItem.Preis.PreisList.Remove(failed);
+                    else
+                        DBService.BDE.AttachTo("preis", failed);
+                }
             }
         }
 
