@@ -406,10 +406,9 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                // This setter dereferences _standortStunden without a null check, unlike the
-                // getter, so it needs a location that has a template row. The same applies to all
-                // weekday setters below.
-                if (_standortStunden.sollstunden_moSoll == value) return;
+                // This setter ignores the edit when the location has no template row, matching the
+                // getter. The same applies to all weekday setters below.
+                if (_standortStunden == null || _standortStunden.sollstunden_moSoll == value) return;
 
                 _standortStunden.sollstunden_moSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -431,7 +430,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_diSoll == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_diSoll == value) return;
 
                 _standortStunden.sollstunden_diSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -452,7 +451,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_miSoll == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_miSoll == value) return;
 
                 _standortStunden.sollstunden_miSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -473,7 +472,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_doSoll == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_doSoll == value) return;
 
                 _standortStunden.sollstunden_doSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -494,7 +493,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_frSoll == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_frSoll == value) return;
 
                 _standortStunden.sollstunden_frSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -515,7 +514,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_saSoll == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_saSoll == value) return;
 
                 _standortStunden.sollstunden_saSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -536,7 +535,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_soSoll == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_soSoll == value) return;
 
                 _standortStunden.sollstunden_soSoll = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -559,7 +558,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_moCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_moCalc == value) return;
 
                 _standortStunden.sollstunden_moCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -580,7 +579,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_diCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_diCalc == value) return;
 
                 _standortStunden.sollstunden_diCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -601,7 +600,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_miCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_miCalc == value) return;
 
                 _standortStunden.sollstunden_miCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -622,7 +621,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_doCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_doCalc == value) return;
 
                 _standortStunden.sollstunden_doCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -643,7 +642,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_frCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_frCalc == value) return;
 
                 _standortStunden.sollstunden_frCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -664,7 +663,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_saCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_saCalc == value) return;
 
                 _standortStunden.sollstunden_saCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
@@ -685,7 +684,7 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                if (_standortStunden.sollstunden_soCalc == value) return;
+                if (_standortStunden == null || _standortStunden.sollstunden_soCalc == value) return;
 
                 _standortStunden.sollstunden_soCalc = value;
                 DBService.BDE.UpdateObject(_standortStunden);
