@@ -1174,6 +1174,11 @@ namespace MELVELIX.ViewModel
     {
       BackgroundWorker backgroundWorker = new BackgroundWorker();
       backgroundWorker.DoWork += new DoWorkEventHandler(this.UpdateProcess);
+      backgroundWorker.RunWorkerCompleted += (s, args) =>
+      {
+        if (args.Error != null)
+          BDEMessage.ShowError("Die Eingaben konnten nicht gespeichert werden", args.Error);
+      };
       backgroundWorker.RunWorkerAsync();
     }
 
