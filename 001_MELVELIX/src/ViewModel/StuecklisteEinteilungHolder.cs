@@ -81,10 +81,15 @@ namespace MELVELIX.ViewModel
 
         public void Delete()
         {
-            // Same swap as in Save; if the id is not found the entity becomes null before
-            // DeleteObject.
+            // Same swap as in Save; if the id is not found the row is already gone and nothing
+            // is deleted.
             if (!DbObjIsLoaded)
-                StuecklisteEinteilung = DBService.BDE.stuecklisteEinteilung.Where(o => o.stuecklisteEinteilung_id == StuecklisteEinteilung.stuecklisteEinteilung_id).FirstOrDefault();
+            {
+                var datx = DBService.BDE.stuecklisteEinteilung.Where(o => o.stuecklisteEinteilung_id == StuecklisteEinteilung.stuecklisteEinteilung_id).FirstOrDefault();
+                if (datx == null)
+                    return;
+                StuecklisteEinteilung = datx;
+            }
             DBService.BDE.DeleteObject(StuecklisteEinteilung);
             DBService.BDE.SaveChanges();
         }
