@@ -234,7 +234,9 @@ namespace MELVELIX.ViewModel
 					// May gives 31 March.
 					if (_month != null)
 					{
-						var monthStart = new DateTime(((DateTime)_month).Year, ((DateTime)_month).Month, 1);
+						var monthStart = _year != 0
+							? new DateTime(_year, 1, 1)
+							: new DateTime(((DateTime)_month).Year, ((DateTime)_month).Month, 1);
 						if (date < monthStart)
 							date = monthStart;
 						else if (date > _month)
@@ -402,7 +404,7 @@ namespace MELVELIX.ViewModel
 				}
 					break;
 				case Constants.ContextMenuActions.StdErf_Delete:
-					DeleteStunden(selectedItems);
+					DeleteStunden(IsMultiSelection(sh, selectedItems) ? (IEnumerable<object>)selectedItems : new List<object> { sh });
 					break;
 				case Constants.ContextMenuActions.StdFreigabe_AllFree:
 				{
@@ -417,10 +419,8 @@ namespace MELVELIX.ViewModel
 
 		private void DeleteMobilien(int id)
 		{
-			// Only the first matching entry is cleared, even if several entries reference the
-			// removed item.
-			var found = Stunden.Where(o => o.MobilieId == id).FirstOrDefault();
-			if (found != null)
+			// Every entry referencing the removed item is cleared.
+			foreach (var found in Stunden.Where(o => o.MobilieId == id).ToList())
 			{
 				found.MobilieId = null;
 				found.MobilieName = null;
@@ -602,10 +602,12 @@ namespace MELVELIX.ViewModel
 			var sh = args.Row.Item as StdHolder;
 			if (sh != null)
 			{
-				// An invalid row still gets its approval status set and is still saved by
-				// UpdateStd.
+				// An invalid row gets no approval status and is not saved by UpdateStd.
 				if (!sh.DataChecked(args))
+				{
 					args.IsValid = false;
+					return;
+				}
 
 				var art = DBService.BDE.art.Where(o => o.art_id == sh.Std.art_id_arbeitsart).FirstOrDefault();
 				if (art != null)
