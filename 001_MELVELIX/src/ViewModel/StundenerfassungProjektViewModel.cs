@@ -220,7 +220,7 @@ namespace MELVELIX.ViewModel
                     }
                     break;
                 case Constants.ContextMenuActions.StdErf_Delete:                
-                    DeleteStunden(selectedItems); 
+                    DeleteStunden(IsMultiSelection(sh, selectedItems) ? (IEnumerable<object>)selectedItems : new List<object> { sh }); 
                     break;
                 case Constants.ContextMenuActions.StdFreigabe_AllFree:
                     {
@@ -318,8 +318,7 @@ namespace MELVELIX.ViewModel
 
         private void DeleteMobilien(int id)
         {
-            var found = Stunden.Where(o => o.MobilieId == id).FirstOrDefault();
-            if(found != null)
+            foreach (var found in Stunden.Where(o => o.MobilieId == id).ToList())
             {
                 found.MobilieId = null;
                 found.MobilieName = null;
@@ -437,8 +436,12 @@ namespace MELVELIX.ViewModel
             var sh = ((RadRowItem)args.Row).Item as StdHolder;
             if (sh != null)
 			{
-				// Invalid data marks the row invalid, but the entry is still saved below.
-				if (!sh.DataChecked(args)) args.IsValid = false;
+				// Invalid data marks the row invalid, and the entry is then not saved.
+				if (!sh.DataChecked(args))
+				{
+					args.IsValid = false;
+					return;
+				}
 
 				var art = DBService.BDE.art.Where(o => o.art_id == sh.Std.art_id_arbeitsart).FirstOrDefault();
 				if (art != null)
