@@ -329,8 +329,8 @@ namespace MELVELIX.ViewModel
                     break;
 
                 case Constants.ContextMenuActions.StdFreigabe_Delete:
-                    // Deletes the current grid selection, not just the row the menu was opened on.
-                    DeleteStunden(SelectedStunden);
+                    // Deletes only the row the menu was opened on.
+                    DeleteStunden(new List<object> { sh });
                     break;
 
                 case Constants.ContextMenuActions.StdFreigabe_Free:
@@ -443,10 +443,8 @@ namespace MELVELIX.ViewModel
 
         private void DeleteMobilien(int id)
         {
-            // Only the first row using the deleted asset is cleared; any further rows with the
-            // same id keep it.
-            StdHolder found = Stunden.Where(o => o.MobilieId == id).FirstOrDefault();
-            if (found != null)
+            // Every row using the deleted asset is cleared.
+            foreach (StdHolder found in Stunden.Where(o => o.MobilieId == id).ToList())
             {
                 found.MobilieId = null;
                 found.MobilieName = null;
@@ -536,10 +534,12 @@ namespace MELVELIX.ViewModel
         {
             if (args.Row.Item is StdHolder holder)
             {
-                // A failed check marks the row invalid, but UpdateStd still runs and writes the
-                // edited values back into the entity.
+                // A failed check marks the row invalid, and the row is then not saved.
                 if (!holder.DataChecked(args))
+                {
                     args.IsValid = false;
+                    return;
+                }
 
                 holder.UpdateStd();
             }
