@@ -150,8 +150,8 @@ namespace MELVELIX.ViewModel
         public void Update()
         {
             // Loads the unreleased entries: the newest 100 go into Stunden, and the count covers
-            // all unreleased entries the user may see. The filter runs on the 100 rows taken, so
-            // the first page can hold fewer rows than that.
+            // all unreleased entries the user may see. The filter runs on all unreleased entries
+            // first, and pages are cut from that filtered list.
             _loadType = "Update";
             _alleDaten = null;
             InitPager();
@@ -163,9 +163,9 @@ namespace MELVELIX.ViewModel
             // The whole date range is allowed for new entries in this view.
             _startDate = DateTime.MinValue;
             _endDate = DateTime.MaxValue;
-            var stunden = DBService.BDE.v_std_alle.Where(o => o.std_freigabe == false).OrderByDescending(o => o.std_datum).ThenBy(o => o.per_guiname).Take(100).ToList();
-            InitStunden(filterStunden(stunden));
-            AnzDatensaetze = filterStunden(DBService.BDE.v_std_alle.Where(o => o.std_freigabe == false).ToList()).Count();
+            _alleDaten = filterStunden(DBService.BDE.v_std_alle.Where(o => o.std_freigabe == false).OrderByDescending(o => o.std_datum).ThenBy(o => o.per_guiname).ToList());
+            InitStunden(_alleDaten.Take(100).ToList());
+            AnzDatensaetze = _alleDaten.Count();
         }
         /// <summary>
         /// Active-project entries go into StundenView rather than Stunden. The count is taken over
@@ -182,8 +182,9 @@ namespace MELVELIX.ViewModel
             _monat = null;
             var id = TableTxt.GetProjektStatusAktivId();
             if (StundenView != null) StundenView.Clear();
-            StundenView = filterStunden(DBService.BDE.v_std_alle.Where(o => o.txt_projstatus_id == id).OrderByDescending(o => o.std_datum).ThenBy(o => o.proj_guiname).Take(100).ToList());
-            AnzDatensaetze = filterStunden(DBService.BDE.v_std_alle.Where(o => o.txt_projstatus_id == id).ToList()).Count();
+            _alleDaten = filterStunden(DBService.BDE.v_std_alle.Where(o => o.txt_projstatus_id == id).OrderByDescending(o => o.std_datum).ThenBy(o => o.proj_guiname).ToList());
+            StundenView = _alleDaten.Take(100).ToList();
+            AnzDatensaetze = _alleDaten.Count();
             OnPropertyChanged(() => StundenView);
         }
         public void UpdateYear(int year)
@@ -265,8 +266,9 @@ namespace MELVELIX.ViewModel
             _per_id = per.per_id;
             // The first 100 entries of this person are shown. The count covers all of that
             // person's entries.
-            InitStunden(filterStunden(DBService.BDE.v_std_alle.Where(o => o.per_id == _per_id).OrderByDescending(d => d.std_datum).ThenBy(d => d.proj_guiname).Take(100).ToList()));
-            AnzDatensaetze = (filterStunden(DBService.BDE.v_std_alle.Where(o => o.per_id == _per_id).OrderByDescending(d => d.std_datum).ThenBy(d => d.proj_guiname).ToList())).Count();
+            _alleDaten = filterStunden(DBService.BDE.v_std_alle.Where(o => o.per_id == _per_id).OrderByDescending(d => d.std_datum).ThenBy(d => d.proj_guiname).ToList());
+            InitStunden(_alleDaten.Take(100).ToList());
+            AnzDatensaetze = _alleDaten.Count();
 
         }
 
@@ -554,10 +556,8 @@ namespace MELVELIX.ViewModel
 
         private void DeleteMobilien(int id)
         {
-            // Only the first row pointing to the removed object is cleared.
-            var found = Stunden.Where(o => o.MobilieId == id).FirstOrDefault();
-
-            if (found != null)
+            // Every row pointing to the removed object is cleared.
+            foreach (var found in Stunden.Where(o => o.MobilieId == id).ToList())
             {
                 found.MobilieId = null;
                 found.MobilieName = null;
@@ -649,9 +649,12 @@ namespace MELVELIX.ViewModel
             var sh = ((RadRowItem)args.Row).Item as StdHolder;
             if (sh != null)
             {
-                // A failed check only marks the row invalid. The absence-release state is still
-                // worked out and UpdateStd still runs below.
-                if (!sh.DataChecked(args)) args.IsValid = false;
+                // A failed check marks the row invalid, and the row is then not saved.
+                if (!sh.DataChecked(args))
+                {
+                    args.IsValid = false;
+                    return;
+                }
 
                 var ar = DBService.BDE.art.Where(o => o.art_id == sh.Std.art_id_arbeitsart).FirstOrDefault();
                 if (ar != null)
