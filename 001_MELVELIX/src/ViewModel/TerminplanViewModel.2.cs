@@ -114,8 +114,14 @@ namespace MELVELIX.ViewModel
                         {
                             // Here the pre-merge hours of this leaf are used, not the running
                             // total of the work type.
-                            itemArbeitsmenge.SollStunden = oldSoll;
-                            oldArbeitsart.TooltipList.Add(itemArbeitsmenge.Artikel.projartikel_name, itemArbeitsmenge);
+                            var tooltipItem = new TerminplanItem()
+                            {
+                                Name = itemArbeitsmenge.Name,
+                                Artikel = itemArbeitsmenge.Artikel,
+                                Parent = itemArbeitsmenge.Parent,
+                                SollStunden = oldSoll
+                            };
+                            oldArbeitsart.TooltipList.Add(itemArbeitsmenge.Artikel.projartikel_name, tooltipItem);
                         }
                         else
                         {
@@ -386,10 +392,9 @@ namespace MELVELIX.ViewModel
                         var sc = GanttView.ChildrenOfType<Telerik.Windows.Controls.GridView.GridViewScrollViewer>().FirstOrDefault();
                         if (sc != null)
                         {
-                            // This loop only ends once the scroll viewer reports a positive width.
-                            // Nothing inside the loop updates the layout, so the exit depends on
-                            // the control measuring again while the range is being changed.
-                            while (sc.ExtentWidth <= 0)
+                            // While the scroll viewer reports no width yet, the range is widened
+                            // once and the control measures again on its next layout pass.
+                            if (sc.ExtentWidth <= 0)
                             {
                                 VisibleRange.End = VisibleRange.End.AddDays(10);
                             }
@@ -475,9 +480,9 @@ namespace MELVELIX.ViewModel
                     if (task != null)
                     {
                         // The suggested split is half the hours, rounded to one decimal and
-                        // written with the invariant culture. The typed value is then read with
+                        // written with the current culture. The typed value is then read with
                         // the current culture.
-                        string input = Math.Round(task.AnzStunden.GetValueOrDefault() / 2, 1).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        string input = Math.Round(task.AnzStunden.GetValueOrDefault() / 2, 1).ToString(System.Globalization.CultureInfo.CurrentCulture);
                         if (BDEMessage.ShowInput("Task aufteilen", "Bitte geben Sie die anzahl Stunden für den neuen Task ein:", ref input))
                         {
                             double stunden;
@@ -869,7 +874,7 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private void InitStundenRek(TerminplanItem parent, List<TerminplanItem> items)
         {
-            if (parent == null) return;
+            if (parent == null || parent.Artikel == null) return;
             bool noChild = true;
 
             foreach (var t in _allArtikel.Where(o => o.projartikel_idto == parent.Artikel.projartikel_id).ToList())
