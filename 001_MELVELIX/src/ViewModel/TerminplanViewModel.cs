@@ -340,7 +340,7 @@ namespace MELVELIX.ViewModel
             // Monday 00:00 is 72 hours, less 48, which is 24 hours, or one working day.
             var stunden = (end - start).TotalHours;
             var wochenend = 0;
-            while (start <= end)
+            while (start < end)
             {
                 if(start.DayOfWeek == DayOfWeek.Saturday || start.DayOfWeek == DayOfWeek.Sunday)
                     wochenend += 24;
