@@ -257,6 +257,7 @@ namespace MELVELIX.ViewModel
             var holder = args.Row.Item as TicketHolder;
             if (holder == null) return;
             holder.TicketValidated(args);
+            if (!args.IsValid) return;
             // Id 0 marks a ticket not yet in the database. Every validated row is saved at once.
             if (holder.Ticket.ticket_id == 0)
                 DBService.BDE.AddToticket(holder.Ticket);
@@ -299,8 +300,10 @@ namespace MELVELIX.ViewModel
                 {
                     BDEMessage.ShowError("Das Ticket konnte nicht gelöscht werden, da es referenziert wird.");
                     // Detaching keeps the failed delete from staying pending in the context and
-                    // being retried on the next SaveChanges.
+                    // being retried on the next SaveChanges; attaching again keeps the
+                    // still-visible row tracked so it can be edited and saved.
                     DBService.BDE.Detach(th.Ticket);
+                    DBService.BDE.AttachTo("ticket", th.Ticket);
                     return false;
                 }
                 return true;

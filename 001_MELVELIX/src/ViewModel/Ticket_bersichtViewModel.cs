@@ -429,7 +429,8 @@ namespace MELVELIX.ViewModel
       V_TicketHolder th = args.Row.Item as V_TicketHolder;
       if (th == null) return;
       th.TicketValidated(args);
-      // Saves on every validation; a null result means nothing was stored, so no change event is
+      if (!args.IsValid) return;
+      // Saves every valid row; a null result means nothing was stored, so no change event is
       // sent.
       ticket upd = th.Save();
       if (upd != null)
