@@ -369,11 +369,20 @@ namespace MELVELIX.ViewModel
 					// GetMenuItems offers it only then.
 					if (BDEMessage.ShowQuestion(string.Format("Wollen Sie wirklich den Versand '{0}' löschen?", holder.VersandName)))
 					{
-						// Here the list entry is removed before SaveChanges, with no catch, unlike
-						// DeleteVersand.
-						VersandList.Remove(holder);
-						DBService.BDE.DeleteObject(holder.Versand);
-						DBService.BDE.SaveChanges();
+						// As in DeleteVersand, the list entry is removed only after SaveChanges
+						// succeeds.
+						try
+						{
+							DBService.BDE.DeleteObject(holder.Versand);
+							DBService.BDE.SaveChanges();
+							VersandList.Remove(holder);
+						}
+						catch (Exception ex)
+						{
+							BDEMessage.ShowError("Der Versand konnte nicht gelöscht werden", ex);
+							DBService.BDE.Detach(holder.Versand);
+							DBService.BDE.AttachTo("versand", holder.Versand);
+						}
 					}
 					break;
 			}
