@@ -180,7 +180,7 @@ namespace MELVELIX.ViewModel
         public void removeMaGrid(MaCell cell)
         {
             removeMitarbeiter(cell.maId, cell.maType, cell.Row.ProjId, cell.Date);
-            var ma = _mitarbeiter.Where(m => m.Id == cell.maId).FirstOrDefault();
+            var ma = _mitarbeiter.Where(m => m.Id == cell.maId && m.maType == cell.maType).FirstOrDefault();
             if (ma != null)
             {
                 setMaPlannedStatusForWeek(ma, _woche.Von);
@@ -288,7 +288,7 @@ namespace MELVELIX.ViewModel
         /// <summary>
         /// Staff attendance is fetched per day and cached by date, so switching back to a week does
         /// not ask the service again. The weekly list is the union of all five days, with people
-        /// removed by id when they appear on several days.
+        /// removed by id and type when they appear on several days.
         /// </summary>
         private void loadMitarbeiter(DateTime startDate)
         {
@@ -306,7 +306,7 @@ namespace MELVELIX.ViewModel
                 }
                 foreach(var ma in _alleMitarbeiterProTag[d])
                 {
-                    if (!alleMitarbeiterZuDiesemStandort.Any(m => m.id == ma.id)) alleMitarbeiterZuDiesemStandort.Add(ma);
+                    if (!alleMitarbeiterZuDiesemStandort.Any(m => m.id == ma.id && m.type == ma.type)) alleMitarbeiterZuDiesemStandort.Add(ma);
                 }
             }
             // Sorted again because the union mixes five separately sorted day lists.
@@ -513,7 +513,7 @@ namespace MELVELIX.ViewModel
         /// </summary>
         private bool isMitarbeiterAvailable(MitarbeiterAuswahl mitarbeiter, DateTime datum)
         {
-            var mitarbeiterx = _alleMitarbeiterProTag[datum].Where(m => m.id == mitarbeiter.Id).FirstOrDefault();
+            var mitarbeiterx = _alleMitarbeiterProTag[datum].Where(m => m.id == mitarbeiter.Id && m.type == mitarbeiter.maType).FirstOrDefault();
             return mitarbeiterx != null ? true : false;
         }
 
@@ -537,14 +537,13 @@ namespace MELVELIX.ViewModel
                 {
                     continue; 
                 }
-                // The first day (i == 0) is never checked for attendance. On later days an absent
-                // person is skipped for a whole-week drop, and the user is asked about a
-                // single-day drop.
-                if (i>0 && !isMitarbeiterAvailable(m, datum))
+                // Every day is checked for attendance. An absent person is skipped for a
+                // whole-week drop, and the user is asked about a single-day drop.
+                if (!isMitarbeiterAvailable(m, datum))
                 {
                     if (ganzeWoche)
                     {
-                        continue; // bei der ganzen Woche jeden Tag prüfen, erstes Mal passt immer
+                        continue; // bei der ganzen Woche jeden Tag prüfen
                     }
                     else
                     {
@@ -1060,7 +1059,7 @@ namespace MELVELIX.ViewModel
                 var anschrift = proj.proj_nr + " / " + proj.proj_name;
                 // A missing first or last name adds nothing to the initials, since string
                 // concatenation treats null as empty.
-                var kuerzel = proj.plVorname?.Substring(0, 1) + proj.plNachname?.Substring(0, 1);
+                var kuerzel = (string.IsNullOrEmpty(proj.plVorname) ? "" : proj.plVorname.Substring(0, 1)) + (string.IsNullOrEmpty(proj.plNachname) ? "" : proj.plNachname.Substring(0, 1));
                 worksheet.Cells[row, 0].Value = anschrift;
                 worksheet.Cells[row, 1].Value = kuerzel;
 
