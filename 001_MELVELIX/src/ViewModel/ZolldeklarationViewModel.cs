@@ -152,8 +152,7 @@ namespace MELVELIX.ViewModel
             get 
             {
                 // Reading this property reloads the rows when no range is set or after Reset. A
-                // reload after a menu change is done in MenuClick instead, and this only clears
-                // the flag.
+                // reload after a menu change is done in MenuClick instead, which clears the flag.
                 if(_zolldeklarationen == null || _reload)
                 {
                     LoadZolldeklarationen();
@@ -200,7 +199,7 @@ namespace MELVELIX.ViewModel
                     // keeps the previous range.
                     if(diw.GetValues(out _von, out _bis))
                     {
-                        _reload = true;
+                        _reload = false;
                         LoadZolldeklarationen(_von, _bis);
                     }                        
                     diw.Close();
