@@ -95,12 +95,12 @@ namespace MELVELIX.ViewModel
                     if (Lieferant.adr_refNumPosStart == 0)
                     {
                         EsrCol1 = Brushes.Red;
-                        vorne = Esr.Substring(0, (int)Lieferant.adr_refNumPosLen);
+                        vorne = Esr.Substring(0, Math.Min((int)Lieferant.adr_refNumPosLen, Esr.Length));
                     }
                     else
                     {
                         EsrCol1 = Brushes.Black;
-                        vorne = Esr.Substring(0, (int)Lieferant.adr_refNumPosStart);
+                        vorne = Esr.Substring(0, Math.Min((int)Lieferant.adr_refNumPosStart, Esr.Length));
                     }
                     OnPropertyChanged(() => EsrCol1);
                 }
@@ -123,12 +123,13 @@ namespace MELVELIX.ViewModel
                     if (Lieferant.adr_refNumPosStart == 0)
                     {
                         EsrCol2 = Brushes.Black;
-                        mitte = Esr.Substring((int)Lieferant.adr_refNumPosLen, Esr.Length - (int)Lieferant.adr_refNumPosLen);
+                        mitte = Esr.Substring(Math.Min((int)Lieferant.adr_refNumPosLen, Esr.Length));
                     }
                     else
                     {
                         EsrCol2 = Brushes.Red;
-                        mitte = Esr.Substring((int)Lieferant.adr_refNumPosStart, (int)Lieferant.adr_refNumPosLen);
+                        int anfang = Math.Min((int)Lieferant.adr_refNumPosStart, Esr.Length);
+                        mitte = Esr.Substring(anfang, Math.Min((int)Lieferant.adr_refNumPosLen, Esr.Length - anfang));
                     }
                     OnPropertyChanged(() => EsrCol2);
                 }
@@ -227,9 +228,9 @@ namespace MELVELIX.ViewModel
                     List<ComboBoxItem> ll;
                     if (_ab.TryGetValue(_projstruktId.GetValueOrDefault(), out ll))
                     {
-                        // Abschnitte then refers to the shared list from _ab, not a copy, so a
-                        // later Clear() on Abschnitte also empties the stored list for this part.
-                        Abschnitte = ll;
+                        // Abschnitte then holds a copy of the list from _ab, so a later Clear()
+                        // on Abschnitte leaves the stored list for this part intact.
+                        Abschnitte = new List<ComboBoxItem>(ll);
                     }
                     OnPropertyChanged(() => Abschnitte);
 
@@ -284,9 +285,8 @@ namespace MELVELIX.ViewModel
             // alle Rechnungen vom Lieferanten auf start und len setzen
             foreach (ZuweisungHolder z in Parent?.Zuweisungen.Where(o => o.LieferantId == LieferantId))
             {
-                // Substring throws when start plus length exceeds a row's Esr length. A null Esr
-                // gives a null invoice number.
-                z.RechnungNr = z.Esr?.Substring(start, laenge);
+                // A null Esr, or one too short for the range, gives a null invoice number.
+                z.RechnungNr = z.Esr != null && start + laenge <= z.Esr.Length ? z.Esr.Substring(start, laenge) : null;
                 z.Lieferant.adr_refNumPosStart = start;
                 z.Lieferant.adr_refNumPosLen = laenge;
                 z.OnPropertyChanged(() => z.RechnungNr);
