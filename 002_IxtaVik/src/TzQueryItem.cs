@@ -287,12 +287,13 @@ namespace IxtaVik
         {
             if (handler != null)
                 handler();
-            // Each check of IsBlocked tries to take the slot, so leaving the loop means the slot
-            // is held. The handler runs before each check.
+            // Each check of IsBlocked and each timed Wait tries to take the slot, so leaving the
+            // loop means the slot is held. The handler runs before each check.
             while (IsBlocked)
             {
                 //Будет освобождён как только появится свободный поток
-                Wait();
+                if (Wait())
+                    break;
                 if (handler != null)
                     handler();
             }
@@ -303,7 +304,6 @@ namespace IxtaVik
             if (m_syncWait != null)
             {
                 m_syncWait.Set();
-                m_syncWait.Close();
             }
             if (m_sendQuery != null)
                 m_sendQuery = null;

@@ -109,6 +109,32 @@ public class QueryTests
   }
 
   [Fact]
+  public async Task WaitingItemTakesSlotReleasedDuringItsTimedWait()
+  {
+    var items = new TzQueryItems();
+    var first = items.Register(new TzQuery());
+    var second = items.Register(new TzQuery());
+    Assert.False(first.IsBlocked);
+    var waiting = Task.Run(() => second.Wait(null));
+    Thread.Sleep(50);
+    first.UnBlock();
+    Assert.Same(waiting, await Task.WhenAny(waiting, Task.Delay(5000)));
+    Assert.False(first.Wait());
+    second.UnBlock();
+  }
+
+  [Fact]
+  public void DisposingOneItemKeepsTheSharedSlotForOthers()
+  {
+    var items = new TzQueryItems();
+    var first = items.Register(new TzQuery());
+    var second = items.Register(new TzQuery());
+    first.Dispose();
+    Assert.False(second.IsBlocked);
+    second.UnBlock();
+  }
+
+  [Fact]
   public void AttachmentsFoundByNameAndRefuseTakenNameOrMissingFile()
   {
     string source = Path.GetTempFileName();
