@@ -217,7 +217,8 @@ namespace IxtaVik
             row[TzPostingFilter.isDebit].Value = isDebit;
 
             /// Корректируем сумму валюты
-            row[TzPostingFilter.fcAmount].Value = GetAmount(rp.FCAmount, executionDate, periodType, ref isDebit);
+            bool fcIsDebit = isDebit;
+            row[TzPostingFilter.fcAmount].Value = GetAmount(rp.FCAmount, executionDate, periodType, ref fcIsDebit);
           }
 
           /// Timing отложенный расход/доход (112)

@@ -57,6 +57,29 @@ public class RecurrentTransactionTests
   }
 
   [Fact]
+  public void GetPostingsTakesAccrualAccountForDebitLastPosting()
+  {
+    var header = new TzRecurrentTransactionDataRow();
+    header[TzRecurrentTransactionFilter.dateFrom].Value = D(1, 1);
+    header[TzRecurrentTransactionFilter.dateUntil].Value = D(3, 31);
+    header[TzRecurrentTransactionFilter.dateValue].Value = D(1, 1);
+    header[TzRecurrentTransactionFilter.deferralAccountFID].Value = 2;
+    header[TzRecurrentTransactionFilter.accrualAccountFID].Value = 1;
+    var lines = new TzDataTable(TzTable.RecurrentPosting);
+    foreach(var line in new[] { (true, 7), (false, -1) })
+    {
+      var row = new TzRecurrentPostingDataRow();
+      row[TzRecurrentPostingFilter.amount].Value = 10m;
+      row[TzRecurrentPostingFilter.isDebit].Value = line.Item1;
+      row[TzRecurrentPostingFilter.accountFID].Value = line.Item2;
+      lines.Rows.Add(row);
+    }
+    var last = new TzRecurrentTransaction(header, lines).GetPostings(D(1, 15), TzPeriodType.Monthes).Rows[1];
+    Assert.True(last[TzPostingFilter.isDebit].BooleanValue);
+    Assert.Equal(1, last[TzPostingFilter.accountFID].IntValue);
+  }
+
+  [Fact]
   public void EndDateBeforeStartRefused()
   {
     var e = Assert.Throws<TzCommandErrorException>(() => Transaction(D(1, 2), D(1, 1), D(1, 1)));
