@@ -160,7 +160,7 @@ namespace MELVELIX.ViewModel
 
                     case Constants.OutlookBarActions.Proj_Ticketübersicht:
                     {
-                        ActualFrame = "Ticket_bersichtPage.xaml";
+                        ActualFrame = "TicketübersichtPage.xaml";
                         TicketübersichtContext.Update();
                         _currentContext = TicketübersichtContext;
                         break;
