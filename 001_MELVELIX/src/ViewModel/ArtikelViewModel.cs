@@ -268,7 +268,7 @@ namespace MELVELIX.ViewModel
                     ShowRek(TableArt.ArtikelTreeList.Where(o => !(o is RecVerzeichnis)), menu.Action == ContextMenuActions.Art_ShowAll);
                     break;
                 case ContextMenuActions.Art_ShowInfo:
-                    new ArtikelInfoWindow { DataContext = new ArtikeIInfoViewModel { Art = artikel.Art } }.ShowDialog();
+                    new ArtikelInfoWindow { DataContext = new ArtikelInfoViewModel { Art = artikel.Art } }.ShowDialog();
                     break;
             }
         }

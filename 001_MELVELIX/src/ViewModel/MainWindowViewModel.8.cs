@@ -467,7 +467,7 @@ namespace MELVELIX.ViewModel
                 case ContextMenuActions.Art_ShowInfo:
                     // Throws if artikel is null. This runs only for entries that
                     // GetArtikelMenuItems creates for a non-null article.
-                    ArtikeIInfoViewModel viewModel = new ArtikeIInfoViewModel() { Art = artikel.Art };
+                    ArtikelInfoViewModel viewModel = new ArtikelInfoViewModel() { Art = artikel.Art };
                     ArtikelInfoWindow window = new ArtikelInfoWindow() { DataContext = viewModel };
                     window.ShowDialog();
                     break;

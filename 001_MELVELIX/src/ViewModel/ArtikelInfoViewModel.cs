@@ -7,7 +7,7 @@ namespace MELVELIX.ViewModel
     /// <summary>
     /// Exposes an article and the display name of its unit.
     /// </summary>
-    public class ArtikeIInfoViewModel
+    public class ArtikelInfoViewModel
     {
         public art Art { get; set; }
 
@@ -17,7 +17,7 @@ namespace MELVELIX.ViewModel
             get { return TableTxt.GetTxt(Art.txt_einheit_id).txt_name; }
         }
 
-        public ArtikeIInfoViewModel()
+        public ArtikelInfoViewModel()
         {
 
         }
