@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
@@ -82,31 +81,22 @@ namespace MELVELIX.ViewModel
       get => this.Std.per_id;
       set
       {
-        int? perId1 = this.Std.per_id;
-        int? nullable = value;
         // Equal values, including both null, leave the selection alone so that bindings re-sending
         // the same id do not clear the names or ask for a password again.
-        if ((perId1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (perId1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this.Std.per_id == value)
           return;
         this.PersonalName = "";
-        int? personalNummer = new int?();
-        this.PersonalNummer = personalNummer;
+        this.PersonalNummer = null;
         if (value.HasValue)
         {
-          v_per v_per = TablePer.PersonalAuswahl.Where<v_per>((Func<v_per, bool>) (o =>
-          {
-            int per_id1 = o.per_id;
-            int? perId2 = value;
-            int valueOrDefault = perId2.GetValueOrDefault();
-            return per_id1 == valueOrDefault && perId2.HasValue;
-          })).FirstOrDefault<v_per>();
+          v_per v_per = TablePer.PersonalAuswahl.Where(o => o.per_id == value).FirstOrDefault();
           if (v_per != null)
           {
             // When the password check fails, the old per_id stays and a change notice is raised so
             // the bound control shows the old selection again.
             if (this.PersonalCheck && !Utils.CheckUserPassword(value, v_per.adr_name))
             {
-              this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.PerId));
+              this.OnPropertyChanged(() => this.PerId);
               return;
             }
             this.PersonalName = Utils.GetPerGuiName(v_per.per_nr, v_per.adr_name);
@@ -117,7 +107,7 @@ namespace MELVELIX.ViewModel
         // number stay cleared then.
         this.Std.per_id = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.PerId));
+        this.OnPropertyChanged(() => this.PerId);
       }
     }
 
@@ -126,22 +116,14 @@ namespace MELVELIX.ViewModel
       get => this._projId;
       set
       {
-        int? projId1 = this._projId;
-        int? nullable = value;
-        if ((projId1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (projId1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this._projId == value)
           return;
         this._projId = value;
         // During Init the name and default subproject are not set here, so a row being loaded
         // keeps its stored projstrukt_id.
         if (!this.Init && this.ProjektAuswahl != null)
         {
-          ComboBoxItem comboBoxItem = this.ProjektAuswahl.Where<ComboBoxItem>((Func<ComboBoxItem, bool>) (o =>
-          {
-            int id = o.id;
-            int? projId2 = this._projId;
-            int valueOrDefault = projId2.GetValueOrDefault();
-            return id == valueOrDefault && projId2.HasValue;
-          })).FirstOrDefault<ComboBoxItem>();
+          ComboBoxItem comboBoxItem = this.ProjektAuswahl.Where(o => o.id == this._projId).FirstOrDefault();
           if (comboBoxItem != null)
             this.ProjektName = comboBoxItem.gui_name;
           // Changing the project picks its first subproject with the active order status, or else
@@ -149,15 +131,14 @@ namespace MELVELIX.ViewModel
           projstrukt teilprojekt = this.GetTeilprojekt(this.ProjektStrukturen);
           if (teilprojekt != null)
           {
-            this.ProjstruktId = new int?(teilprojekt.projstrukt_id);
+            this.ProjstruktId = teilprojekt.projstrukt_id;
           }
           else
           {
-            nullable = new int?();
-            this.ProjstruktId = nullable;
+            this.ProjstruktId = null;
           }
         }
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.ProjId));
+        this.OnPropertyChanged(() => this.ProjId);
       }
     }
 
@@ -166,31 +147,21 @@ namespace MELVELIX.ViewModel
       get => this.Std.projstrukt_id;
       set
       {
-        int? projstruktId1 = this.Std.projstrukt_id;
-        int? nullable = value;
-        if ((projstruktId1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (projstruktId1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this.Std.projstrukt_id == value)
           return;
         this.Std.projstrukt_id = value;
         this.ProjstruktName = "";
         this._hasChanged = true;
-        int? projstruktId2 = this.Std.projstrukt_id;
-        if (projstruktId2.HasValue)
+        if (this.Std.projstrukt_id.HasValue)
         {
-          projstrukt projstrukt = this._teilprojektList.Where<projstrukt>((Func<projstrukt, bool>) (o =>
-          {
-            int projstruktId3 = o.projstrukt_id;
-            int? projstruktId4 = this.Std.projstrukt_id;
-            int valueOrDefault = projstruktId4.GetValueOrDefault();
-            return projstruktId3 == valueOrDefault && projstruktId4.HasValue;
-          })).FirstOrDefault<projstrukt>();
+          projstrukt projstrukt = this._teilprojektList.Where(o => o.projstrukt_id == this.Std.projstrukt_id).FirstOrDefault();
           if (projstrukt != null)
             this.ProjstruktName = projstrukt.projstrukt_name;
         }
         // Any subproject change clears the section, and through it the work type and billing item,
         // so that no dependent choice from another subproject stays behind.
-        nullable = new int?();
-        this.ProjabschnittId = nullable;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.ProjstruktId));
+        this.ProjabschnittId = null;
+        this.OnPropertyChanged(() => this.ProjstruktId);
       }
     }
 
@@ -199,21 +170,13 @@ namespace MELVELIX.ViewModel
       get => this.Std.art_id_projabschnitt;
       set
       {
-        int? projabschnittId1 = this.Std.art_id_projabschnitt;
-        int? nullable = value;
-        if ((projabschnittId1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (projabschnittId1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this.Std.art_id_projabschnitt == value)
           return;
         // With denyUnproductive set, an approved row may not move to a section marked
         // unproductive; the change is refused and the old section is kept.
         if (this.denyUnproductive && this.Std.std_freigabe)
         {
-          v_projab v_projab = this._projektAbschnitte.Where<v_projab>((Func<v_projab, bool>) (o =>
-          {
-            int artAbschnittId = o.art_abschnitt_id;
-            int? nullable2 = value;
-            int valueOrDefault = nullable2.GetValueOrDefault();
-            return artAbschnittId == valueOrDefault && nullable2.HasValue;
-          })).FirstOrDefault<v_projab>();
+          v_projab v_projab = this._projektAbschnitte.Where(o => o.art_abschnitt_id == value).FirstOrDefault();
           if (v_projab != null && v_projab.txt_produktiv_sys == "unproduktiv")
           {
             BDEMessage.ShowInfo("Keine Berechtigung, um freigegebene Stunden auf unproduktive Abschnitte zu buchen!");
@@ -224,16 +187,9 @@ namespace MELVELIX.ViewModel
         this.ProjabName = "";
         this.IsFreigabeVisible = Visibility.Collapsed;
         this._hasChanged = true;
-        int? projabschnittId2 = this.Std.art_id_projabschnitt;
-        if (projabschnittId2.HasValue)
+        if (this.Std.art_id_projabschnitt.HasValue)
         {
-          v_projab v_projab = this._projektAbschnitte.Where<v_projab>((Func<v_projab, bool>) (o =>
-          {
-            int artAbschnittId = o.art_abschnitt_id;
-            int? projabschnittId3 = this.Std.art_id_projabschnitt;
-            int valueOrDefault = projabschnittId3.GetValueOrDefault();
-            return artAbschnittId == valueOrDefault && projabschnittId3.HasValue;
-          })).FirstOrDefault<v_projab>();
+          v_projab v_projab = this._projektAbschnitte.Where(o => o.art_abschnitt_id == this.Std.art_id_projabschnitt).FirstOrDefault();
           if (v_projab != null)
           {
             this.ProjabName = v_projab.abschnitt_name;
@@ -243,11 +199,9 @@ namespace MELVELIX.ViewModel
           }
         }
         // The section decides which work types and items are valid, so both are cleared.
-        nullable = new int?();
-        this.ArbeitsartId = nullable;
-        nullable = new int?();
-        this.ProjArtikelRegieId = nullable;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.ProjabschnittId));
+        this.ArbeitsartId = null;
+        this.ProjArtikelRegieId = null;
+        this.OnPropertyChanged(() => this.ProjabschnittId);
       }
     }
 
@@ -258,23 +212,14 @@ namespace MELVELIX.ViewModel
       get => this.Std.art_id_arbeitsart;
       set
       {
-        int? artIdArbeitsart1 = this.Std.art_id_arbeitsart;
-        int? nullable = value;
-        if ((artIdArbeitsart1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (artIdArbeitsart1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this.Std.art_id_arbeitsart == value)
           return;
         this.Std.art_id_arbeitsart = value;
         this.ArbeitsartName = "";
         this._hasChanged = true;
-        int? projabschnittId = this.Std.art_id_projabschnitt;
-        if (projabschnittId.HasValue)
+        if (this.Std.art_id_projabschnitt.HasValue)
         {
-          v_projartikel v_projartikel = this.Arbeitsarten.Where<v_projartikel>((Func<v_projartikel, bool>) (o =>
-          {
-            int? artId = o.art_id;
-            int? artIdArbeitsart2 = this.Std.art_id_arbeitsart;
-            int valueOrDefault1 = artIdArbeitsart2.GetValueOrDefault();
-            return artId.GetValueOrDefault() == valueOrDefault1 && artId.HasValue == artIdArbeitsart2.HasValue;
-          })).FirstOrDefault<v_projartikel>();
+          v_projartikel v_projartikel = this.Arbeitsarten.Where(o => o.art_id == this.Std.art_id_arbeitsart).FirstOrDefault();
           if (v_projartikel != null)
           {
             this.ArbeitsartName = v_projartikel.projartikel_name;
@@ -299,12 +244,11 @@ namespace MELVELIX.ViewModel
         }
         // The billing item always depends on the work type, so it is cleared even when the section
         // is empty.
-        int? nullable1 = new int?();
-        this.ProjArtikelRegieId = nullable1;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.ArbeitsartId));
+        this.ProjArtikelRegieId = null;
+        this.OnPropertyChanged(() => this.ArbeitsartId);
         // The remark rule depends on KommentarErzwingen and Regie, which the lookup above may have
         // changed.
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.IsBemerkungValid));
+        this.OnPropertyChanged(() => this.IsBemerkungValid);
       }
     }
 
@@ -315,7 +259,7 @@ namespace MELVELIX.ViewModel
       {
         this.Std.std_von = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<TimeSpan?>((Expression<Func<TimeSpan?>>) (() => this.Von));
+        this.OnPropertyChanged(() => this.Von);
         // Hours follow from the times: (Bis - Von - Pause) in hours. Example: 07:30 to 17:00 with
         // a 0:45 pause gives 8.75. Without a pause the plain span is used. Because Anzahl is set,
         // the daily and weekly cap applies to the result.
@@ -333,7 +277,7 @@ namespace MELVELIX.ViewModel
       {
         this.Std.std_bis = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<TimeSpan?>((Expression<Func<TimeSpan?>>) (() => this.Bis));
+        this.OnPropertyChanged(() => this.Bis);
         if (this.Von.HasValue && this.Bis.HasValue && this.Pause.HasValue)
           this.Anzahl = (this.Bis.Value - this.Von.Value - this.Pause.Value).TotalHours;
         else if (this.Von.HasValue && this.Bis.HasValue)
@@ -348,7 +292,7 @@ namespace MELVELIX.ViewModel
       {
         this.Std.std_pause = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<TimeSpan?>((Expression<Func<TimeSpan?>>) (() => this.Pause));
+        this.OnPropertyChanged(() => this.Pause);
         if (this.Von.HasValue && this.Bis.HasValue && this.Pause.HasValue)
           this.Anzahl = (this.Bis.Value - this.Von.Value - this.Pause.Value).TotalHours;
         else if (this.Von.HasValue && this.Bis.HasValue)
@@ -370,7 +314,7 @@ namespace MELVELIX.ViewModel
         this.CheckAnzahlStunden(ref value);
         this.Std.std_anz = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<double>((Expression<Func<double>>) (() => this.Anzahl));
+        this.OnPropertyChanged(() => this.Anzahl);
       }
     }
 
@@ -383,8 +327,8 @@ namespace MELVELIX.ViewModel
           return;
         this.Std.std_bemerkungen = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.Bemerkungen));
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.IsBemerkungValid));
+        this.OnPropertyChanged(() => this.Bemerkungen);
+        this.OnPropertyChanged(() => this.IsBemerkungValid);
       }
     }
 
@@ -402,7 +346,7 @@ namespace MELVELIX.ViewModel
           this.Std.std_datum = value;
           this._hasChanged = true;
         }
-        this.OnPropertyChanged<DateTime>((Expression<Func<DateTime>>) (() => this.Datum));
+        this.OnPropertyChanged(() => this.Datum);
       }
     }
 
@@ -418,16 +362,16 @@ namespace MELVELIX.ViewModel
         BusyIndicator.SetBusy();
         this.Std.std_freigabe = value;
         this._hasChanged = true;
-        if (this.Std.std_freigabe && !this.DataChecked((GridViewRowValidatingEventArgs) null))
+        if (this.Std.std_freigabe && !this.DataChecked(null))
         {
           this.Std.std_freigabe = false;
-          this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.Freigabe));
+          this.OnPropertyChanged(() => this.Freigabe);
         }
         else
         {
-          this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.Freigabe));
-          this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsEnabled));
-          this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsPasswordEnabled));
+          this.OnPropertyChanged(() => this.Freigabe);
+          this.OnPropertyChanged(() => this.IsEnabled);
+          this.OnPropertyChanged(() => this.IsPasswordEnabled);
           // The save runs on a background worker. UpdateProcess always clears std_rejected, so
           // approving also removes a rejection.
           this.UpdateStdAsync();
@@ -444,8 +388,8 @@ namespace MELVELIX.ViewModel
           return;
         this.Std.std_rejected = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.Rejected));
-        this.OnPropertyChanged<Brush>((Expression<Func<Brush>>) (() => this.FontColor));
+        this.OnPropertyChanged(() => this.Rejected);
+        this.OnPropertyChanged(() => this.FontColor);
         // Passing false keeps the rejected flag that was just set instead of resetting it during
         // save.
         this.UpdateStd(false);
@@ -458,10 +402,10 @@ namespace MELVELIX.ViewModel
       {
         // std_absenzfreigabe 2 and 3 override the rejected colour.
         if (this.Std.std_absenzfreigabe == 2)
-          return (Brush) Brushes.Gray;
+          return Brushes.Gray;
         if (this.Std.std_absenzfreigabe == 3)
-          return (Brush) Brushes.Red;
-        return this.Rejected ? (Brush) Brushes.Red : (Brush) Brushes.Black;
+          return Brushes.Red;
+        return this.Rejected ? Brushes.Red : Brushes.Black;
       }
     }
 
@@ -472,23 +416,15 @@ namespace MELVELIX.ViewModel
       get => this.Std.projartikel_id_regie;
       set
       {
-        int? artikelIdRegie1 = this.Std.projartikel_id_regie;
-        int? nullable = value;
-        if ((artikelIdRegie1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (artikelIdRegie1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this.Std.projartikel_id_regie == value)
           return;
         this.Std.projartikel_id_regie = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.ProjArtikelRegieId));
+        this.OnPropertyChanged(() => this.ProjArtikelRegieId);
         // The save happens before RegieArtikelName is refreshed, so a failed save still updates
         // the shown name.
         this.UpdateStd();
-        v_projartikel v_projartikel = this.RegieArtikel.Where<v_projartikel>((Func<v_projartikel, bool>) (o =>
-        {
-          int id = o.id;
-          int? artikelIdRegie2 = this.Std.projartikel_id_regie;
-          int valueOrDefault = artikelIdRegie2.GetValueOrDefault();
-          return id == valueOrDefault && artikelIdRegie2.HasValue;
-        })).FirstOrDefault<v_projartikel>();
+        v_projartikel v_projartikel = this.RegieArtikel.Where(o => o.id == this.Std.projartikel_id_regie).FirstOrDefault();
         this.RegieArtikelName = v_projartikel != null ? v_projartikel.projartikel_name : "";
       }
     }
@@ -501,7 +437,7 @@ namespace MELVELIX.ViewModel
         if (!(this._regieArtikelName != value))
           return;
         this._regieArtikelName = value;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.RegieArtikelName));
+        this.OnPropertyChanged(() => this.RegieArtikelName);
       }
     }
 
@@ -526,8 +462,8 @@ namespace MELVELIX.ViewModel
           this._hasChanged = true;
           this.UpdateStd();
         }
-        this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.Mittagessen));
-        this.OnPropertyChanged<int>((Expression<Func<int>>) (() => this.MittagInt));
+        this.OnPropertyChanged(() => this.Mittagessen);
+        this.OnPropertyChanged(() => this.MittagInt);
       }
     }
 
@@ -542,7 +478,7 @@ namespace MELVELIX.ViewModel
           return;
         this.Std.std_kmgeschaeft = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<int>((Expression<Func<int>>) (() => this.KmG));
+        this.OnPropertyChanged(() => this.KmG);
       }
     }
 
@@ -555,7 +491,7 @@ namespace MELVELIX.ViewModel
           return;
         this.Std.std_kmprivat = value;
         this._hasChanged = true;
-        this.OnPropertyChanged<int>((Expression<Func<int>>) (() => this.KmP));
+        this.OnPropertyChanged(() => this.KmP);
       }
     }
 
@@ -576,7 +512,7 @@ namespace MELVELIX.ViewModel
         if (this._isPasswordEnabled == value)
           return;
         this._isPasswordEnabled = value;
-        this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.IsPasswordEnabled));
+        this.OnPropertyChanged(() => this.IsPasswordEnabled);
       }
     }
 
@@ -588,7 +524,7 @@ namespace MELVELIX.ViewModel
         if (this._isIsFreigabeVisible == value)
           return;
         this._isIsFreigabeVisible = value;
-        this.OnPropertyChanged<Visibility>((Expression<Func<Visibility>>) (() => this.IsFreigabeVisible));
+        this.OnPropertyChanged(() => this.IsFreigabeVisible);
       }
     }
 
@@ -597,12 +533,10 @@ namespace MELVELIX.ViewModel
       get => this._personalNummer;
       set
       {
-        int? personalNummer1 = this._personalNummer;
-        int? nullable = value;
-        if ((personalNummer1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (personalNummer1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this._personalNummer == value)
           return;
         this._personalNummer = value;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.PersonalNummer));
+        this.OnPropertyChanged(() => this.PersonalNummer);
       }
     }
 
@@ -614,7 +548,7 @@ namespace MELVELIX.ViewModel
         if (!(this._personalName != value))
           return;
         this._personalName = value;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.PersonalName));
+        this.OnPropertyChanged(() => this.PersonalName);
       }
     }
 
@@ -626,7 +560,7 @@ namespace MELVELIX.ViewModel
         if (!(this._projektName != value))
           return;
         this._projektName = value;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.ProjektName));
+        this.OnPropertyChanged(() => this.ProjektName);
       }
     }
 
@@ -638,7 +572,7 @@ namespace MELVELIX.ViewModel
         if (!(this._projstruktName != value))
           return;
         this._projstruktName = value;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.ProjstruktName));
+        this.OnPropertyChanged(() => this.ProjstruktName);
       }
     }
 
@@ -650,7 +584,7 @@ namespace MELVELIX.ViewModel
         if (!(this._projabName != value))
           return;
         this._projabName = value;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.ProjabName));
+        this.OnPropertyChanged(() => this.ProjabName);
       }
     }
 
@@ -662,7 +596,7 @@ namespace MELVELIX.ViewModel
         if (!(this._arbeitsartName != value))
           return;
         this._arbeitsartName = value;
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.ArbeitsartName));
+        this.OnPropertyChanged(() => this.ArbeitsartName);
       }
     }
 
@@ -685,7 +619,7 @@ namespace MELVELIX.ViewModel
 
     public List<v_per> PersonalNrList
     {
-      get => TablePer.PersonalAuswahl.OrderBy<v_per, int?>((Func<v_per, int?>) (o => o.per_nr)).ToList<v_per>();
+      get => TablePer.PersonalAuswahl.OrderBy(o => o.per_nr).ToList();
     }
 
     public ObservableCollection<ComboBoxItem> ProjektAuswahl
@@ -694,7 +628,7 @@ namespace MELVELIX.ViewModel
       set
       {
         this._projAuswahl = value;
-        this.OnPropertyChanged<ObservableCollection<ComboBoxItem>>((Expression<Func<ObservableCollection<ComboBoxItem>>>) (() => this.ProjektAuswahl));
+        this.OnPropertyChanged(() => this.ProjektAuswahl);
       }
     }
 
@@ -709,17 +643,13 @@ namespace MELVELIX.ViewModel
         if (this.ReloadProjStrukt || this._lastProjektStrukturenProjId != this.ProjId)
         {
           this._lastProjektStrukturenProjId = this.ProjId;
-          this._projStrukturen = DBService.BDE.projstrukt.Where<projstrukt>((Expression<Func<projstrukt, bool>>) (o => o.proj_id == this.ProjId)).OrderBy<projstrukt, string>((Expression<Func<projstrukt, string>>) (o => o.projstrukt_name)).ToList<projstrukt>();
+          this._projStrukturen = DBService.BDE.projstrukt.Where(o => o.proj_id == this.ProjId).OrderBy(o => o.projstrukt_name).ToList();
           this.ReloadProjStrukt = false;
         }
         // _teilprojektList is what the ProjstruktId setter searches, so it must be read through
         // this getter before a subproject is set.
         this._teilprojektList = new List<projstrukt>();
-        foreach (projstrukt projektStruktur in this._projStrukturen.Where<projstrukt>((Func<projstrukt, bool>) (o =>
-        {
-          bool? keineStundenerfassung = o.projstrukt_keineStundenerfassung;
-          return !keineStundenerfassung.GetValueOrDefault();
-        })).OrderBy<projstrukt, string>((Func<projstrukt, string>) (o => o.projstrukt_name)))
+        foreach (projstrukt projektStruktur in this._projStrukturen.Where(o => !o.projstrukt_keineStundenerfassung.GetValueOrDefault()).OrderBy(o => o.projstrukt_name))
         {
           // Only subprojects whose status is in BuchungStatusDic and that allow time entry can be
           // booked.
@@ -746,7 +676,7 @@ namespace MELVELIX.ViewModel
         {
           // Sections of the subproject plus the default sections with projstrukt_id 0, reloaded
           // only when the subproject changes.
-          this._projektAbschnitte = DBService.BDE.v_projab.Where<v_projab>((Expression<Func<v_projab, bool>>) (o => o.projstrukt_id == this.Std.projstrukt_id || o.projstrukt_id == 0 && o.txt_sys == "defaultabschnitt")).OrderBy<v_projab, string>((Expression<Func<v_projab, string>>) (o => o.art_name)).ToList<v_projab>();
+          this._projektAbschnitte = DBService.BDE.v_projab.Where(o => o.projstrukt_id == this.Std.projstrukt_id || o.projstrukt_id == 0 && o.txt_sys == "defaultabschnitt").OrderBy(o => o.art_name).ToList();
           this._lastProjektabschnitteProjStruktId = this.Std.projstrukt_id;
         }
         return this._projektAbschnitte;
@@ -759,13 +689,7 @@ namespace MELVELIX.ViewModel
       {
         if (this._arbeitsarten == null || this._lastArbeitsartenProjStruktId != this.Std.projstrukt_id || this._lastArbeitsartenAbschnittId != this.Std.art_id_projabschnitt)
         {
-          v_projab v_projab = this.ProjektAbschnitte.Where<v_projab>((Func<v_projab, bool>) (o =>
-          {
-            int artAbschnittId = o.art_abschnitt_id;
-            int? projabschnittId = this.Std.art_id_projabschnitt;
-            int valueOrDefault = projabschnittId.GetValueOrDefault();
-            return artAbschnittId == valueOrDefault && projabschnittId.HasValue;
-          })).FirstOrDefault<v_projab>();
+          v_projab v_projab = this.ProjektAbschnitte.Where(o => o.art_abschnitt_id == this.Std.art_id_projabschnitt).FirstOrDefault();
           // Default sections have no project items; their work types come from the art tree below
           // the section.
           if (v_projab != null && v_projab.txt_sys == "defaultabschnitt")
@@ -776,16 +700,14 @@ namespace MELVELIX.ViewModel
           else
           {
             this._arbeitsarten = new List<v_projartikel>();
-            int? nullable1 = new int?(0);
+            int? previousArtId = 0;
             // Rows come sorted by art_id within name, so comparing with the previous art_id drops
             // repeated work types that appear in several item rows.
-            foreach (v_projartikel v_projartikel in DBService.BDE.v_projartikel.Where<v_projartikel>((Expression<Func<v_projartikel, bool>>) (o => o.projstrukt_id == this.Std.projstrukt_id && o.art_id_projabschnitt == this.Std.art_id_projabschnitt && o.art_arbeitsart == true)).OrderBy<v_projartikel, string>((Expression<Func<v_projartikel, string>>) (o => o.art_name)).ThenBy<v_projartikel, int?>((Expression<Func<v_projartikel, int?>>) (o => o.art_id)).ToList<v_projartikel>())
+            foreach (v_projartikel v_projartikel in DBService.BDE.v_projartikel.Where(o => o.projstrukt_id == this.Std.projstrukt_id && o.art_id_projabschnitt == this.Std.art_id_projabschnitt && o.art_arbeitsart == true).OrderBy(o => o.art_name).ThenBy(o => o.art_id).ToList())
             {
-              int? nullable2 = nullable1;
-              int? artId = v_projartikel.art_id;
-              if (!(nullable2.GetValueOrDefault() == artId.GetValueOrDefault() && nullable2.HasValue == artId.HasValue))
+              if (previousArtId != v_projartikel.art_id)
                 this._arbeitsarten.Add(v_projartikel);
-              nullable1 = v_projartikel.art_id;
+              previousArtId = v_projartikel.art_id;
             }
           }
           this._lastArbeitsartenProjStruktId = this.Std.projstrukt_id;
@@ -803,29 +725,22 @@ namespace MELVELIX.ViewModel
         // section changed.
         BusyIndicator.SetBusy();
         this._regieArtikel = new List<v_projartikel>();
-        int? artIdArbeitsart = this.Std.art_id_arbeitsart;
-        if (artIdArbeitsart.HasValue)
+        if (this.Std.art_id_arbeitsart.HasValue)
         {
           if (this._lastRegieArtikelProjStruktId != this.Std.projstrukt_id || this._lastRegieArtikelAbschnittId != this.Std.art_id_projabschnitt)
           {
-            this._projArtikel = DBService.BDE.v_projartikel.Where<v_projartikel>((Expression<Func<v_projartikel, bool>>) (o => o.projstrukt_id == this.Std.projstrukt_id && o.art_id_projabschnitt == this.Std.art_id_projabschnitt)).ToList<v_projartikel>();
+            this._projArtikel = DBService.BDE.v_projartikel.Where(o => o.projstrukt_id == this.Std.projstrukt_id && o.art_id_projabschnitt == this.Std.art_id_projabschnitt).ToList();
             this._lastRegieArtikelProjStruktId = this.Std.projstrukt_id;
             this._lastRegieArtikelAbschnittId = this.Std.art_id_projabschnitt;
           }
-          foreach (v_projartikel v_projartikel in this._projArtikel.Where<v_projartikel>((Func<v_projartikel, bool>) (o =>
-          {
-            int? artId = o.art_id;
-            int? artIdArbeitsart1 = this.Std.art_id_arbeitsart;
-            int valueOrDefault = artIdArbeitsart1.GetValueOrDefault();
-            return artId.GetValueOrDefault() == valueOrDefault && artId.HasValue == artIdArbeitsart1.HasValue;
-          })))
+          foreach (v_projartikel v_projartikel in this._projArtikel.Where(o => o.art_id == this.Std.art_id_arbeitsart))
           {
             // A Regie work type that is itself an "art" row is offered, and its child rows are
             // walked through projartikel_idto.
             bool artRegie = v_projartikel.art_regie.GetValueOrDefault();
             if (artRegie && v_projartikel.txt_sys == "art")
               this._regieArtikel.Add(v_projartikel);
-            this.GetRegieArtikelRek((IEnumerable<v_projartikel>) this._projArtikel, v_projartikel.projartikel_idto.GetValueOrDefault(), artRegie);
+            this.GetRegieArtikelRek(this._projArtikel, v_projartikel.projartikel_idto.GetValueOrDefault(), artRegie);
           }
         }
         return this._regieArtikel;
@@ -843,7 +758,7 @@ namespace MELVELIX.ViewModel
       get
       {
         this._userMobilien.Clear();
-        foreach (v_mobilienberechtigung v_mobilienberechtigung in DBService.BDE.v_mobilienberechtigung.Where<v_mobilienberechtigung>((Expression<Func<v_mobilienberechtigung, bool>>) (o => o.per_id == this.PerId)).OrderBy<v_mobilienberechtigung, string>((Expression<Func<v_mobilienberechtigung, string>>) (o => o.art_name)).ToList<v_mobilienberechtigung>())
+        foreach (v_mobilienberechtigung v_mobilienberechtigung in DBService.BDE.v_mobilienberechtigung.Where(o => o.per_id == this.PerId).OrderBy(o => o.art_name).ToList())
           this._userMobilien.Add(v_mobilienberechtigung);
         return this._userMobilien;
       }
@@ -858,22 +773,14 @@ namespace MELVELIX.ViewModel
       get => this._mobilieArtikelId;
       set
       {
-        int? mobilieArtikelId1 = this._mobilieArtikelId;
-        int? nullable = value;
-        if ((mobilieArtikelId1.GetValueOrDefault() == nullable.GetValueOrDefault() ? (mobilieArtikelId1.HasValue == nullable.HasValue ? 1 : 0) : 0) != 0)
+        if (this._mobilieArtikelId == value)
           return;
         this._mobilieArtikelId = value;
-        v_mobilienberechtigung v_mobilienberechtigung = this.Mobilien.Where<v_mobilienberechtigung>((Func<v_mobilienberechtigung, bool>) (o =>
-        {
-          int artId = o.art_id;
-          int? mobilieArtikelId2 = this._mobilieArtikelId;
-          int valueOrDefault = mobilieArtikelId2.GetValueOrDefault();
-          return artId == valueOrDefault && mobilieArtikelId2.HasValue;
-        })).FirstOrDefault<v_mobilienberechtigung>();
+        v_mobilienberechtigung v_mobilienberechtigung = this.Mobilien.Where(o => o.art_id == this._mobilieArtikelId).FirstOrDefault();
         if (v_mobilienberechtigung != null)
           this.MobilieName = v_mobilienberechtigung.art_name;
-        this.OnPropertyChanged<int?>((Expression<Func<int?>>) (() => this.MobilieArtikelId));
-        this.OnPropertyChanged<string>((Expression<Func<string>>) (() => this.MobilieName));
+        this.OnPropertyChanged(() => this.MobilieArtikelId);
+        this.OnPropertyChanged(() => this.MobilieName);
       }
     }
 
@@ -884,7 +791,7 @@ namespace MELVELIX.ViewModel
     {
       // Walks down the item tree. A child with the Regie flag is always offered; an "art" child is
       // offered only below a Regie work type.
-      foreach (v_projartikel v_projartikel in tmpArtikel.Where<v_projartikel>((Func<v_projartikel, bool>) (o => o.projartikel_id == parentProjartikelId)))
+      foreach (v_projartikel v_projartikel in tmpArtikel.Where(o => o.projartikel_id == parentProjartikelId))
       {
         if (v_projartikel.projartikel_regie.GetValueOrDefault())
           this._regieArtikel.Add(v_projartikel);
@@ -905,14 +812,14 @@ namespace MELVELIX.ViewModel
         // tracked entity.
         if (!this.IsLoaded)
         {
-          this.Std = DBService.BDE.std.Where<std>((Expression<Func<std, bool>>) (o => o.std_id == this.Std.std_id)).FirstOrDefault<std>();
+          this.Std = DBService.BDE.std.Where(o => o.std_id == this.Std.std_id).FirstOrDefault();
           this.IsLoaded = true;
         }
         if (this.Std == null)
           return;
         int stdId = this.Std.std_id;
         int? artikelIdRegie = this.Std.projartikel_id_regie;
-        DBService.BDE.DeleteObject((object) this.Std);
+        DBService.BDE.DeleteObject(this.Std);
         DBService.BDE.SaveChanges();
         UpdateEvents.DeleteStd(stdId, artikelIdRegie);
       }
@@ -920,7 +827,7 @@ namespace MELVELIX.ViewModel
       {
         // Detaching drops the failed delete from the context so that a later SaveChanges does not
         // retry it.
-        DBService.BDE.Detach((object) this.Std);
+        DBService.BDE.Detach(this.Std);
         BDEMessage.ShowError("Das Stundenelement konnte nicht gelöscht werden: Delete()");
       }
     }
@@ -983,9 +890,9 @@ namespace MELVELIX.ViewModel
       if (!this.Std.per_id.HasValue)
       {
         string text2 = "Die Stunden müssen einer Person zugewiesen werden!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text2;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text2,
           PropertyName = "PersonalName"
@@ -995,9 +902,9 @@ namespace MELVELIX.ViewModel
       if (!this.Std.projstrukt_id.HasValue)
       {
         string text3 = "Das Teilprojekt darf nicht leer sein!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text3;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text3,
           PropertyName = "ProjstruktName"
@@ -1007,9 +914,9 @@ namespace MELVELIX.ViewModel
       if (!this.Std.art_id_projabschnitt.HasValue)
       {
         string text4 = "Der Abschnitt darf nicht leer sein!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text4;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text4,
           PropertyName = "ProjabName"
@@ -1019,9 +926,9 @@ namespace MELVELIX.ViewModel
       if (!this.Std.art_id_arbeitsart.HasValue)
       {
         string text5 = "Die Arbeitsart darf nicht leer sein!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text5;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text5,
           PropertyName = "ArbeitsartName"
@@ -1031,9 +938,9 @@ namespace MELVELIX.ViewModel
       if (!this.Std.projartikel_id_regie.HasValue && this.Regie)
       {
         string text6 = "Bei Regiearbeiten muss zwingend ein Artikel ausgewählt werden!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text6;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text6,
           PropertyName = "RegieArtikelName"
@@ -1043,9 +950,9 @@ namespace MELVELIX.ViewModel
       if (string.IsNullOrEmpty(this.Std.std_bemerkungen) && this.Regie)
       {
         string text7 = "Bei Regiearbeiten muss zwingend eine Bemerkung eingegeben werden!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text7;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text7,
           PropertyName = "Bemerkungen"
@@ -1055,9 +962,9 @@ namespace MELVELIX.ViewModel
       if (string.IsNullOrEmpty(this.Std.std_bemerkungen) && this.KommentarErzwingen)
       {
         string text8 = "Für die gewählte Arbeitsart muss zwingend eine Bemerkung eingegeben werden!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text8;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text8,
           PropertyName = "Bemerkungen"
@@ -1069,9 +976,9 @@ namespace MELVELIX.ViewModel
       if (this.Std.std_anz == 0.0)
       {
         string text9 = "Die Anzahl Stunden darf nicht 0 sein!";
-        if (!((IEnumerable<char>) text1).Any<char>())
+        if (!text1.Any())
           text1 = text9;
-        e?.ValidationResults.Add((GridViewCellValidationResult) new GridViewCellValidationResult()
+        e?.ValidationResults.Add(new GridViewCellValidationResult()
         {
           ErrorMessage = text9,
           PropertyName = "Anzahl"
@@ -1090,47 +997,41 @@ namespace MELVELIX.ViewModel
     /// </summary>
     private void CheckAnzahlStunden(ref double value)
     {
-      int? perId1 = this.Std.per_id;
-      int perId2 = Utils.PerId;
-      if (!(perId1.GetValueOrDefault() == perId2 & perId1.HasValue))
+      if (this.Std.per_id != Utils.PerId)
         return;
-      double? nullable1 = Utils.PerMaxAnzahlStd;
-      double? nullable2 = Utils.PerMaxAnzahlWeekStd;
-      if (!nullable1.HasValue && !nullable2.HasValue)
+      double? dayLimit = Utils.PerMaxAnzahlStd;
+      double? weekLimit = Utils.PerMaxAnzahlWeekStd;
+      if (!dayLimit.HasValue && !weekLimit.HasValue)
         return;
       // Without a weekly limit the query window is the booking date alone; with one it widens to
       // the whole week from GetWeekRange.
       DateTime von = this.Std.std_datum;
       DateTime bis = this.Std.std_datum;
-      if (nullable2.HasValue)
+      if (weekLimit.HasValue)
         Utils.GetWeekRange(this.Std.std_datum, out von, out bis);
       // This row is excluded by std_id so that its own saved hours are not subtracted twice when
       // it is edited.
-      foreach (std std in DBService.BDE.std.Where<std>((Expression<Func<std, bool>>) (o => o.std_datum >= von && o.std_datum <= bis && o.per_id == (int?) Utils.PerId && o.std_id != this.Std.std_id)).ToList<std>())
+      foreach (std std in DBService.BDE.std.Where(o => o.std_datum >= von && o.std_datum <= bis && o.per_id == Utils.PerId && o.std_id != this.Std.std_id).ToList())
       {
         // Only rows on the same day reduce the daily limit; every row in the window reduces the
         // weekly limit. Example: daily 8, weekly 40, 6 h already that day and 36 h that week
         // leaves 2 and 4, so an entry of 5 is cut to 2.
         if (std.std_datum.Date == this.Std.std_datum)
         {
-          double? nullable3 = nullable1;
-          double std_anz = std.std_anz;
-          nullable1 = nullable3.HasValue ? new double?(nullable3.GetValueOrDefault() - std_anz) : new double?();
+          dayLimit -= std.std_anz;
         }
-        double? nullable4 = nullable2;
-        double std_anz1 = std.std_anz;
-        nullable2 = nullable4.HasValue ? new double?(nullable4.GetValueOrDefault() - std_anz1) : new double?();
+        weekLimit -= std.std_anz;
       }
       // A missing limit never triggers the cap; the cap is only applied when the value exceeds a
       // remaining limit that exists.
-      if ((value > nullable1.GetValueOrDefault() ? (nullable1.HasValue ? 1 : 0) : 0) != 0 || (value > nullable2.GetValueOrDefault() ? (nullable2.HasValue ? 1 : 0) : 0) != 0)
+      if (value > dayLimit || value > weekLimit)
       {
         // The smaller of the two remaining limits wins; when only one limit exists, that one is
         // used.
-        if (nullable1.HasValue && (nullable1.GetValueOrDefault() <= nullable2.GetValueOrDefault() && nullable2.HasValue || !nullable2.HasValue))
-          value = nullable1.Value;
-        else if (nullable2.GetValueOrDefault() < nullable1.GetValueOrDefault() && nullable2.HasValue && nullable1.HasValue || !nullable1.HasValue)
-          value = nullable2.Value;
+        if (dayLimit.HasValue && (dayLimit <= weekLimit || !weekLimit.HasValue))
+          value = dayLimit.Value;
+        else if (weekLimit < dayLimit || !dayLimit.HasValue)
+          value = weekLimit.Value;
         // Remaining limits can be negative when earlier bookings already exceed them, so the value
         // is floored at zero and the user is told nothing more can be booked.
         if (value <= 0.0)
@@ -1139,7 +1040,7 @@ namespace MELVELIX.ViewModel
           BDEMessage.ShowInfo("Für dieses Datum können keine Stunden mehr gebucht werden!");
         }
         else
-          BDEMessage.ShowInfo(string.Format("Es können nur {0:F2} Stunden gebucht werden!", (object) value));
+          BDEMessage.ShowInfo(string.Format("Es können nur {0:F2} Stunden gebucht werden!", value));
       }
     }
 
@@ -1149,7 +1050,7 @@ namespace MELVELIX.ViewModel
         return true;
       // Only one lunch allowance per day for the current user; this row is excluded so that
       // re-saving it is allowed.
-      std std = DBService.BDE.std.Where<std>((Expression<Func<std, bool>>) (o => o.std_datum == this.Std.std_datum && o.per_id == (int?) Utils.PerId && o.std_mittagessen && o.std_id != this.Std.std_id)).FirstOrDefault<std>();
+      std std = DBService.BDE.std.Where(o => o.std_datum == this.Std.std_datum && o.per_id == Utils.PerId && o.std_mittagessen && o.std_id != this.Std.std_id).FirstOrDefault();
       if (std != null)
         BDEMessage.ShowInfo("Die Pauschale für das Mitagessen wurde für diesen Tag bereits aktiviert!");
       return std == null;
@@ -1167,7 +1068,7 @@ namespace MELVELIX.ViewModel
 
     private projstrukt GetTeilprojekt(List<projstrukt> projektStrukturen)
     {
-      return projektStrukturen.Where<projstrukt>((Func<projstrukt, bool>) (o => o.txt_projstatus_id == TableTxt.GetAuftragStatusAktivId())).FirstOrDefault<projstrukt>() ?? projektStrukturen.FirstOrDefault<projstrukt>();
+      return projektStrukturen.Where(o => o.txt_projstatus_id == TableTxt.GetAuftragStatusAktivId()).FirstOrDefault() ?? projektStrukturen.FirstOrDefault();
     }
 
     public void UpdateStdAsync()
@@ -1192,7 +1093,7 @@ namespace MELVELIX.ViewModel
         // over, so that UpdateObject works on a tracked object.
         if (!this.IsLoaded)
         {
-          std std = DBService.BDE.std.Where<std>((Expression<Func<std, bool>>) (o => o.std_id == this.Std.std_id)).FirstOrDefault<std>();
+          std std = DBService.BDE.std.Where(o => o.std_id == this.Std.std_id).FirstOrDefault();
           if (std != null)
           {
             std.per_id = this.Std.per_id;
@@ -1215,7 +1116,7 @@ namespace MELVELIX.ViewModel
         }
         this.Std.std_rejected = false;
         this._hasChanged = false;
-        DBService.BDE.UpdateObject((object) this.Std);
+        DBService.BDE.UpdateObject(this.Std);
         DBService.BDE.SaveChanges();
         UpdateEvents.ChangeStdFreigabe(this.Std);
       }
@@ -1246,7 +1147,7 @@ namespace MELVELIX.ViewModel
           {
             if (!this.IsLoaded)
             {
-              std std = DBService.BDE.std.Where<std>((Expression<Func<std, bool>>) (o => o.std_id == this.Std.std_id)).FirstOrDefault<std>();
+              std std = DBService.BDE.std.Where(o => o.std_id == this.Std.std_id).FirstOrDefault();
               if (std != null)
               {
                 std.per_id = this.Std.per_id;
@@ -1271,15 +1172,15 @@ namespace MELVELIX.ViewModel
             if (this._hasChanged)
               this.Std.std_rejected = !resetRejected && this.Std.std_rejected;
             this._hasChanged = false;
-            DBService.BDE.UpdateObject((object) this.Std);
+            DBService.BDE.UpdateObject(this.Std);
             this.UpdateMobilie();
             DBService.BDE.SaveChanges();
             UpdateEvents.ChangeStd(this.Std);
           }
           if (resetRejected)
           {
-            this.OnPropertyChanged<bool>((Expression<Func<bool>>) (() => this.Rejected));
-            this.OnPropertyChanged<Brush>((Expression<Func<Brush>>) (() => this.FontColor));
+            this.OnPropertyChanged(() => this.Rejected);
+            this.OnPropertyChanged(() => this.FontColor);
           }
         }
         // IsLoaded stays false only when an existing row could not be found in the data service.
@@ -1289,7 +1190,7 @@ namespace MELVELIX.ViewModel
       catch (Exception ex)
       {
         // The failed entity is detached so that the next save does not hit the same error.
-        DBService.BDE.Detach((object) this.Std);
+        DBService.BDE.Detach(this.Std);
         BDEMessage.ShowError("Die Eingaben konnten nicht gespeichert werden", ex);
       }
     }
@@ -1303,86 +1204,64 @@ namespace MELVELIX.ViewModel
     {
       try
       {
-        int? mobilieId;
         if (!this.MobilieId.HasValue)
         {
-          mobilieId = this.MobilieArtikelId;
-          if (!mobilieId.HasValue)
+          if (!this.MobilieArtikelId.HasValue)
             return;
         }
-        mobilieId = this.MobilieId;
-        if (mobilieId.HasValue)
+        if (this.MobilieId.HasValue)
         {
-          mobilieId = this.MobilieArtikelId;
-          if (!mobilieId.HasValue)
+          if (!this.MobilieArtikelId.HasValue)
           {
-            mobilie mobilit = DBService.BDE.mobilie.Where<mobilie>((Expression<Func<mobilie, bool>>) (o => o.mobilie_id == (int?) this.MobilieId)).FirstOrDefault<mobilie>();
+            mobilie mobilit = DBService.BDE.mobilie.Where(o => o.mobilie_id == (int?) this.MobilieId).FirstOrDefault();
             if (mobilit == null)
               return;
-            int mobilieId1 = mobilit.mobilie_id;
-            DBService.BDE.DeleteObject((object) mobilit);
-            this.MobilieId = new int?();
-            UpdateEvents.DeleteMobilien(mobilieId1);
+            int mobilieId = mobilit.mobilie_id;
+            DBService.BDE.DeleteObject(mobilit);
+            this.MobilieId = null;
+            UpdateEvents.DeleteMobilien(mobilieId);
             return;
           }
         }
-        mobilieId = this.MobilieId;
-        if (!mobilieId.HasValue)
+        if (!this.MobilieId.HasValue)
         {
-          mobilieId = this.MobilieArtikelId;
-          if (mobilieId.HasValue)
+          if (this.MobilieArtikelId.HasValue)
           {
-            Artikel artikel = Person.Mobilien.Where<Artikel>((Func<Artikel, bool>) (o =>
-            {
-              int artId = o.Art.art_id;
-              int? artikelId = this.MobilieArtikelId;
-              int valueOrDefault = artikelId.GetValueOrDefault();
-              return artId == valueOrDefault && artikelId.HasValue;
-            })).FirstOrDefault<Artikel>();
+            Artikel artikel = Person.Mobilien.Where(o => o.Art.art_id == this.MobilieArtikelId).FirstOrDefault();
             // The article must be among Person.Mobilien; otherwise no equipment row is created.
             if (artikel == null)
               return;
             mobilie newMobilie = new mobilie()
             {
               art_id = this._mobilieArtikelId,
-              mobilie_anzahl = new double?(this.Std.std_anz),
+              mobilie_anzahl = this.Std.std_anz,
               projstrukt_id = this.Std.projstrukt_id,
-              mobilie_datum = new DateTime?(this.Std.std_datum),
+              mobilie_datum = this.Std.std_datum,
               mobilie_ekp = artikel.Art.art_ekp,
               mobilie_gkz = artikel.Art.art_gkz
             };
-            double std_anz = this.Std.std_anz;
             // Total = hours × purchase price × (1 + gkz). Example: 4 h × 12.5 × 1.1 = 55.
-            newMobilie.mobilie_total = std_anz * artikel.Art.art_ekp * (1.0 + artikel.Art.art_gkz);
-            newMobilie.std_id = new int?(this.Std.std_id);
+            newMobilie.mobilie_total = this.Std.std_anz * artikel.Art.art_ekp * (1.0 + artikel.Art.art_gkz);
+            newMobilie.std_id = this.Std.std_id;
             newMobilie.art_id_projabschnitt = this.Std.art_id_projabschnitt;
             DBService.BDE.AddTomobilie(newMobilie);
             // Saved at once so that mobilie_id is known for MobilieId and the event.
             DBService.BDE.SaveChanges();
-            this.MobilieId = new int?(newMobilie.mobilie_id);
+            this.MobilieId = newMobilie.mobilie_id;
             string artName = artikel.Art.art_name;
-            int einheitId1 = artikel.Art.txt_einheit_id.GetValueOrDefault();
-            string einheit = TableTxt.GetEinheit(einheitId1);
+            string einheit = TableTxt.GetEinheit(artikel.Art.txt_einheit_id.GetValueOrDefault());
             UpdateEvents.ChangeMobilien(newMobilie, artName, einheit);
             return;
           }
         }
-        mobilie mobilit1 = DBService.BDE.mobilie.Where<mobilie>((Expression<Func<mobilie, bool>>) (o => o.mobilie_id == (int?) this.MobilieId)).FirstOrDefault<mobilie>();
+        mobilie mobilit1 = DBService.BDE.mobilie.Where(o => o.mobilie_id == (int?) this.MobilieId).FirstOrDefault();
         if (mobilit1 == null)
           return;
         if (mobilit1.art_id != this.MobilieArtikelId || mobilit1.mobilie_anzahl != this.Std.std_anz || mobilit1.mobilie_datum != this.Std.std_datum || mobilit1.projstrukt_id != this.Std.projstrukt_id || mobilit1.art_id_projabschnitt != this.Std.art_id_projabschnitt)
         {
-          int? artId = mobilit1.art_id;
-          int? mobilieArtikelId = this.MobilieArtikelId;
-          if (artId.GetValueOrDefault() != mobilieArtikelId.GetValueOrDefault() || artId.HasValue != mobilieArtikelId.HasValue)
+          if (mobilit1.art_id != this.MobilieArtikelId)
           {
-            Artikel artikel = Person.Mobilien.Where<Artikel>((Func<Artikel, bool>) (o =>
-            {
-              int artikelArtId = o.Art.art_id;
-              int? artikelId = this.MobilieArtikelId;
-              int valueOrDefault = artikelId.GetValueOrDefault();
-              return artikelArtId == valueOrDefault && artikelId.HasValue;
-            })).FirstOrDefault<Artikel>();
+            Artikel artikel = Person.Mobilien.Where(o => o.Art.art_id == this.MobilieArtikelId).FirstOrDefault();
             if (artikel != null)
             {
               mobilit1.art_id = this._mobilieArtikelId;
@@ -1392,36 +1271,12 @@ namespace MELVELIX.ViewModel
           }
           mobilit1.projstrukt_id = this.Std.projstrukt_id;
           mobilit1.art_id_projabschnitt = this.Std.art_id_projabschnitt;
-          mobilit1.mobilie_datum = new DateTime?(this.Std.std_datum);
-          mobilit1.mobilie_anzahl = new double?(this.Std.std_anz);
-          mobilie mobilit2 = mobilit1;
-          double? mobilieAnzahl = mobilit1.mobilie_anzahl;
-          double? mobilieEkp = mobilit1.mobilie_ekp;
-          double? nullable4;
-          double? nullable5;
-          double? nullable6;
+          mobilit1.mobilie_datum = this.Std.std_datum;
+          mobilit1.mobilie_anzahl = this.Std.std_anz;
           // The total is recomputed from the stored price values and is null if any of them is
           // null.
-          if (!(mobilieAnzahl.HasValue & mobilieEkp.HasValue))
-          {
-            nullable4 = new double?();
-            nullable5 = nullable4;
-          }
-          else
-            nullable5 = new double?(mobilieAnzahl.GetValueOrDefault() * mobilieEkp.GetValueOrDefault());
-          double? nullable7 = nullable5;
-          double num = 1.0;
-          double? mobilieGkz = mobilit1.mobilie_gkz;
-          nullable4 = mobilieGkz.HasValue ? new double?(num + mobilieGkz.GetValueOrDefault()) : new double?();
-          if (!(nullable7.HasValue & nullable4.HasValue))
-          {
-            mobilieGkz = new double?();
-            nullable6 = mobilieGkz;
-          }
-          else
-            nullable6 = new double?(nullable7.GetValueOrDefault() * nullable4.GetValueOrDefault());
-          mobilit2.mobilie_total = nullable6;
-          DBService.BDE.UpdateObject((object) mobilit1);
+          mobilit1.mobilie_total = mobilit1.mobilie_anzahl * mobilit1.mobilie_ekp * (1.0 + mobilit1.mobilie_gkz);
+          DBService.BDE.UpdateObject(mobilit1);
         }
       }
       catch (Exception ex)
@@ -1434,23 +1289,21 @@ namespace MELVELIX.ViewModel
     {
       // Recursive walk of every art below the given one. Only work types with the art-type id from
       // TableTxt are collected, but all children are searched.
-      foreach (art art in DBService.BDE.art.Where<art>((Expression<Func<art, bool>>) (o => o.art_idto == artId)))
+      foreach (art art in DBService.BDE.art.Where(o => o.art_idto == artId))
       {
         if (art.art_arbeitsart)
         {
-          int? txtArtId = art.txt_art_id;
-          int artId1 = TableTxt.GetArtId();
-          if (txtArtId.GetValueOrDefault() == artId1 & txtArtId.HasValue)
+          if (art.txt_art_id == TableTxt.GetArtId())
           {
             arbeitsarten.Add(new v_projartikel()
             {
-              art_id = new int?(art.art_id),
+              art_id = art.art_id,
               art_name = art.art_name,
               projartikel_name = art.art_name
             });
           }
         }
-        this.GetDefaultArbeitsarten(new int?(art.art_id), arbeitsarten);
+        this.GetDefaultArbeitsarten(art.art_id, arbeitsarten);
       }
     }
   }
