@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Windows.Media;
 using static MELVELIX.Utilities.Constants;
 using GridViewDeletingEventArgs = Telerik.Windows.Controls.GridViewDeletingEventArgs;
@@ -35,14 +34,14 @@ namespace MELVELIX.ViewModel
             this.RowDeleting = new RelayCommand<GridViewDeletingEventArgs>(new Action<GridViewDeletingEventArgs>(this.DeletingExecute));
         }
 
-        public override System.Collections.IEnumerable GetMenuItems() => (System.Collections.IEnumerable)new List<ContextMenuItem>()
+        public override System.Collections.IEnumerable GetMenuItems() => new List<ContextMenuItem>()
         {
             new ContextMenuItem()
             {
                 Text = "Artikel löschen",
                 Action = MELVELIX.Utilities.Constants.ContextMenuActions.Art_Delete,
-                Id = new int?(this.Art.art_id),
-                Data = (object)this,
+                Id = this.Art.art_id,
+                Data = this,
                 IconPath = "/MELVELIX;component/images/delete.ico"
             }
         };
@@ -59,7 +58,7 @@ namespace MELVELIX.ViewModel
                     return;
                 Art.art_name = value;
                 SaveArtikel();
-                OnPropertyChanged<string>((Expression<Func<string>>)(() => RecName));
+                OnPropertyChanged(() => RecName);
             }
         }
 
@@ -75,7 +74,7 @@ namespace MELVELIX.ViewModel
                     return;
                 Art.art_nr = value;
                 SaveArtikel();
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => RecNr));
+                this.OnPropertyChanged(() => RecNr);
             }
         }
 
@@ -112,7 +111,7 @@ namespace MELVELIX.ViewModel
                 if (!(_gebinde != value))
                     return;
                 _gebinde = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => Gebinde));
+                this.OnPropertyChanged(() => Gebinde);
             }
         }
 
@@ -127,7 +126,7 @@ namespace MELVELIX.ViewModel
                 if (!(_abnehmer != value))
                     return;
                 _abnehmer = value;
-                OnPropertyChanged<string>((Expression<Func<string>>)(() => Abnehmer));
+                OnPropertyChanged(() => Abnehmer);
             }
         }
 
@@ -142,10 +141,8 @@ namespace MELVELIX.ViewModel
             }
             set
             {
-                double? nullable1 = Preis?.ActualPreis?.preis_eingabe;
-                double? nullable2 = value;
                 // Compares value and presence, so null against 0 counts as a change.
-                if (!(nullable1.GetValueOrDefault() == nullable2.GetValueOrDefault() & nullable1.HasValue == nullable2.HasValue))
+                if (Preis?.ActualPreis?.preis_eingabe != value)
                 {
                     // Every stored price row carries the current franc rate, written into the log
                     // entry as well.
@@ -182,22 +179,19 @@ namespace MELVELIX.ViewModel
                         // Each change on the same day appends a line to the existing log instead
                         // of replacing it.
                         actualPreis.preis_log = actualPreis.preis_log + "\n" + Utilities.Utils.GetPreisLog(value, actualKurs);
-                        DBService.BDE.UpdateObject((object)Preis.ActualPreis);
+                        DBService.BDE.UpdateObject(Preis.ActualPreis);
                     }
-                    preis actualPreis1 = Preis.ActualPreis;
-                    nullable2 = value;
                     // Clearing the entry falls back to the computed price, so preis_eingabe always
                     // holds the price in effect.
-                    double? nullable3 = nullable2.HasValue ? nullable2 : Preis?.ActualPreis.preis_bereinigt;
-                    actualPreis1.preis_eingabe = nullable3;
+                    Preis.ActualPreis.preis_eingabe = value.HasValue ? value : Preis?.ActualPreis.preis_bereinigt;
                     // The flag records whether the value came from manual entry; PreisBackcolor
                     // reads it.
-                    Preis.ActualPreis.preis_manuelleEingabe = new bool?(value.HasValue);
+                    Preis.ActualPreis.preis_manuelleEingabe = value.HasValue;
                     Preis.ActualPreis.preis_datumVon = DateTime.Today;
                     Preis.ActualPreis.preis_changeDate = DateTime.Today;
                     DBService.BDE.SaveChanges();
-                    OnPropertyChanged<double?>((Expression<Func<double?>>)(() => EingabePreis));
-                    OnPropertyChanged<Brush>((Expression<Func<Brush>>)(() => PreisBackcolor));
+                    OnPropertyChanged(() => EingabePreis);
+                    OnPropertyChanged(() => PreisBackcolor);
                 }
             }
         }
@@ -212,7 +206,7 @@ namespace MELVELIX.ViewModel
 
         public System.Collections.IEnumerable GetMenuItems(Artikel artikel)
         {
-            return (System.Collections.IEnumerable)new List<ContextMenuItem>()
+            return new List<ContextMenuItem>()
             {
                 new ContextMenuItem()
                 {
@@ -230,7 +224,7 @@ namespace MELVELIX.ViewModel
         {
             get
             {
-                return Preis != null && Preis.ActualPreis != null && Preis.ActualPreis.preis_marge.HasValue ? (Brush)Brushes.LightYellow : (Brush)Brushes.White;
+                return Preis != null && Preis.ActualPreis != null && Preis.ActualPreis.preis_marge.HasValue ? Brushes.LightYellow : Brushes.White;
             }
         }
 
@@ -252,13 +246,10 @@ namespace MELVELIX.ViewModel
             {
                 if (Preis != null && Preis.ActualPreis != null && Preis.ActualPreis.preis_marge.HasValue)
                     return Preis?.ActualPreis?.preis_marge;
-                double? margenPreis1 = _margenPreis;
-                double? actPreis1 = ActPreis;
                 // Recomputes only when ActPreis differs from the price the cache was built for.
-                if (!(margenPreis1.GetValueOrDefault() == actPreis1.GetValueOrDefault() & margenPreis1.HasValue == actPreis1.HasValue))
+                if (_margenPreis != ActPreis)
                 {
-                    double? actPreis2 = ActPreis;
-                    GetMargeBetrag(actPreis2);
+                    GetMargeBetrag(ActPreis);
                 }
                 return _margeProzent;
             }
@@ -269,16 +260,16 @@ namespace MELVELIX.ViewModel
                 if (Preis?.ActualPreis != null)
                 {
                     Preis.ActualPreis.preis_marge = value;
-                    DBService.BDE.UpdateObject((object)Preis.ActualPreis);
+                    DBService.BDE.UpdateObject(Preis.ActualPreis);
                     DBService.BDE.SaveChanges();
                 }
                 // Clearing the cache key forces GetMargeBetrag to recompute against the new
                 // margin.
-                _margenPreis = new double?();
+                _margenPreis = null;
                 GetMargeBetrag(ActPreis);
-                this.OnPropertyChanged<double?>((Expression<Func<double?>>)(() => MargeProzent));
-                this.OnPropertyChanged<double?>((Expression<Func<double?>>)(() => MargeBetrag));
-                this.OnPropertyChanged<Brush>((Expression<Func<Brush>>)(() => MargeBackcolor));
+                this.OnPropertyChanged(() => MargeProzent);
+                this.OnPropertyChanged(() => MargeBetrag);
+                this.OnPropertyChanged(() => MargeBackcolor);
                 // The total is recalculated because the margin is part of preis_bereinigt.
                 UpdatePreis();
             }
@@ -288,12 +279,9 @@ namespace MELVELIX.ViewModel
         {
             get
             {
-                double? margenPreis1 = _margenPreis;
-                double? actPreis1 = ActPreis;
-                if (!(margenPreis1.GetValueOrDefault() == actPreis1.GetValueOrDefault() & margenPreis1.HasValue == actPreis1.HasValue))
+                if (_margenPreis != ActPreis)
                 {
-                    double? actPreis2 = ActPreis;
-                    GetMargeBetrag(actPreis2);
+                    GetMargeBetrag(ActPreis);
                 }
                 return _margeBetrag;
             }
@@ -366,7 +354,7 @@ namespace MELVELIX.ViewModel
                     }
                 }
                 // Sum plus margin, for example 100 with a 10 percent margin gives 110.
-                double v_preisBereinigt = (actPreis + GetMargeBetrag(new double?(actPreis))).GetValueOrDefault();
+                double v_preisBereinigt = (actPreis + GetMargeBetrag(actPreis)).GetValueOrDefault();
                 if (Preis == null)
                     Preis = new Preis();
                 double actualKurs = TableKurs.GetActualKurs(TableTxt.GetWährungFranken());
@@ -381,10 +369,10 @@ namespace MELVELIX.ViewModel
                     Preis.ActualPreis = new preis()
                     {
                         art_id = Art.art_id,
-                        preis_value = new double?(actPreis),
-                        preis_bereinigt = new double?(v_preisBereinigt),
-                        preis_eingabe = manuelleEingabe ? Preis?.ActualPreis?.preis_eingabe : new double?(v_preisBereinigt),
-                        preis_manuelleEingabe = new bool?(manuelleEingabe),
+                        preis_value = actPreis,
+                        preis_bereinigt = v_preisBereinigt,
+                        preis_eingabe = manuelleEingabe ? Preis?.ActualPreis?.preis_eingabe : v_preisBereinigt,
+                        preis_manuelleEingabe = manuelleEingabe,
                         preis_marge = Preis?.ActualPreis?.preis_marge,
                         preis_datumVon = v_preisDatumVon,
                         preis_changeDate = DateTime.Today,
@@ -403,32 +391,32 @@ namespace MELVELIX.ViewModel
                     if (Preis.ActualPreis.preis_bereinigt != v_preisBereinigt)
                     {
                         Preis.ActualPreis.preis_datumVon = v_preisDatumVon;
-                        Preis.ActualPreis.preis_value = new double?(actPreis);
-                        Preis.ActualPreis.preis_bereinigt = new double?(v_preisBereinigt);
+                        Preis.ActualPreis.preis_value = actPreis;
+                        Preis.ActualPreis.preis_bereinigt = v_preisBereinigt;
                         if (!(Preis?.ActualPreis?.preis_manuelleEingabe).GetValueOrDefault())
-                            Preis.ActualPreis.preis_eingabe = new double?(v_preisBereinigt);
+                            Preis.ActualPreis.preis_eingabe = v_preisBereinigt;
                         Preis.ActualPreis.preis_changeDate = v_preisChangeDate;
                         preis actualPreis = Preis.ActualPreis;
                         actualPreis.preis_log = actualPreis.preis_log + "\n" + str;
-                        DBService.BDE.UpdateObject((object)Preis.ActualPreis);
+                        DBService.BDE.UpdateObject(Preis.ActualPreis);
                         DBService.BDE.SaveChanges();
                     }
                 }
                 if (!properyChanged)
                     return;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => Gebinde));
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => Abnehmer));
-                this.OnPropertyChanged<double?>((Expression<Func<double?>>)(() => ActPreis));
-                this.OnPropertyChanged<double?>((Expression<Func<double?>>)(() => MargePreis));
-                this.OnPropertyChanged<double?>((Expression<Func<double?>>)(() => EingabePreis));
+                this.OnPropertyChanged(() => Gebinde);
+                this.OnPropertyChanged(() => Abnehmer);
+                this.OnPropertyChanged(() => ActPreis);
+                this.OnPropertyChanged(() => MargePreis);
+                this.OnPropertyChanged(() => EingabePreis);
             }
             catch (Exception ex)
             {
-                BDEMessage.ShowError(string.Format("Der Preis des Kundenartikels '{0}' konnte nicht aktualisiert werden", (object)ArtName), ex);
+                BDEMessage.ShowError(string.Format("Der Preis des Kundenartikels '{0}' konnte nicht aktualisiert werden", ArtName), ex);
                 // On failure the unsaved price row is detached so a later SaveChanges does not
                 // send it.
                 if (Preis?.ActualPreis != null)
-                    DBService.BDE.Detach((object)Preis.ActualPreis);
+                    DBService.BDE.Detach(Preis.ActualPreis);
             }
         }
 
@@ -443,14 +431,11 @@ namespace MELVELIX.ViewModel
                 _margeBetrag = Math.Abs(actualPreis.GetValueOrDefault()) * Preis?.ActualPreis?.preis_marge / 100.0;
                 return _margeBetrag;
             }
-            double? margenPreis1 = _margenPreis;
-            double? actPreis = actualPreis;
             // Without a stored margin, the default margin is fetched only when the price differs
             // from the cached one.
-            if (!(margenPreis1.GetValueOrDefault() == actPreis.GetValueOrDefault() & margenPreis1.HasValue == actPreis.HasValue))
+            if (_margenPreis != actualPreis)
             {
-                actPreis = actualPreis;
-                Utils.GetMarge(actPreis.GetValueOrDefault(), out _margeProzent, out _margeBetrag);
+                Utils.GetMarge(actualPreis.GetValueOrDefault(), out _margeProzent, out _margeBetrag);
                 _margenPreis = actualPreis;
             }
             return _margeBetrag;
@@ -460,7 +445,7 @@ namespace MELVELIX.ViewModel
         {
             // Deletion in the grid is cancelled unless the view model confirms it removed the
             // article.
-            args.Cancel = !this.RecyclingContext.DeleteArtikel(args.Items.FirstOrDefault<object>() as Artikel);
+            args.Cancel = !this.RecyclingContext.DeleteArtikel(args.Items.FirstOrDefault() as Artikel);
         }
     }
 }
