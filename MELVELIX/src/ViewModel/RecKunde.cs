@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Command;
 using System.Collections.Generic;
 using System.Windows;
 using System;
-using System.Linq.Expressions;
 using static MELVELIX.Utilities.Constants;
 using GridViewRowValidatingEventArgs = Telerik.Windows.Controls.GridViewRowValidatingEventArgs;
 
@@ -51,7 +50,7 @@ namespace MELVELIX.ViewModel
                 // Persists the article before notifying, so the grid never shows a value that was
                 // not saved.
                 this.SaveArtikel();
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.RecName));
+                this.OnPropertyChanged(() => this.RecName);
             }
         }
 
@@ -67,7 +66,7 @@ namespace MELVELIX.ViewModel
                     return;
                 this.Art.art_nr = value;
                 this.SaveArtikel();
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.RecNr));
+                this.OnPropertyChanged(() => this.RecNr);
             }
         }
 
@@ -93,33 +92,33 @@ namespace MELVELIX.ViewModel
                 {
                     Text = "Artikel löschen",
                     Action = MELVELIX.Utilities.Constants.ContextMenuActions.Art_Delete,
-                    Id = new int?(artikel.Art.art_id),
-                    Data = (object)artikel,
+                    Id = artikel.Art.art_id,
+                    Data = artikel,
                     IconPath = "/MELVELIX;component/images/delete.ico"
                 });
             }
-            return (IEnumerable<ContextMenuItem>)contextMenuItemList;
+            return contextMenuItemList;
         }
 
         /// <summary>
         /// Menu for the customer node itself: price list export and customer deletion.
         /// </summary>
-        public override System.Collections.IEnumerable GetMenuItems() => (System.Collections.IEnumerable)new List<ContextMenuItem>()
+        public override System.Collections.IEnumerable GetMenuItems() => new List<ContextMenuItem>()
         {
             new ContextMenuItem()
             {
                 Text = "Preisliste erstellen",
                 Action = MELVELIX.Utilities.Constants.ContextMenuActions.Art_CreatePreisliste,
-                Id = new int?(this.Art.art_id),
-                Data = (object)this,
+                Id = this.Art.art_id,
+                Data = this,
                 IconPath = "/MELVELIX;component/images/excel.ico"
             },
             new ContextMenuItem()
             {
                 Text = "Kunde löschen",
                 Action = MELVELIX.Utilities.Constants.ContextMenuActions.Art_Delete,
-                Id = new int?(this.Art.art_id),
-                Data = (object)this,
+                Id = this.Art.art_id,
+                Data = this,
                 IconPath = "/MELVELIX;component/images/delete.ico"
             }
         };
@@ -153,7 +152,7 @@ namespace MELVELIX.ViewModel
                 if (!(this.Adr.adr_firma != value))
                     return;
                 this.Adr.adr_firma = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.Firma));
+                this.OnPropertyChanged(() => this.Firma);
             }
         }
 
@@ -168,7 +167,7 @@ namespace MELVELIX.ViewModel
                 if (!(this.Adr.adr_vorname != value))
                     return;
                 this.Adr.adr_vorname = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.Vorname));
+                this.OnPropertyChanged(() => this.Vorname);
             }
         }
 
@@ -183,7 +182,7 @@ namespace MELVELIX.ViewModel
                 if (!(this.Adr.adr_nachname != value))
                     return;
                 this.Adr.adr_nachname = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.Nachname));
+                this.OnPropertyChanged(() => this.Nachname);
             }
         }
 
@@ -198,7 +197,7 @@ namespace MELVELIX.ViewModel
                 if (!(this.Adr.adr_strasse != value))
                     return;
                 this.Adr.adr_strasse = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.Strasse));
+                this.OnPropertyChanged(() => this.Strasse);
             }
         }
 
@@ -213,7 +212,7 @@ namespace MELVELIX.ViewModel
                 if (!(this.Adr.adr_plz != value))
                     return;
                 this.Adr.adr_plz = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.Plz));
+                this.OnPropertyChanged(() => this.Plz);
             }
         }
 
@@ -228,7 +227,7 @@ namespace MELVELIX.ViewModel
                 if (!(this.Adr.adr_wohnort != value))
                     return;
                 this.Adr.adr_wohnort = value;
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => this.Wohnort));
+                this.OnPropertyChanged(() => this.Wohnort);
             }
         }
 
