@@ -4,7 +4,6 @@ using MELVELIX.Utilities;
 using MELVELIX.View;
 using GalaSoft.MvvmLight.Command;
 using System;
-using System.Linq.Expressions;
 using static MELVELIX.Utilities.Constants;
 
 namespace MELVELIX.ViewModel
@@ -34,7 +33,7 @@ namespace MELVELIX.ViewModel
                     return;
                 Art.art_name = value;
                 SaveArtikel();
-                OnPropertyChanged<string>((Expression<Func<string>>)(() => RecName));
+                OnPropertyChanged(() => RecName);
             }
         }
 
@@ -50,7 +49,7 @@ namespace MELVELIX.ViewModel
                     return;
                 Art.art_nr = value;
                 this.SaveArtikel();
-                this.OnPropertyChanged<string>((Expression<Func<string>>)(() => RecNr));
+                this.OnPropertyChanged(() => RecNr);
             }
         }
 
