@@ -527,12 +527,9 @@ namespace MELVELIX.ViewModel
             if (this.Stueckliste != null)
             {
 
-                stueckliste stueckliste = this.Stueckliste;
-                double? num = stueckliste.stueckliste_anzahl;
                 // Adds 1 to the quantity; a null quantity stays null. This neither saves nor
                 // raises change notifications.
-                double? nullable = num.HasValue ? new double?(num.GetValueOrDefault() + 1.0) : new double?();
-                stueckliste.stueckliste_anzahl = nullable;
+                this.Stueckliste.stueckliste_anzahl += 1.0;
 
             }
         }
