@@ -163,7 +163,7 @@ namespace MELVELIX.ViewModel
           {
             filename = System.IO.Path.Combine(filename, OfferteHeaderDataSource.Dok.dok_name + ".pdf");
             OfferteHeaderDataSource.Dok.dok_sharepointVorlage = filename;
-            DBService.BDE.UpdateObject((object)OfferteHeaderDataSource.Dok);
+            DBService.BDE.UpdateObject(OfferteHeaderDataSource.Dok);
             DBService.BDE.SaveChanges();
           }
         }
@@ -285,7 +285,7 @@ namespace MELVELIX.ViewModel
           filename = System.IO.Path.Combine(filename, AkontoDataSource.Dok.dok_name + ".pdf");
           AkontoDataSource.Dok.dok_sharepointVorlage = filename;
           // Damit das Dok gefunden wird. Wird in Utils.SaveReport benötigt
-          DBService.BDE.UpdateObject((object)AkontoDataSource.Dok);
+          DBService.BDE.UpdateObject(AkontoDataSource.Dok);
           DBService.BDE.SaveChanges();
         }
       }
