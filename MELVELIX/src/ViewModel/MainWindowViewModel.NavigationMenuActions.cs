@@ -276,9 +276,9 @@ namespace MELVELIX.ViewModel
                             barItem.Parent = newAuftrag;
                             newAuftrag.MenuItems.Add(barItem);
                             newAuftrag.IsExpanded = true;
-                            barItem.VProj.projstrukt_idfrom = new int?(newAuftrag.Id.GetValueOrDefault());
+                            barItem.VProj.projstrukt_idfrom = newAuftrag.Id.GetValueOrDefault();
                             offerte3.txt_projstatus_id = TableTxt.GetOfferteStatusAuftragId();
-                            offerte3.projstrukt_idfrom = new int?(newAuftrag.Id.GetValueOrDefault());
+                            offerte3.projstrukt_idfrom = newAuftrag.Id.GetValueOrDefault();
                             DBService.BDE.UpdateObject(offerte3);
                             DBService.BDE.SaveChanges();
                             UpdateEvents.ChangeProjektStrukt(offerte3);
