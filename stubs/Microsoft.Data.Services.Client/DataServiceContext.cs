@@ -31,7 +31,7 @@ namespace System.Data.Services.Client
 
         public void Detach(object entity) => _tracked.Remove(entity);
 
-        public EntityDescriptor GetEntityDescriptor(object entity) => _tracked.Contains(entity) ? new EntityDescriptor(entity) : null;
+        public EntityDescriptor GetEntityDescriptor(object entity) => _tracked.Contains(entity) ? new EntityDescriptor() : null;
 
         public void UpdateObject(object entity) { }
 
@@ -46,9 +46,7 @@ namespace System.Data.Services.Client
 
     public sealed class EntityDescriptor
     {
-        internal EntityDescriptor(object entity) { Entity = entity; }
-
-        public object Entity { get; }
+        internal EntityDescriptor() { }
     }
 
     public class SendingRequest2EventArgs : EventArgs
