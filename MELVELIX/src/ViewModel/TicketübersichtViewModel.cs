@@ -361,9 +361,11 @@ namespace MELVELIX.ViewModel
       // with at least one of the listed fields non-null.
       string flt = (Filter ?? "").ToUpper();
       Tickets.Clear();
-      // Controlled tickets are always left out, even when the source list contains them.
+      // Controlled tickets are always left out, even when the source list contains them, and
+      // users limited to their own rights keep only the tickets Update shows them.
       _filteredItems = itemList
                        .Where(o => !o.ticket_controlliert &&
+                                   (!Sec.IsUserRight || o.user_id_erfasser == Utils.UserId || o.user_id_zustaendig == Utils.UserId) &&
                                    ((o.kundeName != null && o.kundeName.ToUpper().Contains(flt)) ||
                                     (o.ticket_betreff != null && o.ticket_betreff.ToUpper().Contains(flt)) ||
                                     (o.ticket_kontakt != null && o.ticket_kontakt.ToUpper().Contains(flt)) ||
