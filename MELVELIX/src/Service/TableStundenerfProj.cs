@@ -183,10 +183,11 @@ namespace MELVELIX.Service
 
                     if (insert)
                     {
-                        // The item counts as bookable only if the database view returns it; a null
-                        // result leaves the list unchanged.
-                        projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id).FirstOrDefault();
-                        if (listItem == null && projV != null)
+                        // The item counts as bookable only if the database view returns it for the
+                        // user's address and, as in LoadData, it is one of the user's customers'
+                        // projects; otherwise the list stays unchanged.
+                        projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id && o.adr_id == Utilities.Utils.AdrId).FirstOrDefault();
+                        if (listItem == null && projV != null && (Utilities.Utils.isGlobalAdmin || Utilities.Utils.KundeProjekte.Contains(projV.proj_id)))
                         {
                             SortedInsert(_userBuchungsProjekte, projV);
                             SortedInsert(_userBuchungsProjekteComboAuswahl,
@@ -195,9 +196,11 @@ namespace MELVELIX.Service
                     }
                     else
                     {
-                        projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id).FirstOrDefault();
-                        // Removal happens only when the view no longer returns the project, so a
-                        // status change that keeps it bookable leaves the entry in place.
+                        projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id).AsEnumerable()
+                            .FirstOrDefault(o => Utilities.Utils.BuchungStatusDic.ContainsValue(o.txt_sys));
+                        // Removal happens only when the view no longer returns the project with a
+                        // bookable status, as LoadData filters it, so a status change that keeps it
+                        // bookable leaves the entry in place.
                         if (listItem != null && projV == null)
                         {
                             _userBuchungsProjekte.Remove(listItem);
@@ -219,7 +222,7 @@ namespace MELVELIX.Service
                         if (projV == null)
                             projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id).FirstOrDefault();
 
-                        if (listItem == null && projV != null)
+                        if (listItem == null && projV != null && (Utilities.Utils.isGlobalAdmin || Utilities.Utils.KundeProjekte.Contains(projV.proj_id)))
                         {
                             SortedInsert(_adminBuchungsProjekte, projV);
                             SortedInsert(_adminBuchungsProjekteComboAuswahl,
@@ -229,7 +232,8 @@ namespace MELVELIX.Service
                     else
                     {
                         if (projV == null)
-                            projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id).FirstOrDefault();
+                            projV = DBService.BDE.v_stundenerfProj.Where(o => o.proj_id == item.proj_id).AsEnumerable()
+                                .FirstOrDefault(o => Utilities.Utils.BuchungStatusDic.ContainsValue(o.txt_sys));
 
                         if (listItem != null && projV == null)
                         {
@@ -407,38 +411,43 @@ namespace MELVELIX.Service
 
         private static void LoadDataInGuiTread()
         {
-            //ObservableCollection kann nicht im anderen Thread gefuellt werden
-            _userBuchungsProjekteComboAuswahl.Clear();
-            foreach (var item in _userBuchungsProjekte)
+            // Runs on the dispatcher after LoadData released the lock, so it takes the lock again
+            // while it reads the lists that a reload or change event may modify meanwhile.
+            lock (TableLock.v_projadr_lock)
             {
-                _userBuchungsProjekteComboAuswahl.Add(new ComboBoxItem()
-                { gui_name = item.proj_guiname, id = item.proj_id });
-            }
-
-            _adminBuchungsProjekteComboAuswahl.Clear();
-            // LoadAllProjects picks between the status-filtered list and the dated list for the
-            // admin combo. The setter does not reload, so a change only applies at the next
-            // LoadData.
-            if (LoadAllProjects)
-            {
-                foreach (var item in _adminBuchungsProjekte)
+                //ObservableCollection kann nicht im anderen Thread gefuellt werden
+                _userBuchungsProjekteComboAuswahl.Clear();
+                foreach (var item in _userBuchungsProjekte)
                 {
-                    // This repeats the customer filter already applied in LoadData and has no
-                    // effect on a list that filter already trimmed.
-                    if (!Utilities.Utils.isGlobalAdmin && !Utilities.Utils.KundeProjekte.Contains(item.proj_id))
-                        continue;
-                    _adminBuchungsProjekteComboAuswahl.Add(new ComboBoxItem()
+                    _userBuchungsProjekteComboAuswahl.Add(new ComboBoxItem()
                     { gui_name = item.proj_guiname, id = item.proj_id });
                 }
-            }
-            else
-            {
-                foreach (var item in _adminBuchungsProjekteDatum)
+
+                _adminBuchungsProjekteComboAuswahl.Clear();
+                // LoadAllProjects picks between the status-filtered list and the dated list for the
+                // admin combo. The setter does not reload, so a change only applies at the next
+                // LoadData.
+                if (LoadAllProjects)
                 {
-                    if (!Utilities.Utils.isGlobalAdmin && !Utilities.Utils.KundeProjekte.Contains(item.proj_id))
-                        continue;
-                    _adminBuchungsProjekteComboAuswahl.Add(new ComboBoxItem()
-                    { gui_name = item.proj_guiname, id = item.proj_id });
+                    foreach (var item in _adminBuchungsProjekte)
+                    {
+                        // This repeats the customer filter already applied in LoadData and has no
+                        // effect on a list that filter already trimmed.
+                        if (!Utilities.Utils.isGlobalAdmin && !Utilities.Utils.KundeProjekte.Contains(item.proj_id))
+                            continue;
+                        _adminBuchungsProjekteComboAuswahl.Add(new ComboBoxItem()
+                        { gui_name = item.proj_guiname, id = item.proj_id });
+                    }
+                }
+                else
+                {
+                    foreach (var item in _adminBuchungsProjekteDatum)
+                    {
+                        if (!Utilities.Utils.isGlobalAdmin && !Utilities.Utils.KundeProjekte.Contains(item.proj_id))
+                            continue;
+                        _adminBuchungsProjekteComboAuswahl.Add(new ComboBoxItem()
+                        { gui_name = item.proj_guiname, id = item.proj_id });
+                    }
                 }
             }
         }
