@@ -43,8 +43,10 @@ namespace MELVELIX.ViewModel
             var model = new RecArtikelList { Parent = art, IsExpanded= false, ItemVisibility = Visibility.Visible };
             RecyclingContext.InsertArtikel(name, model, art, TableTxt.RecArtikelKategorieId, false, null, null, id);
             // The outlook entry is created after InsertArtikel, because the name and art_id are
-            // only set on the model by that call.
-            _abfallartenOBI.MenuItems.Insert(0, new OutlookBarItem { Name = model.ArtName, Id = model.Art.art_id, Data = model, Action = Constants.OutlookBarActions.Recycling_Abfallarten, Parent = _abfallartenOBI });
+            // only set on the model by that call. It goes under the recycling Artikel entry, which
+            // is missing without the right to it.
+            var artikelOutlookItem = RecyclingOutlookItems.FirstOrDefault(o => o.Action == Constants.OutlookBarActions.Recycling_Artikel);
+            artikelOutlookItem?.MenuItems.Insert(0, new OutlookBarItem { Name = model.ArtName, Id = model.Art.art_id, Data = model, Action = Constants.OutlookBarActions.Recycling_Artikel, Parent = artikelOutlookItem });
             return model;
         }
 
