@@ -165,8 +165,9 @@ namespace MELVELIX.ViewModel
                 {
                     BDEMessage.ShowError("Der Eintrag konnte nicht gelöscht werden", ex);
                     // On failure the entity is detached from the context so later SaveChanges
-                    // calls do not retry it.
+                    // calls do not retry it, and attached again so the row can still be edited.
                     DBService.BDE.Detach(m);
+                    DBService.BDE.AttachTo("mandant", m);
                     return false;
                 }
             }
@@ -209,7 +210,8 @@ namespace MELVELIX.ViewModel
                     args.IsValid = false;
                 }
 
-                // Saving runs even when validation failed, so an invalid row is still written.
+                // An invalid row stays in edit and is not written.
+                if (!args.IsValid) return;
                 if (m.mandant_id == 0)
                 {
                     // Id 0 means a new row. It is added to the context and to the shared table
@@ -227,9 +229,10 @@ namespace MELVELIX.ViewModel
             catch (Exception ex)
             {
                 BDEMessage.ShowError("Der Mandant konnte nicht gespeichert werden", ex);
-                // After a failed save the tenant is detached, so the next validation of an
-                // existing row marks it for update again.
+                // After a failed save the tenant is detached, so the next validation adds a new
+                // row again; an existing row is attached again and marked for update then.
                 DBService.BDE.Detach(m);
+                if (m.mandant_id != 0) DBService.BDE.AttachTo("mandant", m);
             }
         }
 
