@@ -939,8 +939,8 @@ namespace MELVELIX.ViewModel
                 args.IsValid = false;
                 isValid = false;
             }
-            // An overlap only warns. isValid stays true, so the row is still saved even though the
-            // grid marks it invalid.
+            // An overlap only warns. isValid keeps what the checks above gave, so an otherwise
+            // valid row is still saved even though the grid marks it invalid.
             if (Ueberschneidung(prh1))
             {
                 args.ValidationResults.Add(new GridViewCellValidationResult
@@ -949,9 +949,6 @@ namespace MELVELIX.ViewModel
                     PropertyName = "Von"
                 });
                 args.IsValid = false;
-                // Resets isValid to true, even if an earlier check set it false. An overlapping
-                // row with other errors is therefore saved anyway.
-                isValid = true;
             }
             // Saving raises ChangePerreg for other listeners and then recomputes this person's
             // current data. It also flags the person selection list for reload.
