@@ -258,8 +258,10 @@ namespace MELVELIX.ViewModel
                     // Any exception from the delete is reported with this message.
                     BDEMessage.ShowError("Der Benutzer konnte nicht gelöscht werden, da er referenziert wird.");
                     // Detach stops the context from tracking the entity, so the failed delete is
-                    // not sent again with the next SaveChanges.
+                    // not sent again with the next SaveChanges; attaching again keeps the
+                    // still-visible row tracked so it can be edited and saved.
                     DBService.BDE.Detach(u.User);
+                    DBService.BDE.AttachTo("user", u.User);
                     return false;
                 }
                 return true;
