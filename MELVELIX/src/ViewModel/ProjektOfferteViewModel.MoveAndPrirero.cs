@@ -325,7 +325,7 @@ namespace MELVELIX.ViewModel {
                 .FirstOrDefault();
             if (gridView != null) gridView.SelectedItem = newSelectedArtikel;
             if (gridView != null) gridView.CurrentItem = newSelectedArtikel;
-            if (ArtikelGrid != null && newArtikel != null && newArtikel.Parent != null) {
+            if (ArtikelGrid != null && newSelectedArtikel?.Parent != null) {
                 gridView.ScrollIntoView(newSelectedArtikel.Parent);
                 gridView.ScrollIntoView(newSelectedArtikel);
             }
