@@ -197,20 +197,21 @@ namespace IxtaVik
         return item;
       }
 
-      // Only one running task per CmdGUID. A second Abort query for a running GUID gets a null
-      // source and runs its method inline, bypassing the queue; any other duplicate throws.
+      // Only one running task per CmdGUID. A second Abort query for a running GUID keeps the
+      // running task's source, so that task can still be cancelled, and runs its method inline,
+      // bypassing the queue; any other duplicate throws.
       CancellationTokenSource tokenSource = _dictTasks.AddOrUpdate(
         query.CmdGUID,
         (_guid) => item.cts,
         (_guid, _cts) =>
         {
           if(query.QueryType == TzQueryType.Abort)
-            return null;
+            return _cts;
           else
             throw new Exception("Query task allready added");
         });
 
-      if(tokenSource == null)
+      if(tokenSource != item.cts)
       {
         if(method != null)
           method(item);
@@ -270,13 +271,14 @@ namespace IxtaVik
         CancellationToken token = item.Token;
 
         cmdGuid = item.ReadQuery.CmdGUID;
-        // A query cancelled before its turn stops here, before waiting or running the method.
+        // A query cancelled before its turn stops here, before waiting or running the method; one
+        // cancelled during the method comes out of Wait wrapped in an AggregateException.
         token.ThrowIfCancellationRequested();
         item.WaitStart();
 
         method(item).Wait();
       }
-      catch(OperationCanceledException)
+      catch(Exception ex) when (ex.GetBaseException() is OperationCanceledException)
       {
         if(item != null && item.SendQuery != null)
         {

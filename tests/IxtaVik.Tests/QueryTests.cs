@@ -57,6 +57,21 @@ public class QueryTests
   }
 
   [Fact]
+  public void AbortQueryKeepsRunningGuidCancellableAndCancelDuringMethodGivesCancel()
+  {
+    var manager = new TzQueryManager();
+    var entered = new ManualResetEventSlim();
+    var query = new TzQuery { Cmd = "a" };
+    var item = manager.Execute(query, i => { entered.Set(); return Task.Delay(10000, i.Token); });
+    item.Start();
+    Assert.True(entered.Wait(5000));
+    manager.Execute(new TzQuery { CmdGUID = query.CmdGUID, QueryType = TzQueryType.Abort }, i => Task.FromResult(0));
+    Assert.True(manager.Abort(query.CmdGUID));
+    Assert.True(item.WaitResult(5000));
+    Assert.Equal(TzCommandError.CANCEL, item.ReadQuery.Result);
+  }
+
+  [Fact]
   public void ManagerGivesServerExceptionWhenMethodFails()
   {
     var item = new TzQueryManager().Execute(new TzQuery(), i => { throw new InvalidOperationException(); }, false);
