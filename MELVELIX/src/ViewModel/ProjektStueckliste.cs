@@ -85,14 +85,13 @@ namespace MELVELIX.ViewModel
         public double? Marge
         {
             // The backing field holds a fraction and the getter returns a percentage (0.15 reads
-            // as 15). The setter stores the value unscaled, so a value set here reads back 100
-            // times larger.
+            // as 15); the setter takes a percentage and stores it as a fraction.
             get { return this._marge*100; }
             set	
             {
-                if(this._marge != value)
+                if(this._marge != value / 100)
                 {
-                    this._marge = value;
+                    this._marge = value / 100;
                     OnPropertyChanged(() => this.Marge);
                     OnPropertyChanged(() => this.Regie);
                 }
