@@ -369,7 +369,7 @@ namespace MELVELIX.ViewModel
                 try
                 {
                     // The edited file is read back before deletion; if reading or saving fails the
-                    // file stays on disk and the process stays in the list.
+                    // file stays on disk, the user is told, and the ended process leaves the list.
                     p.Buchvalue.buchvalue_val = File.ReadAllBytes(p.Filename);
                     DBService.BDE.UpdateObject(p.Buchvalue);
                     DBService.BDE.SaveChanges();
@@ -422,6 +422,8 @@ namespace MELVELIX.ViewModel
                 catch (Exception ex)
                 {
                     Utils.LogText(($"Die Buchhaltungsdatei '{p.Filename}' konnte nicht gepeichert werden"), ex);
+                    BDEMessage.ShowError($"Die Buchhaltungsdatei '{p.Filename}' konnte nicht gespeichert werden", ex);
+                    _processList.Remove(p);
                 }
             }
         }
