@@ -362,7 +362,8 @@ namespace MELVELIX.ViewModel
 
         /// <summary>
         /// Rows with id 0 were never saved, so they are only removed from the list. If the delete
-        /// fails, the entity is detached so it is not sent again with the next SaveChanges.
+        /// fails, the entity is detached so it is not sent again with the next SaveChanges, and
+        /// attached again so the still-visible row can be edited and saved.
         /// </summary>
         public bool DeletePerJahr(PerJahrHolder h)
         {
@@ -381,6 +382,7 @@ namespace MELVELIX.ViewModel
                 {
                     BDEMessage.ShowError("Der Eintrag konnte nicht gelöscht werden, da er referenziert wird.");
                     DBService.BDE.Detach(h.PerJahr);
+                    DBService.BDE.AttachTo("perjahr", h.PerJahr);
                     return false;
                 }
                 return true;
@@ -411,6 +413,7 @@ namespace MELVELIX.ViewModel
                 {
                     BDEMessage.ShowError("Der Eintrag konnte nicht gelöscht werden, da er referenziert wird.");
                     DBService.BDE.Detach(h.PerReg);
+                    DBService.BDE.AttachTo("perreg", h.PerReg);
                     return false;
                 }
                 return true;
@@ -440,6 +443,7 @@ namespace MELVELIX.ViewModel
                 {
                     BDEMessage.ShowError("Das Dokument konnte nicht gelöscht werden, da es referenziert wird.");
                     DBService.BDE.Detach(h.PerDok);
+                    DBService.BDE.AttachTo("perdok", h.PerDok);
                     return false;
                 }
                 return true;
@@ -591,6 +595,7 @@ namespace MELVELIX.ViewModel
             {
                 BDEMessage.ShowError("Die Berechtigung konnte nicht gelöscht werden", e);
                 DBService.BDE.Detach(mb);
+                DBService.BDE.AttachTo("mobilienberechtigung", mb);
             }
             return false;
         }
@@ -616,6 +621,7 @@ namespace MELVELIX.ViewModel
             {
                 BDEMessage.ShowError("Der Temporärarbeiter konnte nicht gelöscht werden", e);
                 DBService.BDE.Detach(ta.TempMa);
+                DBService.BDE.AttachTo("tempma", ta.TempMa);
             }
             return false;
         }
