@@ -421,7 +421,6 @@ namespace MELVELIX.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    Utils.LogText(($"Die Buchhaltungsdatei '{p.Filename}' konnte nicht gepeichert werden"), ex);
                     BDEMessage.ShowError($"Die Buchhaltungsdatei '{p.Filename}' konnte nicht gespeichert werden", ex);
                     _processList.Remove(p);
                 }
